@@ -1,0 +1,10 @@
+using Dialogue;
+using UnityEngine;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class ConversationAgent_GUI
+{
+	
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class FreezeLocal : MonoBehaviour
+{
+	Transform cachedTransform;
+	Vector3 startLocalPosition		= Vector3.zero;	
+	Quaternion startLocalRotation	= Quaternion.identity;
+	
+	void Awake()
+	{
+		cachedTransform 	= transform;
+		startLocalPosition	= cachedTransform.localPosition;
+		startLocalRotation	= cachedTransform.localRotation;
+	}	
+	
+	void Update()
+	{
+		// The local pose is reapplied every frame, so the object follows its parent while its own
+		// movement is cancelled.
+		cachedTransform.localPosition	= startLocalPosition;
+		cachedTransform.localRotation	= startLocalRotation;
+	}
+}

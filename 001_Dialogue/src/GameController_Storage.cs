@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty type; holds no members.
+/// </summary>
+public class GameController_Storage
+{
+}

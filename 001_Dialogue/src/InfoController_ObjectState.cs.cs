@@ -1,0 +1,6 @@
+using UnityEngine; 
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class InfoController_ObjectState { }

@@ -1,0 +1,4 @@
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class SavegameInfo_Storage { }
