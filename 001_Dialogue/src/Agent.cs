@@ -805,7 +805,7 @@ public class Agent : Timeline, IStorable
 				// HACK until we get the agent to come in with it's direction and object and whatnot
 				//add the square obstacles stuff
 				
-				if(ObstacleController.@get != null && template.obstacleShape != ObstacleShape.None)
+				if(ObstacleController.@get != null && template.obstacleShape != Obstacle.Shape.NONE)
 				{
 					ObstacleController.@get.AddObstacle(this, puppet.gameObject, template.obstacleShape);
 				}

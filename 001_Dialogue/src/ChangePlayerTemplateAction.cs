@@ -7,6 +7,7 @@ using GameLibrary.Data;
 /// for example from normal to invisble.
 /// </summary>
 public class ChangePlayerTemplateAction : AgentAction {
+	public ChangePlayerTemplateAction() : this(TemplateID.None) { }
 
 	public TemplateID templateID;
 

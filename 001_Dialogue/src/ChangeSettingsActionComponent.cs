@@ -24,8 +24,8 @@ public class ChangeSettingsActionComponent : AgentActionComponent
         if (adv)
         {
             string settingsString = string.Empty;
-            // NONE leaves canMove as it is, so it is left out of the label.
-            if (canMove != SettingsValue.NONE)
+            // UNCHANGED leaves canMove as it is, so it is left out of the label.
+            if (canMove != SettingsValue.UNCHANGED)
             {
                 // Parts are joined with commas, e.g. "canMove = ..., ASSIGN name value".
                 settingsString += (settingsString != string.Empty ? ", " : string.Empty) + "canMove = " + canMove.ToString();

@@ -178,6 +178,8 @@ public class FileStorageEngine : StorageEngine
     private bool DeleteDirectory(string dir)
     {
         bool result = true;
+        try { Directory.Delete(GetSystemDirectory(dir), true); }
+        catch { result = false; }
         return result;
     }
 
@@ -217,6 +219,7 @@ public class FileStorageEngine : StorageEngine
     }
 
     private void DeleteGame(StorageOperation.DeleteGame o) {
+        o.success = DeleteDirectory(ROOT_DIRECTORY + o.p.profileDirectory + "Savegames/" + o.savegameName);
     }
 
 }

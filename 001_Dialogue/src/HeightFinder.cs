@@ -162,7 +162,7 @@ public class HeightFinder : MonoBehaviour {
 	void OnDrawGizmos()
 	{
 		// Calling get from a gizmo may itself boot the singleton in edit mode.
-		if( draw != Scene.none && HeightFinder.get.heightMeshes.ContainsKey( draw.ToString() ) )
+		if( draw != Scene.None && HeightFinder.get.heightMeshes.ContainsKey( draw.ToString() ) )
 		{
 			HeightFinder.get.heightMeshes[ draw.ToString() ].Draw( triangleScale );
 		}

@@ -8,7 +8,7 @@ using System;
 public abstract class ManipulateObjectActionComponent : AgentActionComponent
 {
     // The scene to operate in.
-    public Scene scene = Scene.NONE;
+    public Scene scene = Scene.None;
 
     public string objectTag = string.Empty;
 

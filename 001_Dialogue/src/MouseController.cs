@@ -41,6 +41,8 @@ public class MouseController : MonoBehaviour
 	public CursorInfo cursor;
 	
 	public bool useDefaultAgentBehaviour = true;
+	// Lets NavMesh.GetNodeFromPosition rebuild a walk mesh whose data was replaced
+	public bool automaticGraphUpdate = true;
 	
 	private static MouseController instance = null;
 

@@ -91,7 +91,7 @@ public class MoveActionComponent : AgentActionComponent
     {
 		error = false;
         // Checks run in order, and only the first failure sets the error and is reported.
-        if (agent.scene == Scene.NONE)
+        if (agent.scene == Scene.None)
         {
             error = true;
             if (verbose)

@@ -9,6 +9,7 @@ using GameLibrary.Data;
     the notification is being used for pasive or active messages.
 */
 public class NotificationAction : AgentAction {
+	public NotificationAction() : this(string.Empty, false) { }
 
 	/// <summary>
 	/// Defines whether the timeMultiplier should be set to 0 (paused).

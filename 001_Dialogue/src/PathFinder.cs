@@ -176,7 +176,7 @@ public class PathFinder : MonoBehaviour
 	void OnDrawGizmos()
 	{
 		// Calling get from a gizmo may itself boot the singleton in edit mode.
-		if( draw != Scene.none && PathFinder.get.navMeshes.ContainsKey( draw.ToString() ) )
+		if( draw != Scene.None && PathFinder.get.navMeshes.ContainsKey( draw.ToString() ) )
 		{
 			PathFinder.get.navMeshes[ draw.ToString() ].Draw( triangleScale );
 		}

@@ -3,6 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Holds no members.
 /// </summary>
-public class PlayerProfile_Storage
+public partial class PlayerProfile
 {
 }

@@ -7,6 +7,7 @@ using GameLibrary.Data;
 /// </summary>
 public class StartConversationAction : AgentAction, IStorable {
 
+	public StartConversationAction() { }
 	public StartConversationAction(string agentName) : this(agentName, false) { }
 
 	public string agentName = string.Empty;

@@ -56,6 +56,11 @@ public abstract class StorageEngine : MonoBehaviour {
 	}
 
 	protected void OnGUI() {
+		if (windowID == WindowID.Error || (windowID == WindowID.Busy && Storage.showStatusWindows)) {
+			if (windowID != oldWindowID) window = new Rect((Screen.width - windowWidth) / 2, Screen.height / 3, windowWidth, 0);
+			window = GUILayout.Window((int)windowID, window, DoWindow, string.Empty);
+		}
+		oldWindowID = windowID;
 	}
 
 	// Private methods

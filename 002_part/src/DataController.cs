@@ -100,6 +100,7 @@ public class DataController : MonoBehaviour {
         ResetNewspaper();
         
         tutorialShown = new bool[10];
+        showRefugeeTutorial = showRebelTutorial = showFoodTutorial = false;
         
         // Political power is collected once at reset, so the player starts with the sum of each
         // region's stored power and each district's generation.
@@ -611,6 +612,7 @@ public class DataController : MonoBehaviour {
             c.used = false;
             c.totalUses = 0;
             c.lastUseCountBase = 0;
+            c.count = 0;
         }
     }
     

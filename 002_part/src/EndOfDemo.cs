@@ -72,8 +72,7 @@ public class EndOfDemo : MonoBehaviour {
 		}
 		
 		if(GUI.Button(this.endDemoArea,Local.STR["Demo_End"],Styles.get.blueDemoButtonShadow)){
-			// Loads the "MainMenu" scene, whereas GameMission's retry loads "Menu". These are
-			// different scene names.
+			// Loads the "MainMenu" scene, as GameMission's retry does.
 			Application.LoadLevel("MainMenu");
 		}
 		GUILayout.EndArea();

@@ -283,7 +283,7 @@ public class ForeignRelationsGUI : MonoBehaviour
 			GUI.Label(rect, chosenRelation.demand, Styles.get.relationsText);
 		GUILayout.EndArea();
 
-		if (chosenRelation != null && chosenRelation.currentDemand != CardDestination.None)
+		if (chosenRelation != null && chosenRelation.currentDemand != DemandType.NONE)
 		{
 			string cardPic = string.Empty;
 

@@ -64,7 +64,7 @@ public class GameConversationAgent : TreeConversationAgent {
             if (((ConditionalText)card.validReplies[i]).text!=string.Empty && GUILayout.Button(
                     "\t\t" + ((ConditionalText)card.validReplies[i]).text,
                     GUI.skin.GetStyle("ConversationText"))) {
-                ReplySelected(card.question.text, ((ConditionalText)card.replies[i]).text);
+                ReplySelected(card.question.text, ((ConditionalText)card.validReplies[i]).text);
                 card.SelectReply(i);
                 // Selecting a reply may move to another card or end the conversation, so check
                 // before speaking the new question.

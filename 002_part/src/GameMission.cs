@@ -19,7 +19,7 @@ public class GameMission : Mission {
 				,Notification.Button(Local.STR["Demo_TryAgain"],delegate{
 					// The scene is cleared before the menu loads.
 					GameController.get.ClearScene();
-					LevelLoader.get.Load("Menu");
+					LevelLoader.get.Load("MainMenu");
 				})
 				,Notification.Button(Local.STR["Demo_GotoWeb"],delegate{
 					Application.OpenURL("http://www.demo-site.example");

@@ -24,7 +24,7 @@ public class Item : MonoBehaviour, IClickable {
 			
 			if( controller )
 			{
-				WaterLevel level = controller.currentWaterLevel;
+				SpawnLevel level = controller.currentWaterLevel;
 				if( (int)level > (int)spawnLevel )
 					return false;
 				return true;
@@ -43,9 +43,9 @@ public class Item : MonoBehaviour, IClickable {
 	
 	void Update()
 	{
-		if(!submerged)
+		if(!submerged && !disabled)
 		{
-			WaterLevel level = controller.currentWaterLevel;
+			SpawnLevel level = controller.currentWaterLevel;
 			if( (int)level > (int)spawnLevel )
 			{
 				controller.GatheredIncorrectItem();
@@ -112,7 +112,7 @@ public class Item : MonoBehaviour, IClickable {
 
 	public void ClickItem()
 	{
-		if( itemName == controller.target1.itemName || itemName == controller.target2.itemName || itemName == controller.target3.itemName )	
+		if( (controller.target1 && itemName == controller.target1.itemName) || (controller.target2 && itemName == controller.target2.itemName) || (controller.target3 && itemName == controller.target3.itemName) )
 		{
 			if( controller.AddToInventory( this ) )
 			{

@@ -285,9 +285,7 @@ public class ItemHuntController : MonoBehaviour
             }
             while(used[roll] == true);
             used[roll] = true;
-            Instantiate(item, itemSpawnPoints[roll].transform.position, itemSpawnPoints[roll].transform.rotation);
-            // This sets the level on the prefab asset, not on the clone made above.
-            item.spawnLevel = itemSpawnPoints[roll].spawnLevel;
+            (Instantiate(item, itemSpawnPoints[roll].transform.position, itemSpawnPoints[roll].transform.rotation) as Item).spawnLevel = itemSpawnPoints[roll].spawnLevel;
         }
     }
 
@@ -431,7 +429,7 @@ public class ItemHuntController : MonoBehaviour
 
     public string GetSignal(Item item)
     {
-        switch(item.name)
+        switch(item.itemName)
         {
             case "TestItem": return "PickUp_1";
         }

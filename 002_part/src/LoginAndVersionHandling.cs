@@ -51,7 +51,7 @@ public class LoginAndVersionHandling : MonoBehaviour
 	{
 		get
 		{
-			return !(GUIController.get.blocks.Count % 3 == 0);
+			return GUIController.get.waitingForUser;
 		}
 	}
 	
@@ -356,12 +356,14 @@ public class LoginAndVersionHandling : MonoBehaviour
 	
 	public void DrawTextField( ref string textString, Rect rect, int length, GUIStyle style, string identifier )
 	{
-		textString = textString.Replace( "\n", "" ).Replace( "\r", "" );
+		GUI.SetNextControlName( identifier );
+		textString = GUI.TextField( rect, textString, length, style ).Replace( "\n", "" ).Replace( "\r", "" );
 	}
 	
 	public void DrawPasswordField( ref string textString, Rect rect, int length, GUIStyle style, string identifier)
 	{
-		textString = textString.Replace( "\n", "" ).Replace( "\r", "" );
+		GUI.SetNextControlName( identifier );
+		textString = GUI.PasswordField( rect, textString, '*', length, style ).Replace( "\n", "" ).Replace( "\r", "" );
 	}
 	
 	
@@ -398,7 +400,7 @@ public class LoginAndVersionHandling : MonoBehaviour
 			else // unilogin failed
 			{
 				GUIController.get.ShowNotification(Local.STR["Unilogin_Failed"], new Notification.Option[] { Notification.Button(Local.STR["OK"] )});
-				username = password = "";
+				username = this.password = "";
 			}
 		}
 	}
@@ -440,8 +442,8 @@ public class LoginAndVersionHandling : MonoBehaviour
 			if(message.Contains("401"))
 			{
 				GUIController.get.ShowNotification(Local.STR["PortalLogin_Failed"], new Notification.Option[] { Notification.Button(Local.STR["OK"] )});
-				password = "";
-				username = "";
+				this.password = "";
+				this.username = "";
 			}
 			else if(message.Contains("402") || responseMessage.Contains("403"))
 			{
@@ -458,8 +460,8 @@ public class LoginAndVersionHandling : MonoBehaviour
 			else if(message.Contains("417"))
 			{
 				GUIController.get.ShowNotification(Local.STR["PortalLogin_Failed"], new Notification.Option[] { Notification.Button(Local.STR["OK"] )});
-				password = "";
-				username = "";
+				this.password = "";
+				this.username = "";
 			}
 			else
 			{

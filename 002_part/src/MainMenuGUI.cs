@@ -43,6 +43,7 @@ public class MainMenuGUI : MonoBehaviour
 		blueButtonShadow.fixedHeight = (int)(37 * GUIScale.Ratio);
 
 		titel = LocalizationController.get.GetTexture2DByName("Start_Screen", LocalizationController.currentLanguage);
+		loginAndVersionScript = FindObjectOfType(typeof(LoginAndVersionHandling)) as LoginAndVersionHandling;
 
 		ShowMainMenuBlock();
 	}
@@ -116,7 +117,7 @@ public class MainMenuGUI : MonoBehaviour
 
 		// Drawn in its own area after the menu so the login options sit on top of the buttons.
 		GUILayout.BeginArea(gameRect);
-		// Nothing in this class assigns loginAndVersionScript, so this null check guards the call.
+		// Without a LoginAndVersionHandling in the scene no login options are drawn.
 		if(loginAndVersionScript!=null)
 		loginAndVersionScript.DrawLoginOptions();
 

@@ -33,9 +33,9 @@ public class NewspaperArticleController : MonoBehaviour
 
         ArticleType type = (number == 1) ? preset.article1Type : preset.article2Type;
 
-        if(type == ArticleType.STATIC)
+        if(type == ArticleType.FIXED)
         {
-            // STATIC always uses the first entry, so that array needs at least one element.
+            // FIXED always uses the first entry, so that array needs at least one element.
             return (number == 1) ? preset.article1[0] : preset.article2[0];
         }
         else if(type == ArticleType.RANDOM)

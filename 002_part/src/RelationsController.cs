@@ -164,8 +164,8 @@ public class RelationsController : MonoBehaviour {
 			case DemandType.CARD_LEVEE:
 			case DemandType.CARD_FLOOD_WARNING:
 			case DemandType.CARD_IDP_CAMP: {
-				// Happier relations ask for more card plays: Happy 3, Medium 2, anything else 1.
-				int target = foreignRelation.status == ForeignRelationStatus.Happy ? 3 : foreignRelation.status == ForeignRelationStatus.Medium ? 2 : 1;
+				// Happier relations ask for more card plays: High 3, Medium 2, anything else 1.
+				int target = foreignRelation.status == ForeignRelationStatus.High ? 3 : foreignRelation.status == ForeignRelationStatus.Medium ? 2 : 1;
 				DataController.get.SetCardTarget(DemandToCard(foreignRelation.currentDemand), target);
 			}
 			break;

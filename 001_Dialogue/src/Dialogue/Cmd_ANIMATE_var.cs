@@ -19,7 +19,7 @@ namespace Dialogue {
 		{
 			string anim = state.GetVariable<string>(varName);
 			
-			if (anim != string.Empty) {
+			if (!string.IsNullOrEmpty(anim)) {
 				state.PlayAnimation(anim);
 			} else {
 				Debug.LogWarning(string.Format("No animation name stored in variable '{0}'. Did you mean ANIMATE ${0} instead?", varName));

@@ -44,7 +44,7 @@ namespace Dialogue {
 			string anim = state.GetVariable<string>(varName);
 			
 			// An empty variable means nothing was stored; it warns instead of playing.
-			if (anim != string.Empty)
+			if (!string.IsNullOrEmpty(anim))
 			{
 				state.PlayEmotion(anim);
 			}
@@ -103,7 +103,7 @@ namespace Dialogue {
 		{
 			string signal = state.GetVariable<string>(varName);
 			
-			if (signal != string.Empty) {
+			if (!string.IsNullOrEmpty(signal)) {
 				state.SendSignal(signal);
 			} else {
 				Debug.LogWarning(string.Format("No signal name stored in variable '{0}'. Did you mean SIGNAL ${0} instead?", varName));

@@ -64,9 +64,9 @@ namespace Dialogue {
 					cmp = 0;
 				} else if (val1 == null || val2 == null) {
 					return !negate;
-				} else if (val1 is IComparable && val2 is IComparable) {
-					// Mixed types such as float against string throw ArgumentException, caught
-					// below.
+				} else if (val1 is IComparable && val2 is IComparable && val1.GetType() == val2.GetType()) {
+					// Mixed types such as float against string compare as text below, so an
+					// unset variable is not EQ to a string.
 					cmp = ((IComparable)val1).CompareTo((IComparable)val2);
 				} else {
 					cmp = (val1.ToString()).CompareTo(val2.ToString());

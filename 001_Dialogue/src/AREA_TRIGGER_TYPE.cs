@@ -1,0 +1,7 @@
+/// <summary>
+/// What fires a TriggerBox.
+/// </summary>
+public enum AREA_TRIGGER_TYPE
+{
+	CLICK
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The animation rigs (RigInformation) of TemplateController.
+/// </summary>
+public enum RigID
+{
+	NONE = 0,
+	HUMAN
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// What RotateAction turns the agent towards.
+/// </summary>
+public enum RotationType
+{
+	SET_ROTATION,
+	LOOK_AT_POINT,
+	LOOK_AT_OBJECT
+}

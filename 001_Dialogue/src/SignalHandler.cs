@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives the signals GameController broadcasts.
+/// </summary>
+public delegate void SignalHandler(string signal);

@@ -1,0 +1,10 @@
+/// <summary>
+/// What ChangeSettingsAction does to an InfoController variable.
+/// </summary>
+public enum VariableOperation
+{
+	SET,
+	CLEAR,
+	ASSIGN,
+	MODIFY
+}

@@ -1,0 +1,262 @@
+// Part of the stand-in for the Unity engine: the immediate-mode GUI (Unity's GUI). Nothing is drawn: each OnGUI pass
+// records the controls drawn, and clicks, holds and typing from the host make them answer in the next pass.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static partial class GUI
+	{
+		/// <summary>A recorded control: kind ("Button", "Label", "Texture", ...), text (or texture name), rect on the screen.</summary>
+		public class Control
+		{
+			public string kind;
+			public string text;
+			public Rect rect;
+			public bool enabled;
+
+			public override string ToString() { return string.Format("{0} \"{1}\" {2}{3}", kind, text, rect, enabled ? "" : " (disabled)"); }
+		}
+
+		public delegate void WindowFunction(int id);
+
+		/// <summary>The controls of the last complete OnGUI pass, in draw order.</summary>
+		public static List<Control> controls = new List<Control>();
+
+		static List<Control> recording = new List<Control>();
+		static int clickIndex = -1, holdIndex = -1;
+		static string clickKind, holdKind;
+		static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
+		static readonly Stack<Vector2> offsets = new Stack<Vector2>();
+		static Vector2 offset;
+
+		static GUISkin defaultSkin, currentSkin;
+		static GUISkin DefaultSkin
+		{
+			get
+			{
+				if (defaultSkin == null) defaultSkin = new GUISkin { name = "GameSkin" };
+				return defaultSkin;
+			}
+		}
+
+		/// <summary>The skin in use; setting null restores the default skin.</summary>
+		public static GUISkin skin
+		{
+			get { if (currentSkin == null) currentSkin = DefaultSkin; return currentSkin; }
+			set { currentSkin = value != null ? value : DefaultSkin; }
+		}
+		public static Color color { get; set; } = Color.white;
+		public static Color backgroundColor { get; set; } = Color.white;
+		public static Color contentColor { get; set; } = Color.white;
+		public static bool enabled { get; set; } = true;
+		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+		public static int depth { get; set; }
+		/// <summary>The tooltip of the control under the mouse in this pass ("" if none).</summary>
+		public static string tooltip { get; set; } = "";
+		static int focusedWindow = -1;
+		static string nextControlName;
+
+		#region The host's side
+
+		/// <summary>Starts an OnGUI pass: clears the recording; a pass that delivers a click has a MouseUp event.</summary>
+		public static void BeginPass()
+		{
+			recording = new List<Control>();
+			offsets.Clear();
+			offset = Vector2.zero;
+			GUILayout.ResetLayout();
+			skin = null;
+			color = backgroundColor = contentColor = Color.white;
+			enabled = true;
+			matrix = Matrix4x4.identity;
+			tooltip = "";
+			Event.current = new Event { type = clickIndex >= 0 ? EventType.MouseUp : EventType.Repaint };
+		}
+
+		/// <summary>Ends the pass: its controls become GUI.controls; an undelivered click or typing is dropped.</summary>
+		public static void EndPass()
+		{
+			controls = recording;
+			recording = new List<Control>();
+			clickIndex = -1;
+			typed.Clear();
+			Event.current = new Event();
+		}
+
+		/// <summary>The control at that index in GUI.controls returns true once in the next pass (if it is the same kind there).</summary>
+		public static void Click(int index) { clickIndex = index; clickKind = controls[index].kind; }
+
+		/// <summary>The RepeatButton at that index returns true in every pass until Release.</summary>
+		public static void Hold(int index) { holdIndex = index; holdKind = controls[index].kind; }
+
+		public static void Release() { holdIndex = -1; }
+
+		/// <summary>The TextField/PasswordField at that index returns text in the next pass.</summary>
+		public static void Type(int index, string text) { typed[index] = text; }
+
+		internal static void Reset()
+		{
+			controls = new List<Control>();
+			recording = new List<Control>();
+			clickIndex = holdIndex = -1;
+			typed.Clear();
+			offsets.Clear();
+			offset = Vector2.zero;
+			GUILayout.ResetLayout();
+			defaultSkin = currentSkin = null;
+			depth = 0;
+			focusedWindow = -1;
+			BeginPass();
+			Event.current = new Event();
+		}
+
+		#endregion
+
+		#region Recording
+
+		static string TextOf(GUIContent content)
+		{
+			if (content == null) return "";
+			if (!string.IsNullOrEmpty(content.text)) return content.text;
+			return content.image != null ? content.image.name : "";
+		}
+
+		/// <summary>Records a control at a rect local to the open groups and areas.</summary>
+		internal static Control Record(string kind, GUIContent content, Rect local)
+		{
+			Rect r = new Rect(local.x + offset.x, local.y + offset.y, local.width, local.height);
+			Control c = new Control { kind = kind, text = TextOf(content), rect = r, enabled = enabled };
+			recording.Add(c);
+			if (content != null && !string.IsNullOrEmpty(content.tooltip) && r.Contains(Event.current.mousePosition))
+				tooltip = content.tooltip;
+			return c;
+		}
+
+		internal static bool Clicked(string kind)
+		{
+			int i = recording.Count - 1;
+			if (i != clickIndex || kind != clickKind || !enabled || Event.current.type != EventType.MouseUp) return false;
+			clickIndex = -1;
+			Event.current.Use();
+			return true;
+		}
+
+		internal static bool Held(string kind)
+		{
+			int i = recording.Count - 1;
+			return i == holdIndex && kind == holdKind && enabled && Event.current.type != EventType.Ignore && Event.current.type != EventType.Used;
+		}
+
+		internal static string Typed(string text, int maxLength)
+		{
+			string t;
+			if (!enabled || !typed.TryGetValue(recording.Count - 1, out t)) return text;
+			typed.Remove(recording.Count - 1);
+			return maxLength >= 0 && t.Length > maxLength ? t.Substring(0, maxLength) : t;
+		}
+
+		internal static void PushOffset(Vector2 by)
+		{
+			offsets.Push(offset);
+			offset += by;
+		}
+
+		internal static void PopOffset()
+		{
+			if (offsets.Count > 0) offset = offsets.Pop();
+		}
+
+		#endregion
+
+		#region Controls
+
+		public static void Label(Rect position, string text) { Label(position, new GUIContent(text), skin.label); }
+		public static void Label(Rect position, Texture image) { Label(position, new GUIContent(image), skin.label); }
+		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
+		public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
+		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, new GUIContent(image), style); }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", content, position); }
+
+		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
+		public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image), skin.button); }
+		public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
+		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image), style); }
+		/// <summary>True in the pass after the host clicked it.</summary>
+		public static bool Button(Rect position, GUIContent content, GUIStyle style)
+		{
+			Record("Button", content, position);
+			return Clicked("Button");
+		}
+
+		public static bool RepeatButton(Rect position, string text) { return RepeatButton(position, new GUIContent(text), skin.button); }
+		public static bool RepeatButton(Rect position, Texture image) { return RepeatButton(position, new GUIContent(image), skin.button); }
+		public static bool RepeatButton(Rect position, GUIContent content) { return RepeatButton(position, content, skin.button); }
+		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return RepeatButton(position, new GUIContent(text), style); }
+		public static bool RepeatButton(Rect position, Texture image, GUIStyle style) { return RepeatButton(position, new GUIContent(image), style); }
+		/// <summary>True in every pass while the host holds it, and in the pass after a click.</summary>
+		public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style)
+		{
+			Record("RepeatButton", content, position);
+			return Clicked("RepeatButton") || Held("RepeatButton");
+		}
+
+		public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, new GUIContent(text), skin.button); }
+		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggle(position, value, new GUIContent(text), style); }
+		/// <summary>Flips the value in the pass after the host clicked it.</summary>
+		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
+		{
+			Record("Toggle", content, position);
+			return Clicked("Toggle") ? !value : value;
+		}
+
+		public static string TextField(Rect position, string text) { return TextField(position, text, -1, skin.textField); }
+		public static string TextField(Rect position, string text, int maxLength) { return TextField(position, text, maxLength, skin.textField); }
+		public static string TextField(Rect position, string text, GUIStyle style) { return TextField(position, text, -1, style); }
+		/// <summary>Returns what the host typed into it (cut to maxLength), else the text given.</summary>
+		public static string TextField(Rect position, string text, int maxLength, GUIStyle style)
+		{
+			Record("TextField", new GUIContent(text), position);
+			return Typed(text, maxLength);
+		}
+
+		public static string PasswordField(Rect position, string password, char maskChar) { return PasswordField(position, password, maskChar, -1, skin.textField); }
+		public static string PasswordField(Rect position, string password, char maskChar, int maxLength) { return PasswordField(position, password, maskChar, maxLength, skin.textField); }
+		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { return PasswordField(position, password, maskChar, -1, style); }
+		/// <summary>As TextField; it is recorded with its text masked.</summary>
+		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style)
+		{
+			Record("PasswordField", new GUIContent(new string(maskChar, (password ?? "").Length)), position);
+			return Typed(password, maxLength);
+		}
+
+		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true, 0f); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image, scaleMode, alphaBlend, 0f); }
+		/// <summary>Recorded as a "Texture" named after the image; a null image is an error and draws nothing, as in Unity.</summary>
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
+		{
+			if (image == null)
+			{
+				Debug.LogError("Can't draw a null texture");
+				return;
+			}
+			Record("Texture", new GUIContent(image), position);
+		}
+
+		/// <summary>Later controls are placed relative to the group's corner until EndGroup.</summary>
+		public static void BeginGroup(Rect position) { PushOffset(new Vector2(position.x, position.y)); }
+		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position); }
+		public static void EndGroup() { PopOffset(); }
+
+		/// <summary>Names the next control (kept as state; nothing takes keyboard focus).</summary>
+		public static void SetNextControlName(string name) { nextControlName = name; }
+
+		public static void FocusWindow(int windowID) { focusedWindow = windowID; }
+		/// <summary>Windows are recorded in call order; nothing is drawn, so there is no front.</summary>
+		public static void BringWindowToFront(int windowID) { }
+
+		#endregion
+	}
+}
