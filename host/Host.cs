@@ -7,13 +7,15 @@ using UnityEngine;
 public static class Host
 {
 	/// <summary>Game time that each command lets pass after it is applied.</summary>
-	public const float settle = 1f;
+	public const float settle = 1.5f;
+	/// <summary>Game time let pass at the start, enough for the boot scenes to reach the menu.</summary>
+	public const float boot = 5f;
 
 	public static void Main(string[] args)
 	{
 		Scenes.Register();
 		Engine.Start(args.Length > 0 ? args[0] : null);
-		Engine.Run(settle);
+		Engine.Run(boot);
 		Console.WriteLine(Screen());
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine()) != null)

@@ -39,8 +39,17 @@ namespace UnityEngine
 
 		public float aspect { get { Rect p = pixelRect; return p.height > 0 ? p.width / p.height : 1f; } }
 
-		/// <summary>The ray from the camera through a screen point (pixels, origin bottom left).</summary>
+		/// <summary>The ray from the camera through a screen point (pixels, origin bottom left). It hits what the host
+		/// named as being under the pointer when the ray was made (Physics.hitName), even if it is cast later.</summary>
 		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Ray ray = Through(position);
+			ray.pointedAt = Physics.hitName;
+			ray.throughScreen = true;
+			return ray;
+		}
+
+		Ray Through(Vector3 position)
 		{
 			Rect p = pixelRect;
 			float nx = p.width > 0 ? (position.x - p.x) / p.width * 2f - 1f : 0f;

@@ -85,6 +85,11 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in gameObjects.ToArray()) if (go && go.transform.parent == null) DestroyNow(go);
+			foreach (GameObject go in gameObjects)   // made by OnDestroy: gone without messages
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			gameObjects.Clear();
 			scenes.Clear();
 			destroyQueue.Clear();

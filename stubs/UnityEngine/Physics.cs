@@ -8,9 +8,9 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~(1 << 2);
 
 		/// <summary>
-		/// Set by the host ("hit NAME"): the name of the scene object under the mouse. Every ray cast hits the
-		/// enabled colliders of the live GameObjects with that name (within the layer mask), and nothing else.
-		/// It stays until the host sets it again (null: nothing is hit).
+		/// Set by the host ("hit NAME"): the name of the scene object under the mouse (null: nothing). A ray cast hits
+		/// the enabled colliders of the live GameObjects with that name (within the layer mask), and nothing else; a ray
+		/// from Camera.ScreenPointToRay uses the name that was set when the ray was made.
 		/// </summary>
 		public static string hitName;
 
@@ -32,11 +32,12 @@ namespace UnityEngine
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
-			if (string.IsNullOrEmpty(hitName)) return hits.ToArray();
+			string target = ray.throughScreen ? ray.pointedAt : hitName;
+			if (string.IsNullOrEmpty(target)) return hits.ToArray();
 			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			{
 				GameObject go = c.gameObject;
-				if (!c.enabled || go.name != hitName || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+				if (!c.enabled || go.name != target || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
 				RaycastHit hit;
 				if (!c.Raycast(ray, out hit, maxDistance))
 				{

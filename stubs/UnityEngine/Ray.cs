@@ -5,8 +5,11 @@ namespace UnityEngine
 	{
 		Vector3 m_Origin;
 		Vector3 m_Direction;
+		/// <summary>For a ray through the mouse (Camera.ScreenPointToRay): the Physics.hitName when it was made.</summary>
+		internal string pointedAt;
+		internal bool throughScreen;
 
-		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; pointedAt = null; throughScreen = false; }
 
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }

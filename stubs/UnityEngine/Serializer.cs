@@ -221,7 +221,12 @@ namespace UnityEngine
 				}
 				return Resources.Load(name, t);
 			}
-			object target = existing ?? (t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true));
+			object target = existing;
+			if (target == null)
+			{
+				target = t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true);
+				if (IsValueClass(t)) ApplyDefaults(target, 1);
+			}
 			FillObject(target, v, context);
 			return target;
 		}
