@@ -298,7 +298,7 @@ public class RelationsController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// CARD_CORRUPTION maps to LOCAL_SUPPORTER rather than a card of the same name. Anything that
+	/// Each card demand maps to the card of the same name. Anything that
 	/// is not a card demand gives CardID.NONE.
 	/// </summary>
 	public CardID DemandToCard(DemandType demandType) {
@@ -324,7 +324,7 @@ public class RelationsController : MonoBehaviour {
 			}
 			
 			case DemandType.CARD_CORRUPTION: {
-				return CardID.LOCAL_SUPPORTER;
+				return CardID.CORRUPTION;
 			}
 			
 			case DemandType.CARD_FOOD_SMALL: {
