@@ -1,9 +1,11 @@
 // The scene table: the build order, and for each scene the objects and components it holds with the
 // few field values without which the code cannot run, read from Scenes.json as Unity's scene files
-// would give them: { "Scene": { "Object": { "Component": { "field": value } } } }.
+// would give them: { "Scene": { "Object": { "Component": { "field": value } } } }. A value "@path" stands
+// for the prefab Resources/path.json placed there (an object's components, or one component's fields).
 using System;
 using System.IO;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Scenes
@@ -18,7 +20,8 @@ public static class Scenes
 		{
 			foreach (JsonProperty scene in table.RootElement.EnumerateObject())
 			{
-				string objects = scene.Value.GetRawText();
+				string objects = Regex.Replace(scene.Value.GetRawText(), "\"@([^\"]+)\"",
+					m => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", m.Groups[1].Value + ".json")));
 				Engine.AddScene(scene.Name, () => Build(objects));
 			}
 		}

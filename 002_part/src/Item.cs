@@ -73,7 +73,7 @@ public class Item : MonoBehaviour, IClickable {
 	protected Vector3 accessPoint
 	{
 		get {
-			Vector3 accessP = collider.center;
+			Vector3 accessP = transform.TransformPoint( collider.center );
 			RaycastHit hit;
 			if( collider.Raycast( CameraController.main.ScreenPointToRay( Input.mousePosition ), out hit, Mathf.Infinity ) )
 			{
