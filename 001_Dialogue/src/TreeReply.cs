@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state or members; the constructor does nothing.
+/// </summary>
+public class TreeReply
+{
+	public TreeReply ()
+	{
+	}
+}
