@@ -24,6 +24,8 @@ public class AudioSourceExt : MonoBehaviour
         source.loop = loop;
         source.volume = volume;
         source.pitch = pitch;
+        // The source was enabled before it had its clip, so it starts here.
+        if (playOnAwake) source.Play();
     }
 
     void Update()

@@ -236,6 +236,9 @@ public class GameController
 		{
 			levelJustLoaded = false;
 			
+			// The object actions' effects stored for this level are applied to its new objects.
+			InfoController.get.ApplyStoredObjectStates();
+			
 			// Example: scene "Attic" sends "s__AtticLoad" every time and "s__AtticFirstLoad" only
 			// while "Attic" is not in loadedLevels.
 			SendSignal( "s__" + Application.loadedLevelName + "Load" );

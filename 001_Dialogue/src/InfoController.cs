@@ -182,8 +182,7 @@ public class InfoController : MonoBehaviour, IStorable
             object existingData = variables[var];
             if (existingData is float) {
                 float v = Mathf.Clamp((float)existingData + value,min,max);
-                // Subscribers receive the delta as "before", not the previous value.
-                NotifySubscribers(var,value,v);
+                NotifySubscribers(var,existingData,v);
                 variables[var] = Mathf.Clamp((float)existingData+value,min,max);
             }
         }  else {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// This action is used for smaller tasks.
@@ -56,4 +57,34 @@ public class MiscAction : AgentAction {
 	public override string ToString() {
 		return string.Format(GetType().ToString() + ": Type: {0}, Tag: {1}", type.ToString(), targetTag);
 	}
+
+
+	#region IStorable members
+	public override string storageID { get { return GetType().ToString(); } }
+	public override Hashtable storageData {
+		get {
+			Hashtable hs = base.storageData;
+			hs["actionType"] = type;
+			hs["targetTag"] = targetTag;
+			hs["string1"] = string1;
+			return hs;
+		}
+		set {
+			base.storageData = value;
+			type = (Type)(int)value["actionType"];
+			targetTag = (string)value["targetTag"];
+			string1 = (string)value["string1"];
+		}
+	}
+
+	public override Hashtable storageDataDefaults {
+		get {
+			Hashtable hs = base.storageDataDefaults;
+			hs["actionType"] = Type.NONE;
+			hs["targetTag"] = string.Empty;
+			hs["string1"] = string.Empty;
+			return hs;
+		}
+	}
+	#endregion
 }

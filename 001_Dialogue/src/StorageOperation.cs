@@ -188,7 +188,8 @@ public class StorageOperation {
 			// instead of clearing it.
 			if (data!=string.Empty) {
 				string[] splitData = data.Split('\n');
-				SavegameInfoList sil = p.GetSavegames();
+				// This fills the current profile's list, not necessarily the list of p.
+				SavegameInfoList sil = PlayerProfileController.get.currentProfile.GetSavegames();
 				sil.Clear();
 				foreach (string sn in splitData) {
 					sil.Add(new SavegameInfo(sn));
@@ -249,8 +250,7 @@ public class StorageOperation {
 			return success ? Local.STR["SaveGame1"] : Local.STR["SaveGame0"];
 		}
 		public override void OnSuccess() {
-			// Add this savegame info to the list of all possible savegames, in place of one saved before under its name
-			p.GetSavegames().Remove(info);
+			// Add this savegame info to the list of all possible savegames
 			p.GetSavegames().Add(info);
 		}
 	}

@@ -45,9 +45,12 @@ public class TimelineState
                 }
                 else
                     actions[i] = actions[i - 1];
-            // If insertAfter is missing, everything has shifted right and slot 0 still holds the
-            // old first action, which is now duplicated at index 1; the new action is not placed.
             Debug.LogError(string.Format("Couldn't find action ({0}) in state {1}. Inserting at end instead", action, name));
+            // Everything has shifted right: shift it back and place the action at the end.
+            Array.Copy(actions, 1, actions, 0, actions.Length - 1);
+            actions[actions.Length - 1] = action;
+            action.state = name;
+            TimelineComponent.SetAllDirty();
         }
         else
         {
@@ -106,7 +109,7 @@ public class TimelineState
 	{
 		int i = Array.IndexOf<TimelineComponent>(this.actions, action);
 		if (i < actions.Length - 1 && actions[i + 1] != null) // can't move beyond end of array
-			if (i != 0)
+			if (i > 0)
 			{
 				TimelineComponent temp = actions[i + 1];
 				actions[i + 1] = action;

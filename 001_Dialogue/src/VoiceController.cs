@@ -115,7 +115,7 @@ public class VoiceController : MonoBehaviour
 		Touch();
 		while (sequence != null && ++current < sequence.Length)
 		{
-			string path = sequenceLocalized ? "Voice/" + LocalizationController.currentLanguage + "/" + sequence[current] : "Voice/" + sequence[current];
+			string path = sequenceLocalized ? "Voice/" + LocalizationController.currentVoiceLanguage + "/" + sequence[current] : "Voice/" + sequence[current];
 			AudioClip clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
 			if (clip != null)
 			{

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// The stand-in's own driver, called by the host and the tests: the scene table, loading, and one fixed-step frame
-	/// at a time (LoadLevel, Start, Update, delayed calls and coroutines, LateUpdate, OnGUI, end-of-frame coroutines,
+	/// at a time (LoadLevel, Start, mouse over, Update, delayed calls and coroutines, LateUpdate, rendering, OnGUI, end-of-frame coroutines,
 	/// deferred Destroy, input, time).
 	/// </summary>
 	public static partial class Engine
@@ -55,10 +55,12 @@ namespace UnityEngine
 				mb.started = true;
 				if (Send(mb, "Start") is IEnumerator routine) StartCoroutine(mb, routine, null);
 			}
+			MouseOver();
 			Broadcast("Update", true);
 			RunInvokes();
 			ResumeCoroutines(false);
 			Broadcast("LateUpdate", true);
+			Render();
 			GUI.BeginPass();
 			Broadcast("OnGUI", true);
 			GUI.EndPass();
@@ -110,6 +112,9 @@ namespace UnityEngine
 				else if (loaded is GameObject prefab) DestroyNow(prefab);
 			Resources.cache.Clear();
 			Physics.hitName = null;
+			mouseOver = null;
+			visible.Clear();
+			Graphics.blits.Clear();
 			tags.Clear();
 			tags.UnionWith(builtinTags);
 			Screen.Reset();

@@ -29,6 +29,10 @@ namespace UnityEngine
 		static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
 		static readonly Stack<Vector2> offsets = new Stack<Vector2>();
 		static Vector2 offset;
+		/// <summary>The screen rect that the open groups and areas clip to; a control wholly outside it is not shown.</summary>
+		static readonly Stack<Rect> clips = new Stack<Rect>();
+		static Rect clip;
+		static bool hidden;
 
 		static GUISkin defaultSkin, currentSkin;
 		static GUISkin DefaultSkin
@@ -65,6 +69,8 @@ namespace UnityEngine
 			recording = new List<Control>();
 			offsets.Clear();
 			offset = Vector2.zero;
+			clips.Clear();
+			clip = new Rect(0, 0, Screen.width, Screen.height);
 			GUILayout.ResetLayout();
 			skin = null;
 			color = backgroundColor = contentColor = Color.white;
@@ -122,11 +128,15 @@ namespace UnityEngine
 			return content.image != null ? content.image.name : "";
 		}
 
-		/// <summary>Records a control at a rect local to the open groups and areas.</summary>
+		/// <summary>Records a control at a rect local to the open groups and areas, cut to what they let show (nothing if they clip it away wholly).</summary>
 		internal static Control Record(string kind, GUIContent content, Rect local)
 		{
 			Rect r = new Rect(local.x + offset.x, local.y + offset.y, local.width, local.height);
 			Control c = new Control { kind = kind, text = TextOf(content), rect = r, enabled = enabled };
+			hidden = r.xMax < clip.x || r.x > clip.xMax || r.yMax < clip.y || r.y > clip.yMax;
+			if (hidden) return c;
+			float left = Math.Max(r.x, clip.x), top = Math.Max(r.y, clip.y);
+			c.rect = new Rect(left, top, Math.Min(r.xMax, clip.xMax) - left, Math.Min(r.yMax, clip.yMax) - top);
 			recording.Add(c);
 			if (content != null && !string.IsNullOrEmpty(content.tooltip) && r.Contains(Event.current.mousePosition))
 				tooltip = content.tooltip;
@@ -136,7 +146,7 @@ namespace UnityEngine
 		internal static bool Clicked(string kind)
 		{
 			int i = recording.Count - 1;
-			if (i != clickIndex || kind != clickKind || !enabled || Event.current.type != EventType.MouseUp) return false;
+			if (hidden || i != clickIndex || kind != clickKind || !enabled || Event.current.type != EventType.MouseUp) return false;
 			clickIndex = -1;
 			Event.current.Use();
 			return true;
@@ -145,13 +155,13 @@ namespace UnityEngine
 		internal static bool Held(string kind)
 		{
 			int i = recording.Count - 1;
-			return i == holdIndex && kind == holdKind && enabled && Event.current.type != EventType.Ignore && Event.current.type != EventType.Used;
+			return !hidden && i == holdIndex && kind == holdKind && enabled && Event.current.type != EventType.Ignore && Event.current.type != EventType.Used;
 		}
 
 		internal static string Typed(string text, int maxLength)
 		{
 			string t;
-			if (!enabled || !typed.TryGetValue(recording.Count - 1, out t)) return text;
+			if (hidden || !enabled || !typed.TryGetValue(recording.Count - 1, out t)) return text;
 			typed.Remove(recording.Count - 1);
 			return maxLength >= 0 && t.Length > maxLength ? t.Substring(0, maxLength) : t;
 		}
@@ -159,12 +169,22 @@ namespace UnityEngine
 		internal static void PushOffset(Vector2 by)
 		{
 			offsets.Push(offset);
+			clips.Push(clip);
 			offset += by;
+		}
+
+		/// <summary>As PushOffset, and later controls are clipped to that size from there (a group or an area).</summary>
+		internal static void PushOffset(Vector2 by, Vector2 size)
+		{
+			PushOffset(by);
+			float x = Math.Max(clip.x, offset.x), y = Math.Max(clip.y, offset.y);
+			clip = new Rect(x, y, Math.Max(0, Math.Min(clip.xMax, offset.x + size.x) - x), Math.Max(0, Math.Min(clip.yMax, offset.y + size.y) - y));
 		}
 
 		internal static void PopOffset()
 		{
 			if (offsets.Count > 0) offset = offsets.Pop();
+			if (clips.Count > 0) clip = clips.Pop();
 		}
 
 		#endregion
@@ -246,7 +266,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Later controls are placed relative to the group's corner until EndGroup.</summary>
-		public static void BeginGroup(Rect position) { PushOffset(new Vector2(position.x, position.y)); }
+		public static void BeginGroup(Rect position) { PushOffset(new Vector2(position.x, position.y), new Vector2(position.width, position.height)); }
 		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position); }
 		public static void EndGroup() { PopOffset(); }
 

@@ -67,6 +67,7 @@ namespace UnityEngine
 			Vector2 size = style.CalcSize(content);
 			float w = size.x;
 			if (!g.horizontal && style.stretchWidth && style.fixedWidth <= 0 && g.Room > 0) w = g.Room;
+			if (style.wordWrap && g.Room > 0 && w > g.Room) w = g.Room;
 			w = Option(options, GUILayoutOption.Kind.Width, w);
 			w = Option(options, GUILayoutOption.Kind.MinWidth, w);
 			float h = Has(options, GUILayoutOption.Kind.Height) ? Option(options, GUILayoutOption.Kind.Height, 0) : style.CalcHeight(content, w);
@@ -138,7 +139,7 @@ namespace UnityEngine
 		public static void BeginArea(Rect screenRect) { BeginArea(screenRect, GUIStyle.none); }
 		public static void BeginArea(Rect screenRect, GUIStyle style)
 		{
-			GUI.PushOffset(new Vector2(screenRect.x, screenRect.y));
+			GUI.PushOffset(new Vector2(screenRect.x, screenRect.y), new Vector2(screenRect.width, screenRect.height));
 			groups.Push(new Group(false, 0, 0, screenRect.width) { isArea = true });
 		}
 		/// <summary>Closes the innermost area (and any group left open in it).</summary>

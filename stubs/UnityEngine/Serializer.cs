@@ -224,7 +224,9 @@ namespace UnityEngine
 			object target = existing;
 			if (target == null)
 			{
-				target = t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true);
+				// a class without a parameterless constructor is made as Unity's serializer makes it, without one
+				target = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 				if (IsValueClass(t)) ApplyDefaults(target, 1);
 			}
 			FillObject(target, v, context);

@@ -1,7 +1,7 @@
 // Part of the stand-in for the Unity engine: a web request (Unity's WWW), done for real with HttpClient. The setting
 // STUB_HOSTS="name=127.0.0.1:port,..." sends requests for a host name the code uses to a server on this machine (over
 // plain http); a host without a mapping cannot be resolved, as without a network. The request starts at once; the first
-// time the program looks at it (isDone, text, error...) the stand-in waits for the answer, so it arrives within a frame.
+// time the program looks at it (isDone, text, error...) the stand-in waits for the answer, so it arrives by the next frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +22,7 @@ namespace UnityEngine
 		string failure;
 		Dictionary<string, string> headers = new Dictionary<string, string>();
 		bool finished;
+		readonly int startFrame = Time.frameCount;
 
 		/// <summary>A GET request.</summary>
 		public WWW(string url) : this(url, null, (IEnumerable<KeyValuePair<string, string>>)null) { }
@@ -96,7 +97,8 @@ namespace UnityEngine
 			finished = true;
 		}
 
-		public bool isDone { get { Finish(); return true; } }
+		/// <summary>False in the frame the request starts (as in Unity, no answer comes within that frame).</summary>
+		public bool isDone { get { if (Time.frameCount == startFrame) return false; Finish(); return true; } }
 		/// <summary>Null on success; else the failure, or the status code and reason of an answer other than 2xx (e.g. "401 Unauthorized").</summary>
 		public string error { get { Finish(); return failure; } }
 		public byte[] bytes { get { Finish(); return body; } }

@@ -58,12 +58,13 @@ namespace Dialogue {
 
 		/// <summary>
 		/// Runs the commands in order and stops at the first that returns false (a jump, or a
-		/// predicate that fails); true when all went on.
+		/// predicate that fails); true when all went on. A condition that had an error holds none
+		/// (null) in its place, which is not run.
 		/// </summary>
 		public bool Run(Conversation state)
 		{
 			foreach (IScriptCommand command in operands) {
-				if (!command.Run(state)) {
+				if (command != null && !command.Run(state)) {
 					return false;
 				}
 			}
