@@ -46,7 +46,8 @@ public static class Host
 			case "hold": GUI.Hold(int.Parse(words[1])); Input.PressMouse(0); break;
 			case "release": GUI.Release(); Input.ReleaseMouse(0); break;
 			case "mouse":
-				Input.SetMousePosition(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0));
+				// The screen's coordinates, as printed (y from the top); the engine counts y from the bottom.
+				Input.SetMousePosition(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), UnityEngine.Screen.height - float.Parse(words[2], CultureInfo.InvariantCulture), 0));
 				break;
 			case "hit":
 				Physics.hitName = line.Trim().Substring(4).Trim();

@@ -23,14 +23,14 @@ public class CampaignTests
 	static void PlayCard(CardID id)
 	{
 		Game.Do("hold " + (Game.Find(Header(id)) - 3));
-		Game.Do("mouse 911 441");
+		Game.Do("mouse 911 327");
 		Game.Do("release");
 	}
 
 	/// <summary>Clicks at a point of the GUI screen (y from the top) on a map object, as a mouse click there.</summary>
 	static void ClickMap(float x, float y, string objectName)
 	{
-		Game.Do("mouse " + x + " " + (Screen.height - y));
+		Game.Do("mouse " + x + " " + y);
 		Game.Do("hit " + objectName);
 	}
 
@@ -234,6 +234,7 @@ public class CampaignTests
 		Region fata = dc.GetRegion(RegionID.FATA);
 		fata.armies = 2;
 		fata.rebels = 1;
+		Engine.Step();
 		NextRoundToNewspaper();
 		Assert.Equal(1, fata.armies);
 		Assert.Equal(1, fata.rebelsKilled);
@@ -262,9 +263,10 @@ public class CampaignTests
 		NewCampaign(true);
 		string tutorial = Local.STR["Tutorial_Region_Intro"];
 		Game.Control(tutorial);
+		float timeLeft = dc.timeLeftPercentile;
 		Engine.Run(200);
 		Assert.Equal("Region", Game.scene);
-		Assert.Equal(1f, dc.timeLeftPercentile);
+		Assert.Equal(timeLeft, dc.timeLeftPercentile);
 		Game.Do("click " + (Game.Find(tutorial) + 1));
 		Assert.Equal(-1, Game.Find(tutorial));
 		Engine.Run(150);

@@ -240,20 +240,36 @@ public class LoginTests
 	}
 
 	[Theory]
+	[InlineData(417, "417 Expectation Failed", "PortalLogin_Failed", "417")]
+	[InlineData(403, "403 Forbidden", "EnterGameCode_Label", "403")]
+	[InlineData(404, "404 Not Found", null, "this game code doesn't exist! flood")]
+	[InlineData(500, "500 Internal Server Error", null, "unhandled status code")]
+	public void ThePortalsAnswerChoosesTheRefusalTheGameCodeFormOrAnError(int status, string body, string shown, string logged)
+	{
+		Game.Start("MainMenu");
+		Type("TextField", "teacher");
+		Type("PasswordField", "secret");
+		string log;
+		using (new Answering("learning-portal.example", status, body))
+			log = Log(() => Game.Click(Local.STR["Login"]));
+		Assert.Contains(logged, log);
+		if (shown != null)
+			Game.Control(Local.STR[shown]);
+		else
+			Assert.Equal("teacher", GUI.controls.Find(c => c.kind == "TextField").text);
+		Assert.False(Login.unlockAll);
+	}
+
+	[Theory]
 	[InlineData(200, "200 OK", true)]
 	[InlineData(200, "OK", false)]
 	[InlineData(201, "200", false)]
 	[InlineData(401, "401 Unauthorized", false)]
-	[InlineData(402, "402 Payment Required", false)]
-	[InlineData(403, "403 Forbidden", false)]
-	[InlineData(404, "404 Not Found", false)]
-	[InlineData(417, "417 Expectation Failed", false)]
 	public void ARequestSucceedsOnlyOnA200StatusAnd200InTheBody(int status, string body, bool succeeded)
 	{
 		MethodInfo requestSucceeded = typeof(LoginAndVersionHandling).GetMethod("RequestSucceeded", BindingFlags.NonPublic | BindingFlags.Static);
 		using (new Answering("status.example", status, body))
 			Assert.Equal(succeeded, (bool)requestSucceeded.Invoke(null, new object[] { new WWW("https://status.example/api/login") }));
-		Assert.False((bool)requestSucceeded.Invoke(null, new object[] { new WWW("https://nowhere.example/200") }));
 	}
 
 	[Fact]

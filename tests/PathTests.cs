@@ -160,7 +160,7 @@ public class PathTests
 
 	static Vector3 Click(float x, float y)
 	{
-		Game.Do(string.Format("mouse {0} {1}", x, y));
+		Game.Do(string.Format("mouse {0} {1}", x, Screen.height - y));
 		Vector3 point;
 		HeightFinder.get.GetMesh().GetPointFromRay(CameraController.main.ScreenPointToRay(Input.mousePosition), out point);
 		Game.Do("hit Floor");

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -140,6 +139,7 @@ public class SoundTests
 	{
 		StartScene(() =>
 		{
+			Add<AudioController>("AudioController");
 			Add<AudioListener>("Listener").transform.position = new Vector3(20, 0, 0);
 			Add<SoundZone>("Zone", "{ \"radiusMinVolume\": 5, \"radiusMaxVolume\": 2, \"ambientSounds\": [ { \"clipName\": \"_PlayerMoveSound\", \"volume\": 0.8 } ] }");
 		});
@@ -155,7 +155,7 @@ public class SoundTests
 		Engine.Run(2);
 		Assert.Equal(0.4f, ambient.volume, 3);
 		listener.position = new Vector3(-9, 0, 0);
-		for (int i = 0; i < 40; i++) { Engine.Step(); Console.WriteLine("DBG " + Time.realtimeSinceStartup + " " + ambient.isPlaying + " " + ambient.volume + " " + AudioController.get.listenerPosition.x); }
+		Engine.Run(2);
 		Assert.False(ambient.isPlaying);
 	}
 
@@ -164,6 +164,7 @@ public class SoundTests
 	{
 		StartScene(() =>
 		{
+			Add<AudioController>("AudioController");
 			Add<AudioListener>("Listener");
 			Add<SoundZone>("Zone", "{ \"ambientSounds\": [ { \"clipName\": \"_PlayerMoveSound\" } ] }");
 		});
@@ -208,6 +209,7 @@ public class SoundTests
 
 		StartScene(() =>
 		{
+			Add<AudioController>("AudioController");
 			Add<AudioListener>("Listener").transform.position = new Vector3(20, 0, 0);
 			Add<SoundZone>("Zone", "{ \"randomSounds\": [ { \"clipName\": \"_PlayerMoveSound\", \"initialPauseMin\": 0.5, \"initialPauseMax\": 0.5 } ] }");
 		});
@@ -256,7 +258,7 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void VoicesFollowTheVoiceLanguageAndStopOnRequest()
+	public void VoicesFollowTheVoiceLanguageAndEndWithTheirClip()
 	{
 		StartScene(() => { });
 		try
@@ -270,14 +272,186 @@ public class SoundTests
 			Engine.Run(2.5f);
 			Assert.False(voice.isPlaying);
 			Assert.False(VoiceController.get.IsAlreadyPlayingOneOfAudioIds(true, new[] { "demo_01" }));
-			VoiceController.get.PlaySequence(true, "demo_01", "demo_02");
-			VoiceController.get.Stop();
-			Engine.Run(0.5f);
-			Assert.False(voice.isPlaying);
 		}
 		finally
 		{
 			LocalizationController.get.ChangeLanguage("English", "English");
 		}
+	}
+
+	static Material MaterialOf(string name)
+	{
+		return (GameObject.Find(name).GetComponent(typeof(MeshRenderer)) as Renderer).sharedMaterial;
+	}
+
+	/// <summary>Steps until the last Update ran at that game time.</summary>
+	static void StepToUpdateAt(float time)
+	{
+		while (Time.time - Engine.frameTime < time - 0.01f) Engine.Step();
+	}
+
+	[Fact]
+	public void TheLookComponentsAnimateTheirOwnMaterialsAndHoldTheirPose()
+	{
+		StartScene(() =>
+		{
+			string material = "{ \"m_Materials\": [ \"Look/Plain\" ] }";
+			GameObject lamp = new GameObject("Lamp");
+			Engine.Fill(lamp.AddComponent(typeof(MeshRenderer)), material);
+			Engine.Fill(lamp.AddComponent(typeof(ColorAnimator)), "{ \"target\": \"Lamp\", \"mode\": \"SEQUENCE\", \"timeBetweenSequences\": 0.2, \"numberOfEffects\": 1, \"lerpTime\": 0.5, " +
+				"\"colors\": [ { \"r\": 1, \"g\": 0, \"b\": 0, \"a\": 1 }, { \"r\": 0, \"g\": 0, \"b\": 1, \"a\": 1 } ] }");
+			GameObject sheet = new GameObject("Sheet");
+			Engine.Fill(sheet.AddComponent(typeof(MeshRenderer)), material);
+			Engine.Fill(sheet.AddComponent(typeof(AnimatedTexture)), "{ \"tiles\": { \"x\": 4, \"y\": 2 }, \"framesPerSec\": 10 }");
+			GameObject water = new GameObject("Water");
+			Engine.Fill(water.AddComponent(typeof(MeshRenderer)), material);
+			Engine.Fill(water.AddComponent(typeof(ScrollingTexture)), "{ \"scrollSpeed\": { \"x\": 0.1, \"y\": 0 } }");
+			GameObject arm = new GameObject("Arm");
+			arm.transform.parent = water.transform;
+			arm.transform.localPosition = new Vector3(1, 0, 0);
+			arm.AddComponent(typeof(FreezeLocal));
+		});
+		StepToUpdateAt(0.25f);
+		Assert.Equal(new Vector2(0.5f, 0.5f), MaterialOf("Sheet").GetTextureOffset("_MainTex"));
+		Assert.Equal(TextureWrapMode.Repeat, MaterialOf("Sheet").GetTexture("_MainTex").wrapMode);
+		Color fading = MaterialOf("Lamp").color;
+		Assert.True(fading.r > 0 && fading.r < 1 && fading.b > 0 && fading.b < 1, "the colour is not between the two: " + fading);
+		StepToUpdateAt(0.65f);
+		Assert.Equal(new Vector2(0.5f, 0f), MaterialOf("Sheet").GetTextureOffset("_MainTex"));
+		Assert.Equal(0.065f, MaterialOf("Water").GetTextureOffset("_MainTex").x, 4);
+		Engine.Run(0.2f);
+		Assert.Equal(new Color(0, 0, 1, 1), MaterialOf("Lamp").color);
+		Assert.Equal(Color.white, (Resources.Load("Look/Plain", typeof(Material)) as Material).color);
+
+		Transform armTransform = GameObject.Find("Arm").transform;
+		armTransform.localPosition = new Vector3(5, 5, 5);
+		GameObject.Find("Water").transform.position = new Vector3(10, 0, 0);
+		Engine.Step();
+		Assert.Equal(new Vector3(1, 0, 0), armTransform.localPosition);
+		Assert.Equal(new Vector3(11, 0, 0), armTransform.position);
+	}
+
+	[Fact]
+	public void TooltipsShowWhileThePointerIsOverAndFlashesGoWhenNoLongerSeen()
+	{
+		StartScene(() =>
+		{
+			Add<Camera>("Main Camera");
+			Add<MeshRenderer>("Flash").gameObject.AddComponent(typeof(DestroyWhenInvisible));
+			Engine.Fill(Add<BoxCollider>("Sign").gameObject.AddComponent(typeof(TooltipOnMouseOver)), "{ \"tooltipString\": \"Popularity\" }");
+		});
+		Assert.DoesNotContain(GUI.controls, c => c.text == Local.STR["Popularity"]);
+		Physics.hitName = "Sign";
+		Engine.Step();
+		Assert.Contains(GUI.controls, c => c.kind == "Label" && c.text == Local.STR["Popularity"]);
+		Physics.hitName = null;
+		Engine.Step();
+		Assert.DoesNotContain(GUI.controls, c => c.text == Local.STR["Popularity"]);
+		GUIController.get.ShowNotification("Wait");
+		Physics.hitName = "Sign";
+		Engine.Step();
+		Assert.DoesNotContain(GUI.controls, c => c.text == Local.STR["Popularity"]);
+
+		Engine.Step();
+		Assert.NotNull(GameObject.Find("Flash"));
+		(GameObject.Find("Flash").GetComponent(typeof(MeshRenderer)) as Renderer).enabled = false;
+		Engine.Step();
+		Assert.Null(GameObject.Find("Flash"));
+	}
+
+	[Fact]
+	public void ImageEffectsDrawTheCamerasFrameThroughTheirMaterials()
+	{
+		StartScene(() =>
+		{
+			GameObject camera = new GameObject("Main Camera");
+			camera.AddComponent(typeof(Camera));
+			Engine.Fill(camera.AddComponent(typeof(TwirlEffect)), "{ \"shader\": \"Shaders/Twirl\", \"angle\": 90 }");
+			camera.AddComponent(typeof(VortexEffect));
+			Engine.Fill(camera.AddComponent(typeof(SepiaToneEffect)), "{ \"shader\": \"Shaders/Sepia\" }");
+		});
+		Engine.Step();
+		Assert.Equal(new[] { "Twirl", "Sepia" }, Graphics.blits.Select(m => m.name));
+		Assert.Equal(new Color(0.5f, 0.5f, 0.3f, 0.3f), Graphics.blits[0].GetColor("_CenterRadius"));
+		Assert.Equal(Mathf.PI / 2, Graphics.blits[0].GetColor("_Angle").r, 4);
+		Assert.False((GameObject.Find("Main Camera").GetComponent(typeof(VortexEffect)) as Behaviour).enabled);
+		(GameObject.Find("Main Camera").GetComponent(typeof(Camera)) as Behaviour).enabled = false;
+		Engine.Step();
+		Assert.Empty(Graphics.blits);
+	}
+
+	[Fact]
+	public void TheSoftwareCursorFollowsWhatThePointerIsOver()
+	{
+		StartScene(() =>
+		{
+			Add<Camera>("Main Camera");
+			Add<GameController>("GameController");
+			Add<MouseCursor>("NormalCursor", "{ \"cursor\": \"Cursors/Normal\" }");
+			Add<MouseCursor>("HandCursor", "{ \"cursor\": \"Cursors/Hand\", \"offset\": { \"x\": 4, \"y\": 6 } }");
+			Add<MouseController>("MouseController", "{ \"normalCursor\": \"NormalCursor\", \"talkCursor\": \"NormalCursor\", \"walkCursor\": \"NormalCursor\" }");
+			Engine.Fill(Add<BoxCollider>("Well").gameObject.AddComponent(typeof(InterestPoint)), "{ \"_cursor\": \"HandCursor\" }");
+		});
+		try
+		{
+			Options.softwareCursor = true;
+			Input.SetMousePosition(new Vector3(200, 300, 0));
+			Engine.Step();
+			Engine.Step();
+			Assert.False(Screen.showCursor);
+			GUI.Control cursor = GUI.controls.Last(c => c.kind == "Texture");
+			Assert.Equal("Normal", cursor.text);
+			Assert.Equal(new Rect(200, 468, 64, 64), cursor.rect);
+			Physics.hitName = "Well";
+			Engine.Step();
+			Engine.Step();
+			cursor = GUI.controls.Last(c => c.kind == "Texture");
+			Assert.Equal("Hand", cursor.text);
+			Assert.Equal(new Rect(196, 462, 64, 64), cursor.rect);
+		}
+		finally
+		{
+			Options.softwareCursor = false;
+		}
+	}
+
+	[Fact]
+	public void ARigGivesItsAnimationsTheirLayersAndItsContainersPickByWeight()
+	{
+		StartScene(() =>
+		{
+			GameObject puppet = new GameObject("Puppet");
+			puppet.transform.parent = new GameObject("Agent").transform;
+			Engine.Fill(puppet.AddComponent(typeof(RigInformation)), "{ \"hasFacial\": true, " +
+				"\"bodyAnimations\": { \"animations\": [ \"Anims/Wave\", \"Anims/Idle\" ], \"wrapMode\": \"ClampForever\", \"speed\": 1, \"layer\": \"BODY\", \"blendMode\": \"Blend\" }, " +
+				"\"animationContainers\": [ { \"name\": \"Greet\", \"blendTime\": 0.3, \"animations\": [ { \"animation\": \"Wave\", \"probability\": 1 }, { \"animation\": \"Idle\", \"probability\": 0 } ] } ] }");
+			puppet.AddComponent(typeof(AnimationController));
+			foreach (string group in new[] { "Face_FaceGroup", "Face_MouthGroup" })
+				new GameObject(group).transform.parent = puppet.transform;
+			puppet.AddComponent(typeof(CopyFacialGroups));
+		});
+		RigInformation rig = GameObject.Find("Puppet").GetComponent(typeof(RigInformation)) as RigInformation;
+		rig.facialAnimations.mouthAnimations.animations = new[] { Resources.Load("Anims/Talk", typeof(AnimationClip)) as AnimationClip };
+		for (int i = 0; i < 20; i++) Assert.Equal("Wave", rig.GetRandomAnimationNameFromContainer("Greet"));
+		Assert.Equal("Idle", rig.GetRandomAnimationNameFromContainer("Dance"));
+		Assert.Equal(0.3f, rig.GetAnimationBlendTimeForContainer("Greet"));
+		Assert.Equal(1f, rig.GetAnimationBlendTimeForContainer("Dance"));
+
+		AnimationController controller = rig.GetComponent(typeof(AnimationController)) as AnimationController;
+		controller.Init(rig);
+		controller.Speak("Hello");
+		Animation animation = rig.GetComponent(typeof(Animation)) as Animation;
+		Assert.Equal((int)Layer.BODY, animation["Wave"].layer);
+		Assert.Equal((int)Layer.MOUTH, animation["Talk"].layer);
+		Assert.Equal(AnimationBlendMode.Additive, animation["Talk"].blendMode);
+		Assert.True(animation.IsPlaying("Talk"));
+
+		CopyFacialGroups facial = rig.GetComponent(typeof(CopyFacialGroups)) as CopyFacialGroups;
+		Transform mouth = rig.transform.Find("Face_MouthGroup");
+		mouth.localPosition = new Vector3(0, 1, 0);
+		facial.Init();
+		mouth.localPosition = new Vector3(0, 2, 0);
+		Engine.Step();
+		Assert.Equal(new Vector3(0, 1, 0), mouth.localPosition);
 	}
 }

@@ -35,18 +35,18 @@ public class StorageTests : IDisposable
 	}
 
 	// Engine.Reset destroyed the last engine while Storage kept its location: start from none, as a new program does.
+	// FILE is then what the desktop player auto-detects at the first operation; DATABASE is chosen.
 	static void SetLocation(StorageLocation location)
 	{
 		typeof(Storage).GetField("_location", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, StorageLocation.AUTO_DETECT);
-		if (location != StorageLocation.AUTO_DETECT) Storage.location = location;
+		if (location == DATABASE) Storage.location = location;
 	}
 
-	static void Use(StorageLocation location, string scene = "Help")
+	static void Use(StorageLocation location)
 	{
-		Game.Start(scene);
+		Game.Start("Help");
 		SetLocation(location);
 	}
-
 
 	void Execute(StorageOperation.Operation o, int frames = 5)
 	{
@@ -109,6 +109,7 @@ public class StorageTests : IDisposable
 		Use(location);
 		Create(location, NewProfile());
 		Refused(new StorageOperation.ProfileIsUnique(name), Local.STR["ProfileIsUnique0"]);
+		Assert.Equal(location, Storage.location);
 		if (location == FILE) Assert.True(File.Exists(Path.Combine("Storage", "Profiles", name, "Profile.data")));
 		else Refused(new StorageOperation.CreateProfile(NewProfile()), Local.STR["CreateProfile0"]);
 	}
@@ -332,8 +333,9 @@ public class StorageTests : IDisposable
 			foreach (string secret in new[] { "YOUR_SECRET_KEY", "ANOTHER_KEY" })
 			{
 				string hash = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(signed + secret))).ToLowerInvariant();
-				FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> {
-					{ "productid", "" }, { "command", "ProfileIsUnique" }, { "profile_name", name }, { "hash", hash } });
+				FormUrlEncodedContent form = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("productid", ""),
+					new KeyValuePair<string, string>("command", "ProfileIsUnique"), new KeyValuePair<string, string>("profile_name", name),
+					new KeyValuePair<string, string>("hash", hash) });
 				HttpResponseMessage answer = await client.PostAsync("http://" + address + "/portalstorage/ph-tbdstorage.php", form);
 				string reply = await answer.Content.ReadAsStringAsync();
 				Assert.Equal(secret == "YOUR_SECRET_KEY" ? "BOOL\n1\nARRAY 1\n1" : "ERROR\nInvalid signature", reply);
