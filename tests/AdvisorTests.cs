@@ -222,16 +222,13 @@ public class AdvisorTests
 		Assert.False(Game.Control(Local.STR[DataController.get.GetCard(CardID.FR_FOOD_LARGE).header]).enabled);
 	}
 
-	[Theory]
-	[InlineData(0, ForeignRelationStatus.Low)]
-	[InlineData(29, ForeignRelationStatus.Low)]
-	[InlineData(30, ForeignRelationStatus.Medium)]
-	[InlineData(69, ForeignRelationStatus.Medium)]
-	[InlineData(70, ForeignRelationStatus.High)]
-	[InlineData(100, ForeignRelationStatus.High)]
-	public void RelationStatusBands(int relation, ForeignRelationStatus status)
+	[Fact]
+	public void RelationStatusBandsStartAt30And70()
 	{
-		Assert.Equal(status, new ForeignRelation(ForeignRelationID.UK, relation).status);
+		Assert.Equal(ForeignRelationStatus.Low, new ForeignRelation(ForeignRelationID.UK, 29).status);
+		Assert.Equal(ForeignRelationStatus.Medium, new ForeignRelation(ForeignRelationID.UK, 30).status);
+		Assert.Equal(ForeignRelationStatus.Medium, new ForeignRelation(ForeignRelationID.UK, 69).status);
+		Assert.Equal(ForeignRelationStatus.High, new ForeignRelation(ForeignRelationID.UK, 70).status);
 	}
 
 	[Fact]

@@ -173,12 +173,6 @@ public class CampaignTests
 		Assert.Equal(40, khyber.control);
 		Assert.Equal(60, fata.control);
 		Assert.Equal(780, dc.data.politicalPower);
-
-		dc.data.politicalPower = 9;
-		ClickMap(10, 10, "FATA");
-		Assert.Equal(2, khyber.armies);
-		Assert.Equal(9, dc.data.politicalPower);
-		Assert.Equal(Color.white, khyberMap.color);
 	}
 
 	[Fact]

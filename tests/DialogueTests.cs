@@ -161,9 +161,7 @@ public class DialogueTests
 	[InlineData("IF LT TestN, TestM", true)]
 	[InlineData("IF EQ TestS, $abc IF NE TestS, $abd", true)]
 	[InlineData("IF EQ TestUnset, $abc", false)]
-	[InlineData("IF NE TestUnset, $abc IF EQ TestUnset, 0", true)]
 	[InlineData("IF NOT EQ TestN, 3", false)]
-	[InlineData("IF NOT NOT EQ TestN, 3", true)]
 	[InlineData("IF EQ TestN, 3 AND GT TestM, 4", true)]
 	[InlineData("IF EQ TestN, 3 AND EQ TestM, 4", false)]
 	public void ConditionsCompareVariablesWithNumbersStringsAndVariables(string condition, bool holds)

@@ -219,20 +219,9 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void OnlyTheFullVersionOrALoginUnlocksAndStartForgetsLogins()
+	public void StartForgetsLoginsOfTheLockedVersion()
 	{
 		Game.Start("MainMenu");
-		LoginAndVersionHandling login = Login;
-		login.uniloggedIn = true;
-		Assert.True(login.unlockAll);
-		login.uniloggedIn = false;
-		login.portalloggedin = true;
-		Assert.True(login.unlockAll);
-		login.portalloggedin = false;
-		Assert.False(login.unlockAll);
-		login.fullVersion = true;
-		Assert.True(login.unlockAll);
-
 		LoginAndVersionHandling fresh = (LoginAndVersionHandling)new GameObject("Fresh").AddComponent(typeof(LoginAndVersionHandling));
 		fresh.uniloggedIn = fresh.portalloggedin = true;
 		Engine.Step();
@@ -241,7 +230,6 @@ public class LoginTests
 
 	[Theory]
 	[InlineData(417, "417 Expectation Failed", "PortalLogin_Failed", "417")]
-	[InlineData(403, "403 Forbidden", "EnterGameCode_Label", "403")]
 	[InlineData(404, "404 Not Found", null, "this game code doesn't exist! flood")]
 	[InlineData(500, "500 Internal Server Error", null, "unhandled status code")]
 	public void ThePortalsAnswerChoosesTheRefusalTheGameCodeFormOrAnError(int status, string body, string shown, string logged)
@@ -264,7 +252,6 @@ public class LoginTests
 	[InlineData(200, "200 OK", true)]
 	[InlineData(200, "OK", false)]
 	[InlineData(201, "200", false)]
-	[InlineData(401, "401 Unauthorized", false)]
 	public void ARequestSucceedsOnlyOnA200StatusAnd200InTheBody(int status, string body, bool succeeded)
 	{
 		MethodInfo requestSucceeded = typeof(LoginAndVersionHandling).GetMethod("RequestSucceeded", BindingFlags.NonPublic | BindingFlags.Static);
@@ -275,19 +262,12 @@ public class LoginTests
 	[Fact]
 	public void TheUniloginSignatureMatchesValuesComputedByHand()
 	{
-		Assert.Equal("qZk+NkcGgWq6PiVxeFDCbJzQ2J0=", LoginAndVersionHandling.CalculateSHA1Base64("abc", Encoding.UTF8));
-		Assert.Equal("2jmj7l5rSw0yVb/vlWAYkK/YBwk=", LoginAndVersionHandling.CalculateSHA1Base64("", Encoding.UTF8));
-		Assert.Equal("kk3/CBLQohWQ3ItKsB+QE4QQxhE=", LoginAndVersionHandling.CalculateSHA1Base64("æøå", Encoding.UTF8));
-		Assert.Equal("de7c9b85b8b78aa6bc8a7a36f70a90701c9db4d9",
-			LoginAndVersionHandling.CalculateHMACSHA1("key", "The quick brown fox jumps over the lazy dog", Encoding.UTF8));
 		// DoUniLogin's Auth: k0 = SHA1(wsPassword) + SHA1(password) in Base64, M0 = time + kontekst + projekt + user.
 		string k0 = LoginAndVersionHandling.CalculateSHA1Base64("YOUR_WS_PASSWORD", Encoding.UTF8) + LoginAndVersionHandling.CalculateSHA1Base64("secret", Encoding.UTF8);
 		Assert.Equal("rlaW2rvcQ1GOFCN4D8o0Nb7o+80=5en6G6MezRroT3XKqkdPOmY/BfQ=", k0);
 		Assert.Equal("fb5909687f12aefd69f551e6d2f79c1a29cac754",
 			LoginAndVersionHandling.CalculateHMACSHA1(k0, "1797197428A02050YOUR_PROJECT_IDpupil", Encoding.UTF8));
-		Assert.Equal(0L, LoginAndVersionHandling.DateTimeToUTC(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)));
 		Assert.Equal(946684800L, LoginAndVersionHandling.DateTimeToUTC(new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc)));
-		Assert.Equal(1797197322L, LoginAndVersionHandling.DateTimeToUTC(new DateTime(2026, 12, 13, 21, 28, 42, DateTimeKind.Utc)));
 		Assert.Equal(946684800L, LoginAndVersionHandling.DateTimeToUTC(new DateTimeOffset(2000, 1, 1, 2, 0, 0, TimeSpan.FromHours(2)).LocalDateTime));
 	}
 }

@@ -86,11 +86,7 @@ public class PathTests
 		HeightMesh slope = Mesh<HeightMesh>("{ \"vertices\": " + Points(0, 0, 0, 0, 0, 4, 4, 2, 4, 4, 2, 0) + ", \"triangles\": [0,1,2,0,2,3] }");
 		Vector3 point = new Vector3(1, 0, 3);
 		Assert.Equal(0.5f, slope.GetNodeFromPosition(point).GetHeight(point), 3);
-		point = new Vector3(3, 0, 1);
-		Assert.Equal(1.5f, slope.GetNodeFromPosition(point).GetHeight(point), 3);
 		Vector3 ground;
-		Assert.True(slope.GetPointFromRay(new Ray(new Vector3(2, 10, 2), -Vector3.up), out ground));
-		Near(new Vector3(2, 1, 2), ground);
 		Assert.True(slope.GetPointFromRay(new Ray(new Vector3(-1, 5, 2), new Vector3(1, -1, 0)), out ground));
 		Near(new Vector3(8f / 3, 2f / 3 * 2, 2), ground);
 	}

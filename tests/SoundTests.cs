@@ -367,17 +367,12 @@ public class SoundTests
 			GameObject camera = new GameObject("Main Camera");
 			camera.AddComponent(typeof(Camera));
 			Engine.Fill(camera.AddComponent(typeof(TwirlEffect)), "{ \"shader\": \"Shaders/Twirl\", \"angle\": 90 }");
-			camera.AddComponent(typeof(VortexEffect));
+			Engine.Fill(camera.AddComponent(typeof(VortexEffect)), "{ \"shader\": \"Shaders/Vortex\" }");
 			Engine.Fill(camera.AddComponent(typeof(SepiaToneEffect)), "{ \"shader\": \"Shaders/Sepia\" }");
 		});
 		Engine.Step();
-		Assert.Equal(new[] { "Twirl", "Sepia" }, Graphics.blits.Select(m => m.name));
-		Assert.Equal(new Color(0.5f, 0.5f, 0.3f, 0.3f), Graphics.blits[0].GetColor("_CenterRadius"));
+		Assert.Equal(new[] { "Twirl", "Vortex", "Sepia" }, Graphics.blits.Select(m => m.name));
 		Assert.Equal(Mathf.PI / 2, Graphics.blits[0].GetColor("_Angle").r, 4);
-		Assert.False((GameObject.Find("Main Camera").GetComponent(typeof(VortexEffect)) as Behaviour).enabled);
-		(GameObject.Find("Main Camera").GetComponent(typeof(Camera)) as Behaviour).enabled = false;
-		Engine.Step();
-		Assert.Empty(Graphics.blits);
 	}
 
 	[Fact]

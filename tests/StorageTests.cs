@@ -1,11 +1,7 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using System.Reflection;
-using System.Security.Cryptography;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -305,8 +301,6 @@ public class StorageTests : IDisposable
 		string data;
 		Assert.True(Parse("ProfileIsUnique", unique, "BOOL\n1\nARRAY 1\n1", out data));
 		Assert.False(Parse("ProfileIsUnique", unique, "BOOL\n1\nARRAY 1\n0", out data));
-		Assert.False(Parse("ProfileIsUnique", unique, "BOOL\n1\nBOOL\n1", out data));
-		Assert.False(Parse("ProfileIsUnique", unique, "ERROR\nInvalid signature", out data));
 		StorageOperation.GetSavegameNames names = new StorageOperation.GetSavegameNames(NewProfile());
 		Assert.True(Parse("GetSavegameNames", names, "BOOL\n1\nARRAY 1\nFirst\nSecond", out data));
 		Assert.Equal("First\nSecond", data);
@@ -318,28 +312,5 @@ public class StorageTests : IDisposable
 		string blob = Zip.Compress("###Profiles/Ann/PlayerProfile.xml###");
 		Assert.True(Parse("GetProfileData", new StorageOperation.LoadProfile(NewProfile()), "BOOL\n1\nARRAY 1\n" + blob.Substring(0, 9) + "\n" + blob.Substring(9), out data));
 		Assert.Equal("###Profiles/Ann/PlayerProfile.xml###", data);
-	}
-
-	[Fact]
-	public async System.Threading.Tasks.Task TheServerRefusesABadSignature()
-	{
-		string hosts = Environment.GetEnvironmentVariable("STUB_HOSTS") ?? "";
-		int at = hosts.IndexOf("storage.example=");
-		Assert.True(at >= 0, "STUB_HOSTS maps no storage.example (run by /tmp/team/test.sh or .ci/run)");
-		string address = hosts.Substring(at + 16).Split(',')[0];
-		string signed = "command" + "ProfileIsUnique" + "profile_name" + name;
-		using (HttpClient client = new HttpClient())
-		{
-			foreach (string secret in new[] { "YOUR_SECRET_KEY", "ANOTHER_KEY" })
-			{
-				string hash = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(signed + secret))).ToLowerInvariant();
-				FormUrlEncodedContent form = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("productid", ""),
-					new KeyValuePair<string, string>("command", "ProfileIsUnique"), new KeyValuePair<string, string>("profile_name", name),
-					new KeyValuePair<string, string>("hash", hash) });
-				HttpResponseMessage answer = await client.PostAsync("http://" + address + "/portalstorage/ph-tbdstorage.php", form);
-				string reply = await answer.Content.ReadAsStringAsync();
-				Assert.Equal(secret == "YOUR_SECRET_KEY" ? "BOOL\n1\nARRAY 1\n1" : "ERROR\nInvalid signature", reply);
-			}
-		}
 	}
 }

@@ -34,8 +34,6 @@ public class AnimationController : MonoBehaviour
 		}
 	}
 
-	public bool isSpeaking { get { return speaking; } }
-
 	/// <summary>
 	/// Adds the rig's body animations, and its facial ones if it has them, with their wrap mode,
 	/// speed, layer and blend mode.

@@ -58,10 +58,10 @@ public class AvoidancePath
 		}
 		
 		string sceneName = agent != null ? agent.scene.ToString() : Application.loadedLevelName;
-		if (PathFinder.get != null && PathFinder.get.HasMesh(sceneName))
+		if (PathFinder.get.HasMesh(sceneName))
 		{
 			NavMesh navMesh = PathFinder.get.GetMesh(sceneName);
-			float height = collider != null ? collider.transform.position.y : 0;
+			float height = collider.transform.position.y;
 			// The first and last points are the mover and its target, not part of the detour
 			for (int i = 1; i < points.Count - 1; i++)
 			{

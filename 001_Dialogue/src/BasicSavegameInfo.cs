@@ -18,14 +18,6 @@ public class BasicSavegameInfo {
 		return other != null && other.name == name;
 	}
 
-	public override bool Equals(object obj) {
-		return Equals(obj as BasicSavegameInfo);
-	}
-
-	public override int GetHashCode() {
-		return name == null ? 0 : name.GetHashCode();
-	}
-
 	public string storageID {
 		get { return "SavegameInfo"; }
 	}

@@ -24,14 +24,6 @@ public class CameraController : MonoBehaviour, IStorable
 		}
 	}
 
-	public static bool exist
-	{
-		get
-		{
-			return instance != null;
-		}
-	}
-
 	void Awake()
 	{
 		// A second copy destroys itself, so the persistent one keeps its state.

@@ -34,10 +34,6 @@ public static class ConvexHull2D
 			// The chain's last point starts the other chain
 			hull.RemoveAt(hull.Count - 1);
 		}
-		if (hull.Count == 0 && sorted.Count > 0)
-		{
-			hull.Add(sorted[0]);
-		}
 		return new Polygon(hull.ToArray());
 	}
 }

@@ -15,6 +15,4 @@ public class CookieCutter : MonoBehaviour
 			}
 			return instance;
 	}	}
-
-	public static bool exist { get { return instance != null; } }
 }

@@ -1,9 +1,7 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
-/// A debug menu, opened and closed with toggleKey, that lists InfoController's variables. While it
-/// is open the system cursor shows.
+/// A debug menu; while it is open the system cursor shows.
 /// </summary>
 [AddComponentMenu("Controllers/Debug Menu")]
 public class DebugMenu : MonoBehaviour
@@ -12,26 +10,10 @@ public class DebugMenu : MonoBehaviour
 	public static DebugMenu get { get { return instance; } }
 	public static bool exist { get { return instance != null; } }
 
-	public KeyCode toggleKey = KeyCode.F12;
 	public bool isOpen;
 
 	void Awake()
 	{
 		instance = this;
-	}
-
-	void Update()
-	{
-		if (Input.GetKeyDown(toggleKey))
-			isOpen = !isOpen;
-	}
-
-	void OnGUI()
-	{
-		if (!isOpen) return;
-		GUILayout.BeginArea(new Rect(10, 10, 400, Screen.height - 20));
-		foreach (DictionaryEntry variable in InfoController.get.variablesCopy)
-			GUILayout.Label(variable.Key + " = " + variable.Value);
-		GUILayout.EndArea();
 	}
 }

@@ -19,13 +19,13 @@ public class HeightNode
 	/// </summary>
 	public bool IsPointInside(Vector3 point)
 	{
-		Vector2 p = new Vector2(point.x, point.z);
+		Vector2 p = Utilities.Vector3ToVector2(point);
 		bool left = false;
 		bool right = false;
 		for (int i = 0; i < 3; i++)
 		{
-			Vector2 a = new Vector2(corners[i].x, corners[i].z);
-			Vector2 b = new Vector2(corners[(i + 1) % 3].x, corners[(i + 1) % 3].z);
+			Vector2 a = Utilities.Vector3ToVector2(corners[i]);
+			Vector2 b = Utilities.Vector3ToVector2(corners[(i + 1) % 3]);
 			float side = Line.Cross(b - a, p - a);
 			left |= side > 1e-4f;
 			right |= side < -1e-4f;
@@ -60,10 +60,6 @@ public class HeightNode
 	public float GetHeight(Vector3 point)
 	{
 		Vector3 normal = Vector3.Cross(corners[1] - corners[0], corners[2] - corners[0]);
-		if (normal.y == 0)
-		{
-			return corners[0].y;
-		}
 		return corners[0].y - (normal.x * (point.x - corners[0].x) + normal.z * (point.z - corners[0].z)) / normal.y;
 	}
 	
@@ -76,12 +72,12 @@ public class HeightNode
 		{
 			return 0;
 		}
-		Vector2 p = new Vector2(point.x, point.z);
+		Vector2 p = Utilities.Vector3ToVector2(point);
 		float best = Mathf.Infinity;
 		for (int i = 0; i < 3; i++)
 		{
-			Vector2 a = new Vector2(corners[i].x, corners[i].z);
-			Vector2 ab = new Vector2(corners[(i + 1) % 3].x, corners[(i + 1) % 3].z) - a;
+			Vector2 a = Utilities.Vector3ToVector2(corners[i]);
+			Vector2 ab = Utilities.Vector3ToVector2(corners[(i + 1) % 3]) - a;
 			float t = ab.sqrMagnitude > 0 ? Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude) : 0;
 			best = Mathf.Min(best, (a + t * ab - p).sqrMagnitude);
 		}

@@ -23,14 +23,6 @@ public class IngameGUI : MonoBehaviour
 		}
 	}
 
-	public static bool exist
-	{
-		get
-		{
-			return instance != null;
-		}
-	}
-
 	#endregion
 
 	void Awake()

@@ -18,10 +18,6 @@ public class ItemController<T> : MonoBehaviour where T : BaseItem, new()
 	/// </summary>
 	protected virtual void Init()
 	{
-		if (items == null)
-		{
-			items = new T[0];
-		}
 		selectedItem = null;
 	}
 	

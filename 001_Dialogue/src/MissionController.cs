@@ -28,7 +28,7 @@ public class MissionController : MonoBehaviour
 
 	public string[] GetMissionList()
 	{
-		return missions.Clone() as string[];
+		return missions;
 	}
 
 	/// <summary>

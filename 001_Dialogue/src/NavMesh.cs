@@ -147,10 +147,6 @@ public class NavMesh : MonoBehaviour
 		if (start == null)
 		{
 			from = GetClosestPoint(from, nodes, out start);
-			if (start == null)
-			{
-				return new NavPath(from, to, true); // An empty mesh
-			}
 			path.Add(from);
 		}
 		
@@ -311,17 +307,17 @@ public class NavMesh : MonoBehaviour
 	/// </summary>
 	private static float Turn(Vector3 a, Vector3 b, Vector3 c)
 	{
-		return Line.Cross(NavNode.Ground(b) - NavNode.Ground(a), NavNode.Ground(c) - NavNode.Ground(a));
+		return Line.Cross(Utilities.Vector3ToVector2(b) - Utilities.Vector3ToVector2(a), Utilities.Vector3ToVector2(c) - Utilities.Vector3ToVector2(a));
 	}
 	
 	private static bool Same(Vector3 a, Vector3 b)
 	{
-		return NavNode.Ground(a) == NavNode.Ground(b);
+		return Utilities.Vector3ToVector2(a) == Utilities.Vector3ToVector2(b);
 	}
 	
 	private static float Distance(Vector3 a, Vector3 b)
 	{
-		return (NavNode.Ground(b) - NavNode.Ground(a)).magnitude;
+		return (Utilities.Vector3ToVector2(b) - Utilities.Vector3ToVector2(a)).magnitude;
 	}
 	
 	private static Vector3 GetClosestPoint(Vector3 point, NavNode[] candidates, out NavNode closest)

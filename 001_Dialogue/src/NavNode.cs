@@ -33,7 +33,7 @@ public class NavNode
 		float area = 0;
 		for (int i = 0; i < indices.Length; i++)
 		{
-			area += Line.Cross(Ground(vertices[indices[i]]), Ground(vertices[indices[(i + 1) % indices.Length]]));
+			area += Line.Cross(Utilities.Vector3ToVector2(vertices[indices[i]]), Utilities.Vector3ToVector2(vertices[indices[(i + 1) % indices.Length]]));
 		}
 		if (area > 0) // Counter-clockwise
 		{
@@ -47,11 +47,6 @@ public class NavNode
 			corners[i] = vertices[this.indices[i]];
 			center += corners[i] / corners.Length;
 		}
-	}
-	
-	public static Vector2 Ground(Vector3 point)
-	{
-		return new Vector2(point.x, point.z);
 	}
 	
 	/// <summary>
@@ -72,11 +67,11 @@ public class NavNode
 	/// </summary>
 	public bool IsPointInside(Vector3 point)
 	{
-		Vector2 p = Ground(point);
+		Vector2 p = Utilities.Vector3ToVector2(point);
 		for (int i = 0; i < corners.Length; i++)
 		{
-			Vector2 a = Ground(corners[i]);
-			if (Line.Cross(Ground(corners[(i + 1) % corners.Length]) - a, p - a) > 1e-4f)
+			Vector2 a = Utilities.Vector3ToVector2(corners[i]);
+			if (Line.Cross(Utilities.Vector3ToVector2(corners[(i + 1) % corners.Length]) - a, p - a) > 1e-4f)
 			{
 				return false;
 			}
@@ -100,10 +95,10 @@ public class NavNode
 		{
 			Vector3 a = corners[i];
 			Vector3 b = corners[(i + 1) % corners.Length];
-			Vector2 ab = Ground(b) - Ground(a);
-			float t = ab.sqrMagnitude > 0 ? Mathf.Clamp01(Vector2.Dot(Ground(point) - Ground(a), ab) / ab.sqrMagnitude) : 0;
+			Vector2 ab = Utilities.Vector3ToVector2(b) - Utilities.Vector3ToVector2(a);
+			float t = ab.sqrMagnitude > 0 ? Mathf.Clamp01(Vector2.Dot(Utilities.Vector3ToVector2(point) - Utilities.Vector3ToVector2(a), ab) / ab.sqrMagnitude) : 0;
 			Vector3 candidate = a + (b - a) * t;
-			float distance = (Ground(candidate) - Ground(point)).sqrMagnitude;
+			float distance = (Utilities.Vector3ToVector2(candidate) - Utilities.Vector3ToVector2(point)).sqrMagnitude;
 			if (distance < bestDistance)
 			{
 				bestDistance = distance;

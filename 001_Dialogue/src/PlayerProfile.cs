@@ -28,7 +28,6 @@ public partial class PlayerProfile : IStorable {
 	public string name { get { return _name; } }
 	public string password { get { return _password; } }
 	public string email { get { return _email; } }
-	public Type type { get { return _type; } }
 
 	public string profileDirectory {
 		get { return PlayerProfileController.profileDirectory + "/" + name + "/"; }

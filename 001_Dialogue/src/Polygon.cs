@@ -58,35 +58,16 @@ public class Polygon
 	
 	/// <summary>
 	/// Returns a copy whose edges lie radius further out. The ring is already in world ground space, so
-	/// the transform of the outlined object adds nothing; a ring of less than three points (a box of no
-	/// size) grows into the square around its bounds.
+	/// the transform of the outlined object adds nothing.
 	/// </summary>
 	public static Polygon Enlarge(Polygon polygon, Transform transform, float radius)
 	{
-		Vector2[] result;
-		if (polygon.Count < 3)
+		Vector2[] result = new Vector2[polygon.Count];
+		for (int i = 0; i < polygon.Count; i++)
 		{
-			Vector2 min = polygon[0];
-			Vector2 max = polygon[0];
-			for (int i = 1; i < polygon.Count; i++)
-			{
-				min = new Vector2(Mathf.Min(min.x, polygon[i].x), Mathf.Min(min.y, polygon[i].y));
-				max = new Vector2(Mathf.Max(max.x, polygon[i].x), Mathf.Max(max.y, polygon[i].y));
-			}
-			min -= new Vector2(radius, radius);
-			max += new Vector2(radius, radius);
-			result = new Vector2[] { min, new Vector2(min.x, max.y), max, new Vector2(max.x, min.y) };
-		}
-		else
-		{
-			result = new Vector2[polygon.Count];
-			for (int i = 0; i < polygon.Count; i++)
-			{
-				// Moving the corner along its bisector by radius / cos(half turn) moves both edges by radius
-				Vector2 normal = polygon.GetVertexNormal(i);
-				float cosine = Mathf.Max(Vector2.Dot(normal, polygon.GetEdgeNormal(i)), 0.001f);
-				result[i] = polygon[i] + normal * (radius / cosine);
-			}
+			// Moving the corner along its bisector by radius / cos(half turn) moves both edges by radius
+			Vector2 normal = polygon.GetVertexNormal(i);
+			result[i] = polygon[i] + normal * (radius / Vector2.Dot(normal, polygon.GetEdgeNormal(i)));
 		}
 		return new Polygon(result);
 	}
@@ -118,10 +99,6 @@ public class Polygon
 	/// </summary>
 	public bool IsPointInside(Vector2 point)
 	{
-		if (points.Length < 3)
-		{
-			return false;
-		}
 		for (int i = 0; i < points.Length; i++)
 		{
 			if (Line.GetPointLocation(point, points[i], points[NextVertexIndex(i)]) != PointLocation.Right)
@@ -154,10 +131,6 @@ public class Polygon
 	/// </summary>
 	public bool LineCrosses(Vector2 lineStart, Vector2 lineEnd)
 	{
-		if (points.Length < 3)
-		{
-			return false;
-		}
 		Vector2 direction = lineEnd - lineStart;
 		float enter = 0;
 		float leave = 1;
@@ -223,7 +196,7 @@ public class Polygon
 	public Vector2 GetVertexNormal(int index)
 	{
 		Vector2 sum = GetEdgeNormal(PrevVertexIndex(index)) + GetEdgeNormal(index);
-		return sum.sqrMagnitude > 0 ? sum / sum.magnitude : GetEdgeNormal(index);
+		return sum / sum.magnitude;
 	}
 	
 	/// <summary>
@@ -233,6 +206,6 @@ public class Polygon
 	{
 		Vector2 side = points[NextVertexIndex(index)] - points[index];
 		Vector2 normal = new Vector2(-side.y, side.x);
-		return normal.sqrMagnitude > 0 ? normal / normal.magnitude : normal;
+		return normal / normal.magnitude;
 	}
 }

@@ -7,7 +7,6 @@ public enum Scene
 	None = 0,
 	layers,
 	MainMenu,
-	Menu,
 	Init,
 	Help,
 	Credits,

@@ -9,15 +9,14 @@ using UnityEngine;
 
 /// <summary>
 /// Turns stored data into XML text and back. Freeze handles nested Hashtables, strings, bools, ints,
-/// longs, floats, doubles, Vector2/3/4, Quaternion, Color and arrays of these; enums are stored as int
+/// longs, floats, Vector3, Quaternion and arrays of these; enums are stored as int
 /// and come back as int. In strings, '%', '#' and control characters other than tab and newline are
 /// written as %XX, so the text never holds Storage's "###" separator.
 /// </summary>
 public static class Store {
 	private static readonly Dictionary<string, Type> types = new Dictionary<string, Type> {
 		{ "string", typeof(string) }, { "bool", typeof(bool) }, { "int", typeof(int) }, { "long", typeof(long) },
-		{ "float", typeof(float) }, { "double", typeof(double) }, { "Vector2", typeof(Vector2) }, { "Vector3", typeof(Vector3) },
-		{ "Vector4", typeof(Vector4) }, { "Quaternion", typeof(Quaternion) }, { "Color", typeof(Color) },
+		{ "float", typeof(float) }, { "Vector3", typeof(Vector3) }, { "Quaternion", typeof(Quaternion) },
 		{ "Hashtable", typeof(Hashtable) }, { "object", typeof(object) },
 	};
 
@@ -51,7 +50,6 @@ public static class Store {
 		}
 		else if (value is string) e.Add(Escape((string)value));
 		else if (value is float) e.Add(((float)value).ToString("R", CultureInfo.InvariantCulture));
-		else if (value is double) e.Add(((double)value).ToString("R", CultureInfo.InvariantCulture));
 		else if (value is IConvertible) e.Add(Convert.ToString(value, CultureInfo.InvariantCulture));
 		else {
 			foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
@@ -70,7 +68,6 @@ public static class Store {
 			case "int": return int.Parse(e.Value, CultureInfo.InvariantCulture);
 			case "long": return long.Parse(e.Value, CultureInfo.InvariantCulture);
 			case "float": return float.Parse(e.Value, CultureInfo.InvariantCulture);
-			case "double": return double.Parse(e.Value, CultureInfo.InvariantCulture);
 			case "Hashtable":
 				Hashtable ht = new Hashtable();
 				foreach (XElement item in e.Elements("item")) {

@@ -81,7 +81,7 @@ public static class Utilities
 
 	public static bool isWebPlayer
 	{
-		get { return Application.platform == RuntimePlatform.OSXWebPlayer || Application.platform == RuntimePlatform.WindowsWebPlayer; }
+		get { return GameController.isWebPlayer; }
 	}
 
 	/// <summary>

@@ -31,7 +31,7 @@ public class WaitAction : AgentAction {
 	}
 
 	public override string ToString() {
-		return string.Format("Wait: time {0}, timePassed {1}", time, timePassed);
+		return string.Format(GetType().ToString() + ": time {0}", time);
 	}
 
 

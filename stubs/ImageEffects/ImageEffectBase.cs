@@ -28,7 +28,7 @@ public class ImageEffectBase : MonoBehaviour
 			if (_material == null)
 			{
 				_material = new Material();
-				_material.name = shader != null ? shader.name : GetType().ToString();
+				_material.name = shader.name;
 			}
 			return _material;
 		}

@@ -5,7 +5,7 @@ namespace JsonFx.Json
 {
 	public class JsonReader
 	{
-		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, PropertyNameCaseInsensitive = true };
+		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
 		public static T Deserialize<T>(string json)
 		{

@@ -43,9 +43,9 @@ string Execute(List<KeyValuePair<string, string>> fields) {
 	profiles.TryGetValue(name, out Profile p);
 	bool loggedIn = p != null && p.password == Field(fields, "profile_password");
 	switch (Field(fields, "command")) {
-		case "ProfileIsUnique": return Answer("ARRAY 1", name != "" && p == null);
+		case "ProfileIsUnique": return Answer("ARRAY 1", p == null);
 		case "CreateProfile":
-			if (name == "" || p != null) return Answer("BOOL", false);
+			if (p != null) return Answer("BOOL", false);
 			profiles[name] = new Profile { password = Field(fields, "profile_password"), email = Field(fields, "profile_email") };
 			return Answer("BOOL", true);
 		case "ProfileLogin": return Answer("ARRAY 1", loggedIn);
@@ -65,7 +65,6 @@ string Execute(List<KeyValuePair<string, string>> fields) {
 		case "GetSavegameNames": return List(p.savegames.Keys);
 		case "GetSavegameInfos": return List(p.savegames.Values.Select(s => s.info));
 		case "UploadSavegame":
-			if (id == "") return Answer("BOOL", false);
 			p.savegames[id] = new Savegame(Field(fields, "savegame_info"), Field(fields, "savegame_data"));
 			return Answer("BOOL", true);
 		case "GetSavegameData": return p.savegames.TryGetValue(id, out Savegame s) ? List(new[] { s.data }) : "BOOL\n1\nARRAY 0";
@@ -84,10 +83,6 @@ static string Field(List<KeyValuePair<string, string>> fields, string key) => fi
 // The posted fields in the order sent, which the signature depends on.
 static async Task<List<KeyValuePair<string, string>>> ReadFields(HttpRequest request) {
 	var fields = new List<KeyValuePair<string, string>>();
-	if (request.HasFormContentType && request.ContentType.StartsWith("multipart/")) {
-		foreach (var f in await request.ReadFormAsync()) fields.Add(new(f.Key, f.Value.ToString()));
-		return fields;
-	}
 	string body = await new StreamReader(request.Body, Encoding.UTF8).ReadToEndAsync();
 	foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries)) {
 		int eq = pair.IndexOf('=');

@@ -6,7 +6,6 @@ namespace UnityEngine
 		public readonly string name;
 		public readonly AnimationClip clip;
 		public float speed = 1f;
-		public float weight;
 		public int layer;
 		public WrapMode wrapMode;
 		public AnimationBlendMode blendMode = AnimationBlendMode.Blend;
@@ -29,12 +28,6 @@ namespace UnityEngine
 		{
 			get { return on ? timeAtStart + (Time.time - startedAt) * speed : timeAtStart; }
 			set { timeAtStart = value; startedAt = Time.time; }
-		}
-
-		public float normalizedTime
-		{
-			get { return length > 0 ? time / length : 0f; }
-			set { time = value * length; }
 		}
 
 		/// <summary>Whether the state plays; a Once/Default clip disables itself (and rewinds) at its end.</summary>

@@ -9,7 +9,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 
 		/// <summary>The clips started with PlayOneShot, in order (the stand-in's record of what was heard).</summary>
@@ -54,8 +53,7 @@ namespace UnityEngine
 			if (isPlaying) pausedAt = time;
 		}
 
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-		public void PlayOneShot(AudioClip clip, float volumeScale)
+		public void PlayOneShot(AudioClip clip)
 		{
 			if (clip != null) oneShots.Add(clip);
 		}

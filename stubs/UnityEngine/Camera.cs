@@ -9,10 +9,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
 		/// <summary>The viewport in normalized screen coordinates.</summary>
 		public Rect rect = new Rect(0, 0, 1, 1);
 

@@ -19,7 +19,6 @@ namespace UnityEngine
 			hitInfo.m_Collider = this;
 			hitInfo.m_Distance = distance;
 			hitInfo.m_Point = ray.GetPoint(distance);
-			hitInfo.m_Normal = -ray.direction;
 			return true;
 		}
 	}

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
 		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }

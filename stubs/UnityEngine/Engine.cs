@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: the driver that plays the engine's part (scene table and frame loop).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -53,7 +52,7 @@ namespace UnityEngine
 			{
 				if (!Live(mb) || !mb.enabledFlag || mb.started) continue;
 				mb.started = true;
-				if (Send(mb, "Start") is IEnumerator routine) StartCoroutine(mb, routine, null);
+				Send(mb, "Start");
 			}
 			MouseOver();
 			Broadcast("Update", true);

@@ -14,8 +14,6 @@ namespace UnityEngine
 			public string text;
 			public Rect rect;
 			public bool enabled;
-
-			public override string ToString() { return string.Format("{0} \"{1}\" {2}{3}", kind, text, rect, enabled ? "" : " (disabled)"); }
 		}
 
 		public delegate void WindowFunction(int id);
@@ -191,16 +189,11 @@ namespace UnityEngine
 
 		#region Controls
 
-		public static void Label(Rect position, string text) { Label(position, new GUIContent(text), skin.label); }
 		public static void Label(Rect position, Texture image) { Label(position, new GUIContent(image), skin.label); }
-		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
 		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, new GUIContent(image), style); }
 		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", content, position); }
 
-		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
-		public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image), skin.button); }
-		public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
 		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image), style); }
 		/// <summary>True in the pass after the host clicked it.</summary>
@@ -210,11 +203,7 @@ namespace UnityEngine
 			return Clicked("Button");
 		}
 
-		public static bool RepeatButton(Rect position, string text) { return RepeatButton(position, new GUIContent(text), skin.button); }
-		public static bool RepeatButton(Rect position, Texture image) { return RepeatButton(position, new GUIContent(image), skin.button); }
-		public static bool RepeatButton(Rect position, GUIContent content) { return RepeatButton(position, content, skin.button); }
 		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return RepeatButton(position, new GUIContent(text), style); }
-		public static bool RepeatButton(Rect position, Texture image, GUIStyle style) { return RepeatButton(position, new GUIContent(image), style); }
 		/// <summary>True in every pass while the host holds it, and in the pass after a click.</summary>
 		public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style)
 		{
@@ -222,18 +211,6 @@ namespace UnityEngine
 			return Clicked("RepeatButton") || Held("RepeatButton");
 		}
 
-		public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, new GUIContent(text), skin.button); }
-		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggle(position, value, new GUIContent(text), style); }
-		/// <summary>Flips the value in the pass after the host clicked it.</summary>
-		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
-		{
-			Record("Toggle", content, position);
-			return Clicked("Toggle") ? !value : value;
-		}
-
-		public static string TextField(Rect position, string text) { return TextField(position, text, -1, skin.textField); }
-		public static string TextField(Rect position, string text, int maxLength) { return TextField(position, text, maxLength, skin.textField); }
-		public static string TextField(Rect position, string text, GUIStyle style) { return TextField(position, text, -1, style); }
 		/// <summary>Returns what the host typed into it (cut to maxLength), else the text given.</summary>
 		public static string TextField(Rect position, string text, int maxLength, GUIStyle style)
 		{
@@ -241,9 +218,6 @@ namespace UnityEngine
 			return Typed(text, maxLength);
 		}
 
-		public static string PasswordField(Rect position, string password, char maskChar) { return PasswordField(position, password, maskChar, -1, skin.textField); }
-		public static string PasswordField(Rect position, string password, char maskChar, int maxLength) { return PasswordField(position, password, maskChar, maxLength, skin.textField); }
-		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { return PasswordField(position, password, maskChar, -1, style); }
 		/// <summary>As TextField; it is recorded with its text masked.</summary>
 		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style)
 		{
@@ -251,11 +225,9 @@ namespace UnityEngine
 			return Typed(password, maxLength);
 		}
 
-		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true, 0f); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image, scaleMode, alphaBlend, 0f); }
+		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill); }
 		/// <summary>Recorded as a "Texture" named after the image; a null image is an error and draws nothing, as in Unity.</summary>
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
 		{
 			if (image == null)
 			{
@@ -267,7 +239,6 @@ namespace UnityEngine
 
 		/// <summary>Later controls are placed relative to the group's corner until EndGroup.</summary>
 		public static void BeginGroup(Rect position) { PushOffset(new Vector2(position.x, position.y), new Vector2(position.width, position.height)); }
-		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position); }
 		public static void EndGroup() { PopOffset(); }
 
 		/// <summary>Names the next control (kept as state; nothing takes keyboard focus).</summary>

@@ -15,8 +15,5 @@ namespace UnityEngine
 		public GUIContent(Texture image) { this.image = image; }
 		public GUIContent(string text, Texture image) { this.text = text ?? ""; this.image = image; }
 		public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip ?? ""; }
-		public GUIContent(string text, string tooltip) { this.text = text ?? ""; this.tooltip = tooltip ?? ""; }
-
-		public static GUIContent none { get { return new GUIContent(); } }
 	}
 }

@@ -60,7 +60,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Reserves the rect of a control in the current group: its estimated size, stretched across a vertical group.</summary>
-		static Rect Reserve(GUIContent content, GUIStyle style, GUILayoutOption[] options)
+		internal static Rect Reserve(GUIContent content, GUIStyle style, GUILayoutOption[] options)
 		{
 			if (style == null) style = GUIStyle.none;
 			Group g = Current;
@@ -80,20 +80,15 @@ namespace UnityEngine
 
 		public static void Label(string text, params GUILayoutOption[] options) { Label(new GUIContent(text), skin.label, options); }
 		public static void Label(Texture image, params GUILayoutOption[] options) { Label(new GUIContent(image), skin.label, options); }
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { Label(content, skin.label, options); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(text), style, options); }
 		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(image), style, options); }
 		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Label(Reserve(content, style, options), content, style); }
 
-		public static void Box(string text, params GUILayoutOption[] options) { Box(new GUIContent(text), skin.box, options); }
 		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { Box(new GUIContent(text), style, options); }
 		public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Box", content, Reserve(content, style, options)); }
 
 		public static bool Button(string text, params GUILayoutOption[] options) { return Button(new GUIContent(text), skin.button, options); }
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return Button(new GUIContent(image), skin.button, options); }
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return Button(content, skin.button, options); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(text), style, options); }
-		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(image), style, options); }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(Reserve(content, style, options), content, style); }
 
 		/// <summary>Moves the cursor on by pixels along the current group.</summary>
@@ -114,7 +109,6 @@ namespace UnityEngine
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { BeginGroup(true, style, options); }
 		public static void EndHorizontal() { EndGroup(); }
 		public static void BeginVertical(params GUILayoutOption[] options) { BeginGroup(false, GUIStyle.none, options); }
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { BeginGroup(false, style, options); }
 		public static void EndVertical() { EndGroup(); }
 
 		static void BeginGroup(bool horizontal, GUIStyle style, GUILayoutOption[] options)
@@ -162,7 +156,6 @@ namespace UnityEngine
 		public static void EndScrollView() { EndGroup(); }
 
 		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return Window(id, screenRect, func, new GUIContent(text), skin.window, options); }
-		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, GUIStyle style, params GUILayoutOption[] options) { return Window(id, screenRect, func, new GUIContent(text), style, options); }
 		/// <summary>Records the window, runs its function with controls placed inside it, and returns the rect grown to fit them.</summary>
 		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, GUIContent content, GUIStyle style, params GUILayoutOption[] options)
 		{
@@ -197,8 +190,5 @@ namespace UnityEngine
 		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(GUILayoutOption.Kind.MinWidth, minWidth); }
 
 		#endregion
-
-		/// <summary>For GUILayoutUtility.GetRect: a control's rect in the current group.</summary>
-		internal static Rect ReserveRect(GUIContent content, GUIStyle style, GUILayoutOption[] options) { return Reserve(content, style, options); }
 	}
 }

@@ -5,36 +5,24 @@ namespace UnityEngine
 {
 	public class GUISkin : ScriptableObject
 	{
-		public Font font;
 		public GUIStyle box = Named("box", true);
 		public GUIStyle button = Named("button", false);
 		public GUIStyle label = Named("label", true);
-		public GUIStyle textField = Named("textfield", false);
 		public GUIStyle window = Named("window", false);
-		public GUIStyle scrollView = Named("scrollview", false);
 		public GUIStyle[] customStyles = new GUIStyle[0];
 
 		readonly HashSet<string> warned = new HashSet<string>();
 
 		static GUIStyle Named(string name, bool wordWrap) { return new GUIStyle { name = name, wordWrap = wordWrap }; }
 
-		/// <summary>The built-in or custom style of that name (case-insensitive); a missing one is warned about once and replaced by an empty style.</summary>
+		/// <summary>The custom style of that name (case-insensitive); a missing one is warned about once and replaced by an empty style.</summary>
 		public GUIStyle GetStyle(string styleName)
 		{
-			GUIStyle s = FindStyle(styleName);
-			if (s != null) return s;
-			if (warned.Add(styleName)) Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
-			return new GUIStyle { name = styleName };
-		}
-
-		public GUIStyle FindStyle(string styleName)
-		{
-			foreach (GUIStyle s in new[] { box, button, label, textField, window, scrollView })
-				if (s != null && string.Equals(s.name, styleName, System.StringComparison.OrdinalIgnoreCase)) return s;
 			if (customStyles != null)
 				foreach (GUIStyle s in customStyles)
 					if (s != null && string.Equals(s.name, styleName, System.StringComparison.OrdinalIgnoreCase)) return s;
-			return null;
+			if (warned.Add(styleName)) Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
+			return new GUIStyle { name = styleName };
 		}
 	}
 }

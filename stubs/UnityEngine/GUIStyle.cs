@@ -10,15 +10,8 @@ namespace UnityEngine
 		public GUIStyleState normal = new GUIStyleState();
 		public GUIStyleState hover = new GUIStyleState();
 		public GUIStyleState active = new GUIStyleState();
-		public GUIStyleState focused = new GUIStyleState();
-		public GUIStyleState onNormal = new GUIStyleState();
-		public GUIStyleState onHover = new GUIStyleState();
-		public GUIStyleState onActive = new GUIStyleState();
-		public GUIStyleState onFocused = new GUIStyleState();
 		public RectOffset border = new RectOffset();
 		public RectOffset padding = new RectOffset();
-		public RectOffset margin = new RectOffset();
-		public RectOffset overflow = new RectOffset();
 		public Font font;
 		public int fontSize;
 		public FontStyle fontStyle;
@@ -36,9 +29,8 @@ namespace UnityEngine
 		{
 			if (other == null) return;
 			name = other.name;
-			normal = other.normal.Copy(); hover = other.hover.Copy(); active = other.active.Copy(); focused = other.focused.Copy();
-			onNormal = other.onNormal.Copy(); onHover = other.onHover.Copy(); onActive = other.onActive.Copy(); onFocused = other.onFocused.Copy();
-			border = Copy(other.border); padding = Copy(other.padding); margin = Copy(other.margin); overflow = Copy(other.overflow);
+			normal = other.normal.Copy(); hover = other.hover.Copy(); active = other.active.Copy();
+			border = Copy(other.border); padding = Copy(other.padding);
 			font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap;
 			contentOffset = other.contentOffset; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
 			stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
@@ -84,7 +76,5 @@ namespace UnityEngine
 				count += Math.Max(1, (int)Math.Ceiling(line.Length * CharWidth / inner));
 			return count * lineHeight + padding.vertical;
 		}
-
-		public override string ToString() { return string.Format("GUIStyle '{0}'", name); }
 	}
 }

@@ -17,8 +17,5 @@ namespace UnityEngine
 		{
 			return layer >= 0 && layer < builtinNames.Length ? builtinNames[layer] : "";
 		}
-
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 	}
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 	/// <summary>A script: receives the engine's messages (found by reflection) and runs coroutines and delayed calls.</summary>
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started, onEnableSent;
+		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -21,8 +21,6 @@ namespace UnityEngine
 
 		/// <summary>Calls the named method after that many seconds of game time.</summary>
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.time + time }); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == (object)this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == (object)this && i.method == methodName); }
 	}
 }

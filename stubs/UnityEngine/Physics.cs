@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
+		const int DefaultRaycastLayers = ~(1 << 2);
 
 		/// <summary>
 		/// Set by the host ("hit NAME"): the name of the scene object under the mouse (null: nothing). A ray cast hits
@@ -14,11 +14,9 @@ namespace UnityEngine
 		/// </summary>
 		public static string hitName;
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
-			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+			RaycastHit[] hits = RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers);
 			hitInfo = new RaycastHit();
 			if (hits.Length == 0) return false;
 			hitInfo = hits[0];
@@ -27,8 +25,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
@@ -47,7 +43,6 @@ namespace UnityEngine
 					hit.m_Collider = c;
 					hit.m_Point = point;
 					hit.m_Distance = Vector3.Dot(point - ray.origin, ray.direction);
-					hit.m_Normal = -ray.direction;
 				}
 				hits.Add(hit);
 			}
@@ -55,7 +50,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>The enabled colliders (within the layer mask) whose transform position lies within radius of position.</summary>
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			List<Collider> result = new List<Collider>();

@@ -4,7 +4,6 @@ namespace UnityEngine
 	/// <summary>A render target; only its size is kept.</summary>
 	public class RenderTexture : Texture
 	{
-		internal RenderTexture() { }
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
 }

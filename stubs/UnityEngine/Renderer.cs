@@ -49,11 +49,5 @@ namespace UnityEngine
 				return world;
 			}
 		}
-
-		public Material material
-		{
-			get { Material[] m = materials; return m.Length > 0 ? m[0] : null; }
-			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
-		}
 	}
 }

@@ -4,6 +4,6 @@ namespace UnityEngine
 	/// <summary>The platform the player runs on.</summary>
 	public enum RuntimePlatform
 	{
-		OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android
+		OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android
 	}
 }

@@ -6,6 +6,5 @@ namespace UnityEngine
 	{
 		internal string content = "";
 		public string text { get { return content; } }
-		public override string ToString() { return content; }
 	}
 }

@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -101,13 +101,10 @@ namespace UnityEngine
 		public bool isDone { get { if (Time.frameCount == startFrame) return false; Finish(); return true; } }
 		/// <summary>Null on success; else the failure, or the status code and reason of an answer other than 2xx (e.g. "401 Unauthorized").</summary>
 		public string error { get { Finish(); return failure; } }
-		public byte[] bytes { get { Finish(); return body; } }
 		public string text { get { Finish(); return Encoding.UTF8.GetString(body); } }
 		/// <summary>Answer headers with upper-case names, and "STATUS" holding the status line (e.g. "HTTP/1.1 200 OK").</summary>
 		public Dictionary<string, string> responseHeaders { get { Finish(); return headers; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public float uploadProgress { get { return isDone ? 1f : 0f; } }
-
-		public void Dispose() { }
 	}
 }
