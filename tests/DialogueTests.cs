@@ -50,17 +50,6 @@ public class DialogueTests
 		return new Conversation(text ?? File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", script + ".xml")), null);
 	}
 
-	/// <summary>What the Debug log writes while the action runs.</summary>
-	static string Log(Action action)
-	{
-		TextWriter old = Console.Error;
-		StringWriter log = new StringWriter();
-		Console.SetError(log);
-		try { action(); }
-		finally { Console.SetError(old); }
-		return log.ToString();
-	}
-
 	[Fact]
 	public void AConversationIsWalkedCardByCardByClickingReplies()
 	{
@@ -147,7 +136,7 @@ public class DialogueTests
 		GameController.get.signalEvent += s => signals.Add(s);
 		InfoController.get.SetVariable("TestSignalName", "fromVariable");
 		InfoController.get.SetVariable("TestUnsetName", 0f);
-		string log = Log(() => new ActionParser("SIGNAL $constant\nSIGNAL TestSignalName\nSIGNAL TestUnsetName\nANIMATE $wave\nEMOTION TestUnsetName", "[t,0,T]").Run(c));
+		string log = Game.Log(() => new ActionParser("SIGNAL $constant\nSIGNAL TestSignalName\nSIGNAL TestUnsetName\nANIMATE $wave\nEMOTION TestUnsetName", "[t,0,T]").Run(c));
 		Assert.Equal(new[] { "constant", "fromVariable" }, signals);
 		Assert.Contains("No signal name stored in variable 'TestUnsetName'", log);
 		Assert.Contains("No emotion name stored in variable 'TestUnsetName'", log);
@@ -208,7 +197,7 @@ public class DialogueTests
 			+ "<h2>R</h2><pre>FOO $x\nGOTO b\nSIGNAL $s IF GT v 3\nSIGNAL $s ONCE $v\nSIGNAL $s IF 3\nGOTO #b IF EQ v, 1 AND\nGOTO #b</pre>"
 			+ "<h1>#b</h1><p>B</p></body></html>";
 		Conversation c = null;
-		string log = Log(() => c = Parse(xml));
+		string log = Game.Log(() => c = Parse(xml));
 		foreach (string error in new[] { "Unknown command Identifier 'FOO'", "GOTO needs a #card", "Expected ',' after GT v", "ONCE needs a variable name",
 			"Expected '%' after 3", "Expected a condition after AND" })
 			Assert.Contains("Script error in [a,1,]: " + error, log);

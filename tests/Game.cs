@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +39,17 @@ public static class Game
 	public static void Do(string command)
 	{
 		Assert.True(Host.Command(command));
+	}
+
+	/// <summary>What the Debug log writes while the action runs.</summary>
+	public static string Log(Action action)
+	{
+		TextWriter old = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try { action(); }
+		finally { Console.SetError(old); }
+		return log.ToString();
 	}
 
 	public static string scene

@@ -20,17 +20,6 @@ public class LoginTests
 		get { return (LoginAndVersionHandling)UnityEngine.Object.FindObjectOfType(typeof(LoginAndVersionHandling)); }
 	}
 
-	/// <summary>What the Debug log writes while the action runs.</summary>
-	static string Log(Action action)
-	{
-		TextWriter old = Console.Error;
-		StringWriter log = new StringWriter();
-		Console.SetError(log);
-		try { action(); }
-		finally { Console.SetError(old); }
-		return log.ToString();
-	}
-
 	static int Last(string text)
 	{
 		return GUI.controls.FindLastIndex(c => c.text == text);
@@ -106,7 +95,7 @@ public class LoginTests
 		Game.Control(Local.STR["Play_DemoVersion"]);
 		Assert.False(Game.Control(Local.STR["Login"]).enabled);
 		Assert.True(Untitled(1) > Untitled(0));
-		Assert.Contains("OpenURL: https://store.example/full-version", Log(() => Game.Click(Local.STR["BuyFullVersion"])));
+		Assert.Contains("OpenURL: https://store.example/full-version", Game.Log(() => Game.Click(Local.STR["BuyFullVersion"])));
 		Assert.NotEqual(Game.Find("Credits"), Last("Credits"));
 		Game.Do("click " + Last("Help"));
 		Assert.Equal("Help", Game.scene);
@@ -137,7 +126,7 @@ public class LoginTests
 		Assert.Equal("", GUI.controls.Find(c => c.kind == "TextField").text);
 		Type("TextField", "pupil");
 		Type("PasswordField", "secret");
-		Assert.Contains("Try unilogin with pupil", Log(() => Game.Click(Local.STR["Login"])));
+		Assert.Contains("Try unilogin with pupil", Game.Log(() => Game.Click(Local.STR["Login"])));
 		Refused("Unilogin_Failed");
 		Assert.Equal("", GUI.controls.Find(c => c.kind == "TextField").text);
 		Assert.False(Login.unlockAll);
@@ -184,7 +173,7 @@ public class LoginTests
 		Assert.Equal("EndOfDemo", Game.scene);
 		Game.Do("wait 200");
 		Assert.Equal("EndOfDemo", Game.scene);
-		Assert.Contains("OpenURL: https://shop.example/apps", Log(() => Game.Click(Local.STR["Demo_Buy"])));
+		Assert.Contains("OpenURL: https://shop.example/apps", Game.Log(() => Game.Click(Local.STR["Demo_Buy"])));
 		Game.Click(Local.STR["Demo_End"]);
 		Assert.Equal("MainMenu", Game.scene);
 	}
@@ -209,7 +198,7 @@ public class LoginTests
 		// Quitting is for good in GameController's statics: the flag is put back for the tests that follow.
 		try
 		{
-			Assert.Contains("OpenURL: http://www.demo-site.example", Log(() => Game.Click(Local.STR["Demo_GotoWeb"])));
+			Assert.Contains("OpenURL: http://www.demo-site.example", Game.Log(() => Game.Click(Local.STR["Demo_GotoWeb"])));
 			Assert.True(Engine.quit);
 		}
 		finally
@@ -239,7 +228,7 @@ public class LoginTests
 		Type("PasswordField", "secret");
 		string log;
 		using (new Answering("learning-portal.example", status, body))
-			log = Log(() => Game.Click(Local.STR["Login"]));
+			log = Game.Log(() => Game.Click(Local.STR["Login"]));
 		Assert.Contains(logged, log);
 		if (shown != null)
 			Game.Control(Local.STR[shown]);
