@@ -6,7 +6,7 @@ using Xunit;
 using Dialogue.Tree;
 
 /// <summary>
-/// Conversations of a GameConversationAgent holding Resources/Dialogue/TestAgent.xml: the cards
+/// Conversations of a GameConversationAgent holding tests/Resources/Dialogue/TestAgent.xml: the cards
 /// "start" (two questions, the replies "Who are you?", "The flood?" if TestTopic is $flood, "Bye."),
 /// "who" ("Back.") and "flood" (no reply).
 /// </summary>

@@ -185,21 +185,30 @@ public class StorageTests : IDisposable
 	[Theory]
 	[InlineData(FILE)]
 	[InlineData(DATABASE)]
-	public void LoadingAGameReloadsItsLevelVariablesAndAgents(StorageLocation location)
+	public void AGameSavedOnTheMapLoadsBackItsLevelVariablesAndAgents(StorageLocation location)
 	{
-		Game.Start();
-		Game.Click("Help");
+		Game.Start("Init");
+		Game.Click("ToggleOff");
+		Game.Click(Local.STR["StartYourCampaign"]);
 		SetLocation(location);
 		InfoController.get.SetVariable("Score", 7f);
+		// An agent registers with a running GameController, which the map starts only when asked for.
+		Assert.Empty(GameController.get.agents);
 		((Agent)new GameObject("Visitor").AddComponent(typeof(Agent))).position = new Vector3(3, 0, 4);
 		PlayerProfile p = SaveGame(location, "Before");
-		Game.Click("Exit");
+		Game.Click(Local.STR["GameMenu"]);
+		Game.Click(Local.STR["QuitPrompt"]);
 		Assert.Equal("MainMenu", Game.scene);
 		Assert.Empty(GameController.get.agents);
 		InfoController.get.SetVariable("Score", 1f);
-		Ok(new StorageOperation.LoadGame(p, "Before"));
-		Engine.Run(Host.settle);
-		Assert.Equal("Help", Game.scene);
+		string log = Game.Log(delegate
+		{
+			Ok(new StorageOperation.LoadGame(p, "Before"));
+			Engine.Run(Host.settle);
+		});
+		Assert.DoesNotContain("Exception", log);
+		Assert.Equal("Region", Game.scene);
+		Game.Control(Local.STR["NextRound"]);
 		Assert.False(GameController.get.isLoading);
 		Assert.Equal(7f, InfoController.get.GetVariable<float>("Score"));
 		Assert.Equal(new Vector3(3, 0, 4), Assert.Single(GameController.get.agents, a => a.name == "Visitor").position);

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Persistent singleton that owns one looping music source and one effects source. Init must be
-/// called before any Play or Mute call, because both sources are only created there.
+/// Persistent singleton that owns one looping music source and one effects source. Both sources are
+/// created in Init, which the get calls when it makes the instance.
 /// </summary>
 public class Sound : MonoBehaviour {
 	
@@ -51,7 +51,7 @@ public class Sound : MonoBehaviour {
 			if (instance == null) {
 				instance = Instantiate(Resources.Load("Pakistan/Sound", typeof(Sound))) as Sound;
 				DontDestroyOnLoad(instance);
-				
+				instance.Init();
 	    }
 			
 			return instance;

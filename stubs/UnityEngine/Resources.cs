@@ -8,9 +8,10 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Loads Resources/&lt;path&gt;: a component type gives a prefab (a GameObject outside the scene) holding that
-	/// component, filled from &lt;path&gt;.json when it exists; an untyped load gives a GameObject prefab whose JSON keys
-	/// are component type names; a TextAsset reads &lt;path&gt;.txt (or .xml/.html/.json); other assets are blank
-	/// placeholders named after the path (filled from &lt;path&gt;.json when it exists). Results are cached per path.
+	/// component, filled from &lt;path&gt;.json; an untyped load gives a GameObject prefab whose JSON keys are component
+	/// type names; a TextAsset reads &lt;path&gt;.txt (or .xml/.html/.json); these are null without their file, as the
+	/// engine answers. Other assets are blank placeholders named after the path (filled from &lt;path&gt;.json when it
+	/// exists). Results are cached per path.
 	/// </summary>
 	public static class Resources
 	{
@@ -47,8 +48,9 @@ namespace UnityEngine
 			string name = Path.GetFileName(path);
 			if (typeof(Component).IsAssignableFrom(type))
 			{
+				if (json == null) return null;
 				Component c = new GameObject(name, true).AddComponent(type);
-				if (json != null && c != null) Serializer.Fill(c, json, path);
+				if (c != null) Serializer.Fill(c, json, path);
 				return c;
 			}
 			if (type == typeof(GameObject) || type == typeof(Object))
@@ -62,8 +64,8 @@ namespace UnityEngine
 			{
 				TextAsset text = new TextAsset { name = name };
 				foreach (string ext in textExtensions)
-					if (File.Exists(file + ext)) { text.content = File.ReadAllText(file + ext); break; }
-				return text;
+					if (File.Exists(file + ext)) { text.content = File.ReadAllText(file + ext); return text; }
+				return null;
 			}
 			if (!typeof(Object).IsAssignableFrom(type)) return null;
 			Object asset = (Object)Activator.CreateInstance(type, true);
