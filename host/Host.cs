@@ -10,9 +10,17 @@ public static class Host
 	public const float settle = 1.5f;
 	/// <summary>Game time let pass at the start, enough for the boot scenes to reach the menu.</summary>
 	public const float boot = 5f;
+	/// <summary>The one scene that opens by name, as in the editor: the item hunt, which no menu reaches. The campaign
+	/// begins at the menu, behind its demo check.</summary>
+	public const string itemHunt = "Interior";
 
 	public static void Main(string[] args)
 	{
+		if (args.Length > 0 && args[0] != itemHunt)
+		{
+			Console.WriteLine("The scene argument opens the item hunt: " + itemHunt);
+			return;
+		}
 		Scenes.Register();
 		Engine.Start(args.Length > 0 ? args[0] : null);
 		Engine.Run(boot);

@@ -8,11 +8,10 @@ using Xunit;
 /// <summary>The advisor screens (Health, Popularity, Military, ForeignRelations) and the foreign relations rules.</summary>
 public class AdvisorTests
 {
-	/// <summary>From the main menu into the campaign with the help turned off, as a player does.</summary>
-	static void Campaign()
+	/// <summary>From the intro (opened directly, behind the menu's demo check) into the campaign with the help turned off.</summary>
+	static void Campaign(string seed = null)
 	{
-		Game.Start("MainMenu");
-		Game.Click("Play");
+		Game.Start("Init", seed: seed);
 		Game.Click("ToggleOff");
 		Game.Click(Local.STR["StartYourCampaign"]);
 		Assert.Equal("Region", Game.scene);
@@ -158,16 +157,7 @@ public class AdvisorTests
 	[Fact]
 	public void PlayingTheDemandedCardsLetsCollectGiveTheRewardCardAndTheTenthPleaUnlocksTheAchievement()
 	{
-		string seed = Environment.GetEnvironmentVariable("STUB_RANDOM_SEED");
-		Environment.SetEnvironmentVariable("STUB_RANDOM_SEED", "2");
-		try
-		{
-			Campaign();
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("STUB_RANDOM_SEED", seed);
-		}
+		Campaign("2");
 		Click(Stats, 3);
 		ClickRow(Local.STR["FRANCE"], Local.STR["RelationsUsePP"]);
 		// The seeded draw: France (Medium) asks for two Clean closet cards and promises a food storage.

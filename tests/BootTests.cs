@@ -22,7 +22,7 @@ public class BootTests
 		Assert.True(faded, "the master volume did not fade out");
 		Engine.Run(2);
 		Assert.Equal(1f, AudioController.get.masterVolume);
-		foreach (string button in new[] { "Play", "Help", "Credits", "Quit" })
+		foreach (string button in new[] { "Play demo version", "Help", "Credits", "Quit" })
 			Game.Control(button);
 	}
 
@@ -31,19 +31,10 @@ public class BootTests
 	{
 		Game.Start(null, "danish");
 		Assert.Equal("MainMenu", Game.scene);
-		Game.Control("Spil");
+		Game.Control("Spil demoversion");
 		Game.Control("Afslut");
 		Game.Start(null, "german");
-		Game.Control("Play");
-	}
-
-	[Fact]
-	public void PlayOpensTheIntro()
-	{
-		Game.Start();
-		Game.Click("Play");
-		Assert.Equal("Init", Game.scene);
-		Game.Control(Local.STR["StartYourCampaign"]);
+		Game.Control("Play demo version");
 	}
 
 	[Fact]

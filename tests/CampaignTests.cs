@@ -2,16 +2,16 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The campaign from the main menu's Play: intro, map, area and cards, rounds, newspaper, ending, statistics.</summary>
+/// <summary>The full campaign, from the intro opened directly (behind the menu's demo check): intro, map, area and cards,
+/// rounds, newspaper, ending, statistics.</summary>
 public class CampaignTests
 {
 	static DataController dc { get { return DataController.get; } }
 
-	/// <summary>Main menu, Play, the help toggle (off unless asked for) and Start Your Campaign.</summary>
+	/// <summary>The intro, the help toggle (off unless asked for) and Start Your Campaign.</summary>
 	static void NewCampaign(bool help = false)
 	{
-		Game.Start();
-		Game.Click("Play");
+		Game.Start("Init");
 		if (!help) Game.Click("ToggleOff");
 		Game.Click(Local.STR["StartYourCampaign"]);
 		Assert.Equal("Region", Game.scene);
@@ -77,10 +77,8 @@ public class CampaignTests
 	[Fact]
 	public void IntroHelpToggleAndStartYourCampaignBeginANewGame()
 	{
-		Game.Start();
+		Game.Start("Init");
 		dc.data.politicalPower = 5;
-		Game.Click("Play");
-		Assert.Equal("Init", Game.scene);
 		Game.Click("ToggleOff");
 		Game.Control("ToggleOn");
 		Game.Click(Local.STR["StartYourCampaign"]);
@@ -251,6 +249,23 @@ public class CampaignTests
 		Assert.Equal(2, dc.currentRound);
 	}
 
+	static bool FloodShown(string plane)
+	{
+		return ((Renderer)GameObject.Find(plane).GetComponent(typeof(MeshRenderer))).enabled;
+	}
+
+	[Fact]
+	public void TheMapShowsTheFloodPlaneOfEachFloodedRegionOnly()
+	{
+		NewCampaign();
+		NextRoundToNewspaper();
+		CloseNewspaper();
+		Assert.True(dc.GetRegion(RegionID.KHYBER).isFlooded);
+		Assert.False(dc.GetRegion(RegionID.PUNJABNORTH).isFlooded);
+		Assert.True(FloodShown("KhyberFlood"));
+		Assert.False(FloodShown("NorthPunjabFlood"));
+	}
+
 	[Fact]
 	public void TheRoundTimerRunsOutButWaitsWhileATutorialIsOpen()
 	{
@@ -293,7 +308,7 @@ public class CampaignTests
 		Assert.Equal("Ending", Game.scene);
 		Game.Click(Local.STR["PlayAgain"]);
 		Assert.Equal("MainMenu", Game.scene);
-		Game.Click("Play");
+		Game.Click(Local.STR["Play_DemoVersion"]);
 		Game.Click(Local.STR["StartYourCampaign"]);
 		Assert.Equal(0, dc.currentRound);
 		Assert.Equal(790, dc.data.politicalPower);

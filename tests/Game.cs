@@ -8,10 +8,14 @@ using Xunit;
 /// <summary>Starts the program as the host does, in a fresh engine, and plays it by the host's commands.</summary>
 public static class Game
 {
-	public static void Start(string scene = null, string language = "english")
+	/// <summary>A seed given makes the new engine's random draws repeatable (STUB_RANDOM_SEED, as a person sets it).</summary>
+	public static void Start(string scene = null, string language = "english", string seed = null)
 	{
+		string unseeded = Environment.GetEnvironmentVariable("STUB_RANDOM_SEED");
 		Environment.SetEnvironmentVariable("STUB_STEAM_LANGUAGE", language);
+		if (seed != null) Environment.SetEnvironmentVariable("STUB_RANDOM_SEED", seed);
 		Engine.Reset();
+		Environment.SetEnvironmentVariable("STUB_RANDOM_SEED", unseeded);
 		Scenes.Register();
 		Engine.Start(scene);
 		Engine.Run(scene == null ? Host.boot : Host.settle);

@@ -27,10 +27,11 @@ public class ItemHuntTests
 		return Placed().First(i => i.itemName == prefab.itemName);
 	}
 
-	/// <summary>Opens the scene and starts the round with the intro's button.</summary>
+	/// <summary>Opens the scene with a seeded draw and starts the round with the intro's button. Wanted: Rice, Blanket
+	/// (at the high spawn point) and Medicine; the Lamp (at the low one) and the second Rice are not.</summary>
 	static void Round()
 	{
-		Game.Start("Interior");
+		Game.Start("Interior", seed: "2");
 		Game.Click(Local.STR["StartGame"]);
 	}
 
@@ -62,7 +63,7 @@ public class ItemHuntTests
 	{
 		Game.Start("Interior");
 		Item[] placed = Placed();
-		Assert.Equal(new[] { "Blanket", "Lamp", "Medicine", "Rice" }, placed.Select(i => i.itemName));
+		Assert.Equal(new[] { "Blanket", "Lamp", "Medicine", "Rice", "Rice" }, placed.Select(i => i.itemName));
 		ItemSpawnPoint[] points = (ItemSpawnPoint[])UnityEngine.Object.FindObjectsOfType(typeof(ItemSpawnPoint));
 		foreach (Item item in placed)
 		{
@@ -70,9 +71,9 @@ public class ItemHuntTests
 			Assert.Equal(point.spawnLevel, item.spawnLevel);
 			Assert.Equal(point.transform.parent.name, new Dictionary<SpawnLevel, string> { { SpawnLevel.LOW, "LOW" }, { SpawnLevel.MEDIUM, "MED" }, { SpawnLevel.HIGH, "HI" } }[item.spawnLevel]);
 		}
-		Assert.Equal(4, placed.Select(i => i.transform.position).Distinct().Count());
+		Assert.Equal(5, placed.Select(i => i.transform.position).Distinct().Count());
 		Item[] wanted = Wanted();
-		Assert.Equal(3, wanted.Where(i => i != null).Select(i => i.itemName).Distinct().Count());
+		Assert.Equal(3, wanted.Count(i => i != null));
 
 		// Nothing runs before the intro's button
 		Game.Control(Local.STR["ItemHuntIntro"]);
@@ -91,8 +92,7 @@ public class ItemHuntTests
 	public void PickingUpWantedItemsAndHandingThemInScores()
 	{
 		Round();
-		Item[] wanted = Wanted();
-		Item wrong = Placed().Single(i => !wanted.Any(w => w.itemName == i.itemName));
+		Item wrong = Placed().Single(i => i.itemName == "Lamp");
 		float before = score;
 
 		Hit(wrong.name);
@@ -100,7 +100,7 @@ public class ItemHuntTests
 		Game.Click(Local.STR["OK"]);
 		Assert.Empty(controller.inventory);
 
-		Item first = PlacedCopy(wanted[0]), second = PlacedCopy(wanted[1]);
+		Item first = Placed().Single(i => i.itemName == "Blanket"), second = Placed().Single(i => i.itemName == "Medicine");
 		Hit(first.name);
 		Assert.True((Player.get.position - first.transform.position).magnitude < 1.1f, "the player did not go to the item");
 		Hit(second.name);
@@ -113,9 +113,8 @@ public class ItemHuntTests
 		Assert.Empty(controller.inventory);
 		Assert.Equal(before + 20, score);
 		Game.Control(Mathf.RoundToInt(score).ToString());
-		// The emptied slots are refilled with what is left
-		Assert.Contains(wrong.itemName, Wanted().Where(i => i != null).Select(i => i.itemName));
-		Assert.Single(Wanted().Where(i => i == null));
+		// The emptied slots are refilled with what is left: the Lamp and the second Rice
+		Assert.Equal(new[] { "Lamp", "Rice", "Rice" }, Wanted().Select(i => i.itemName).OrderBy(n => n));
 	}
 
 	[Fact]
@@ -136,7 +135,7 @@ public class ItemHuntTests
 				Hit(PlacedCopy(item).name);
 			Hit("DropOff");
 		}
-		RunUntil(string.Format(Local.STR["AllItemsGathered"], 4));
+		RunUntil(string.Format(Local.STR["AllItemsGathered"], 5));
 		Game.Click(Local.STR["Cont"]);
 		Engine.Run(3);
 		Game.Control(Local.STR["ItemHuntIntro"]);
@@ -153,10 +152,9 @@ public class ItemHuntTests
 		foreach (Item item in Wanted())
 			Hit(PlacedCopy(item).name);
 		Assert.Equal(3, controller.inventory.Count);
-		Item spare = (Item)UnityEngine.Object.Instantiate(Wanted()[0], new Vector3(0, 0, -3), Quaternion.identity);
-		spare.name = "Spare";
-		Engine.Step();
-		Hit("Spare");
+		// The second Rice is wanted too
+		Item spare = Placed().Single(i => i.itemName == "Rice" && i.active);
+		Hit(spare.name);
 		Game.Control(Local.STR["InventoryFull"]);
 		Assert.Equal(3, controller.inventory.Count);
 
@@ -170,8 +168,8 @@ public class ItemHuntTests
 	public void AWantedSlotLeftEmptyStillLetsTheOthersBePickedUp()
 	{
 		Round();
-		// The first slot is handed in twice: refilled with the last item, then left empty
-		for (int i = 0; i < 2; i++)
+		// The first slot is handed in three times: refilled with the two items left, then left empty
+		for (int i = 0; i < 3; i++)
 		{
 			Hit(PlacedCopy(controller.target1).name);
 			Hit("DropOff");
@@ -186,15 +184,13 @@ public class ItemHuntTests
 	public void ItemsUnderTheWaterCannotBeTakenAndCountAsLostOnce()
 	{
 		Round();
-		// Hand in the items of the high spawn point and of a middle one; the low one and the other middle one are left
+		// Hand in the items of the high spawn point and of a middle one; the low one and the other middle ones are left
 		Item high = Placed().Single(i => i.spawnLevel == SpawnLevel.HIGH);
 		Item middle = Wanted().Select(PlacedCopy).First(i => i.spawnLevel == SpawnLevel.MEDIUM);
 		Hit(middle.name);
-		if (!Wanted().Any(w => w.itemName == high.itemName))
-			Hit("DropOff");
 		Hit(high.name);
 		Hit("DropOff");
-		Assert.Equal(2, Placed().Count(i => i.active));
+		Assert.Equal(3, Placed().Count(i => i.active));
 
 		// Once the water is over the low spawn point, its item is out of reach
 		RunUntil(string.Format(Local.STR["Warning1"], 2));
@@ -205,7 +201,7 @@ public class ItemHuntTests
 		Assert.Empty(controller.inventory);
 		Assert.Equal(-1, Game.Find(Local.STR["WrongItem"]));
 
-		// When the last one goes under, everything is handled: two handed in, two lost
+		// When the last one goes under, everything is handled: two handed in, three lost
 		RunUntil(string.Format(Local.STR["AllItemsGathered"], 2));
 	}
 }

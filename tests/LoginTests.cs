@@ -20,11 +20,6 @@ public class LoginTests
 		get { return (LoginAndVersionHandling)UnityEngine.Object.FindObjectOfType(typeof(LoginAndVersionHandling)); }
 	}
 
-	static int Last(string text)
-	{
-		return GUI.controls.FindLastIndex(c => c.text == text);
-	}
-
 	/// <summary>The n-th button without text: the login panel's portal and Unilogin tabs; the newspaper's close.</summary>
 	static int Untitled(int n)
 	{
@@ -92,12 +87,13 @@ public class LoginTests
 		Game.Start();
 		Assert.False(Login.fullVersion);
 		Assert.False(Login.unlockAll);
-		Game.Control(Local.STR["Play_DemoVersion"]);
+		foreach (string button in new[] { "Play_DemoVersion", "BuyFullVersion", "Login", "Help", "Credits", "Quit" })
+			Assert.Single(GUI.controls, c => c.text == Local.STR[button]);
+		Assert.Equal(-1, Game.Find(Local.STR["Play"]));
 		Assert.False(Game.Control(Local.STR["Login"]).enabled);
 		Assert.True(Untitled(1) > Untitled(0));
 		Assert.Contains("OpenURL: https://store.example/full-version", Game.Log(() => Game.Click(Local.STR["BuyFullVersion"])));
-		Assert.NotEqual(Game.Find("Credits"), Last("Credits"));
-		Game.Do("click " + Last("Help"));
+		Game.Click("Help");
 		Assert.Equal("Help", Game.scene);
 	}
 

@@ -39,7 +39,7 @@ public class SoundTests
 	public void TheGameMenuSoundToggleSilencesMusicAndEffects()
 	{
 		Game.Start();
-		Game.Click("Play");
+		Game.Click(Local.STR["Play_DemoVersion"]);
 		AudioSource[] sources = SoundSources();
 		Assert.Equal(2, sources.Length);
 		Assert.True(sources[0].isPlaying && sources[0].loop, "the music does not play");
@@ -63,7 +63,7 @@ public class SoundTests
 		try
 		{
 			Game.Start(null, "danish");
-			Game.Click("Spil");
+			Game.Click("Spil demoversion");
 			Assert.Equal("Init", Game.scene);
 			Assert.Equal(new[] { "menuPlayButton", "introDanish" }, SoundSources()[1].oneShots.Select(c => c.name));
 		}

@@ -1,5 +1,4 @@
 // Part of the stand-in for the Unity engine: the running player, its scenes and quitting.
-using System;
 using System.IO;
 
 namespace UnityEngine
@@ -13,10 +12,7 @@ namespace UnityEngine
 		public static int loadedLevel { get { return Engine.loadedLevel; } }
 		public static string loadedLevelName { get { return Engine.loadedLevel >= 0 ? Engine.scenes[Engine.loadedLevel].Key : ""; } }
 		public static int levelCount { get { return Engine.scenes.Count; } }
-		public static string dataPath
-		{
-			get { return Environment.GetEnvironmentVariable("STUB_DATA_PATH") ?? Path.Combine(Directory.GetCurrentDirectory(), "Data"); }
-		}
+		public static string dataPath { get { return Path.Combine(Directory.GetCurrentDirectory(), "Data"); } }
 		/// <summary>A desktop player's address: its data folder, with no query.</summary>
 		public static string absoluteURL { get { return "file://" + dataPath.Replace('\\', '/'); } }
 

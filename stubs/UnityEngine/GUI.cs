@@ -126,19 +126,37 @@ namespace UnityEngine
 			return content.image != null ? content.image.name : "";
 		}
 
-		/// <summary>Records a control at a rect local to the open groups and areas, cut to what they let show (nothing if they clip it away wholly).</summary>
+		/// <summary>Records a control at a rect local to the open groups and areas, cut to what they let show.</summary>
 		internal static Control Record(string kind, GUIContent content, Rect local)
 		{
-			Rect r = new Rect(local.x + offset.x, local.y + offset.y, local.width, local.height);
-			Control c = new Control { kind = kind, text = TextOf(content), rect = r, enabled = enabled };
-			hidden = r.xMax < clip.x || r.x > clip.xMax || r.yMax < clip.y || r.y > clip.yMax;
-			if (hidden) return c;
-			float left = Math.Max(r.x, clip.x), top = Math.Max(r.y, clip.y);
-			c.rect = new Rect(left, top, Math.Min(r.xMax, clip.xMax) - left, Math.Min(r.yMax, clip.yMax) - top);
-			recording.Add(c);
-			if (content != null && !string.IsNullOrEmpty(content.tooltip) && r.Contains(Event.current.mousePosition))
+			Control c = Record(kind, content);
+			Place(c, local);
+			if (!hidden && content != null && !string.IsNullOrEmpty(content.tooltip) && c.rect.Contains(Event.current.mousePosition))
 				tooltip = content.tooltip;
 			return c;
+		}
+
+		/// <summary>Records a control in draw order whose rect Place gives later (a window, measured after its layout).</summary>
+		internal static Control Record(string kind, GUIContent content)
+		{
+			Control c = new Control { kind = kind, text = TextOf(content), enabled = enabled };
+			recording.Add(c);
+			return c;
+		}
+
+		/// <summary>Gives a recorded control its rect; one of no width or height, or one that the open groups and areas
+		/// clip away wholly, is dropped, as the mouse can't hit it.</summary>
+		internal static void Place(Control c, Rect local)
+		{
+			Rect r = new Rect(local.x + offset.x, local.y + offset.y, local.width, local.height);
+			hidden = r.width <= 0 || r.height <= 0 || r.xMax < clip.x || r.x > clip.xMax || r.yMax < clip.y || r.y > clip.yMax;
+			if (hidden)
+			{
+				recording.Remove(c);
+				return;
+			}
+			float left = Math.Max(r.x, clip.x), top = Math.Max(r.y, clip.y);
+			c.rect = new Rect(left, top, Math.Min(r.xMax, clip.xMax) - left, Math.Min(r.yMax, clip.yMax) - top);
 		}
 
 		internal static bool Clicked(string kind)

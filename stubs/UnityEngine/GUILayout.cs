@@ -156,10 +156,11 @@ namespace UnityEngine
 		public static void EndScrollView() { EndGroup(); }
 
 		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return Window(id, screenRect, func, new GUIContent(text), skin.window, options); }
-		/// <summary>Records the window, runs its function with controls placed inside it, and returns the rect grown to fit them.</summary>
+		/// <summary>Records the window, runs its function with controls placed inside it, and returns the rect grown to fit them:
+		/// the window is measured after its layout.</summary>
 		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, GUIContent content, GUIStyle style, params GUILayoutOption[] options)
 		{
-			GUI.Control window = GUI.Record("Window", content, screenRect);
+			GUI.Control window = GUI.Record("Window", content);
 			const float titleHeight = 20f;
 			GUI.PushOffset(new Vector2(screenRect.x, screenRect.y));
 			Group g = new Group(false, 0, titleHeight, Option(options, GUILayoutOption.Kind.Width, screenRect.width)) { isArea = true };
@@ -177,7 +178,7 @@ namespace UnityEngine
 			Rect result = screenRect;
 			result.width = Math.Max(screenRect.width, Option(options, GUILayoutOption.Kind.MinWidth, g.maxX));
 			result.height = Math.Max(screenRect.height, Option(options, GUILayoutOption.Kind.Height, g.maxY));
-			window.rect = new Rect(window.rect.x, window.rect.y, result.width, result.height);
+			GUI.Place(window, result);
 			return result;
 		}
 
