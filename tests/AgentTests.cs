@@ -299,6 +299,27 @@ public class AgentTests
 	}
 
 	[Fact]
+	public void AStateBeginningWithAMoveWalksThereOnItsSignalOnAnAgentAndAPuppeteer()
+	{
+		Agent guard = Load(delegate (Agent g)
+		{
+			Agent puppeteer = Engine.Fill(new GameObject("Puppeteer").AddComponent<PuppeteerAgent>(), "{ \"_templateID\": \"Player\", \"scene\": \"Interior\" }");
+			foreach (Agent agent in new[] { g, puppeteer })
+			{
+				TimelineState state = new TimelineState("s_Alarm");	// as data: a move in the init component's place
+				MoveActionComponent move = agent.gameObject.AddComponent<MoveActionComponent>();
+				move.target = new Vector3(agent == g ? 2 : -2, 0, 3);
+				state.AddAction(move, null);
+				agent.states = new[] { state };
+			}
+		});
+		GameController.get.SendSignal("s_Alarm");
+		Frames(60);
+		AssertNear(new Vector3(2, 0, 3), guard.position);
+		AssertNear(new Vector3(-2, 0, 3), GameController.get.agents.Find(a => a.name == "Puppeteer").position);
+	}
+
+	[Fact]
 	public void TimelineSettingsActionButtonsAddTheirComponentsToAState()
 	{
 		TimelineSettings settings = Engine.Fill(new TimelineSettings(), "{ \"actionButtons\": [ { \"name\": \"wait\", \"script\": \"WaitActionComponent\" }, "

@@ -214,6 +214,7 @@ public class SoundTests
 			Add<SoundZone>("Zone", "{ \"randomSounds\": [ { \"clipName\": \"_PlayerMoveSound\", \"initialPauseMin\": 0.5, \"initialPauseMax\": 0.5 } ] }");
 		});
 		AudioSource random = GameObject.Find("Zone").GetComponent(typeof(AudioSource)) as AudioSource;
+		Assert.Equal(0.5f, (GameObject.Find("Zone").GetComponent(typeof(SoundZone)) as SoundZone).randomSounds[0].waitTime);
 		Engine.Run(2);
 		Assert.False(random.isPlaying);
 		GameObject.Find("Listener").transform.position = Vector3.zero;
@@ -255,6 +256,13 @@ public class SoundTests
 		Assert.True(source.isPlaying);
 		Engine.Run(0.7f);
 		Assert.False(source.isPlaying);
+		sound.Play("Walk", true);
+		sound.Play("Idle", 1f, false);
+		Engine.Run(0.5f);
+		sound.Play("Walk", true);	// asked for again while it fades: the fade is called off
+		Engine.Run(0.7f);
+		Assert.True(source.isPlaying);
+		Assert.Equal(1f, source.volume);
 	}
 
 	[Fact]

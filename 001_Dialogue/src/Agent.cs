@@ -235,10 +235,10 @@ public class Agent : Timeline, IStorable
 			levelJustLoaded = false;
 		}
 		
-		// An empty container means a plain animation is playing and nothing is re-picked;
+		// An empty or unset container means a plain animation is playing and nothing is re-picked;
 		// otherwise a new clip from the container is chosen each time the current one's time runs
 		// out.
-		if(animationInfo.container != string.Empty && animationInfo.switchTime <= 0)
+		if(!string.IsNullOrEmpty(animationInfo.container) && animationInfo.switchTime <= 0)
 			PlayContainer(animationInfo.container);
 	}
 	
@@ -632,12 +632,12 @@ public class Agent : Timeline, IStorable
 			
 			TimelineInitComponent tiC = GetState(state).actions[0] as TimelineInitComponent;
 			
-			if(tiC.forcePosition)
+			if(tiC != null && tiC.forcePosition)
 			{
 				// Goes through position, so the forced position lands on the ground plane.
 				position = tiC.position;
 			}
-			if(tiC.forceRotation)
+			if(tiC != null && tiC.forceRotation)
 			{
 				if(tiC.snapToRotation)
 				{
@@ -648,8 +648,9 @@ public class Agent : Timeline, IStorable
 					LookAt( position + Utilities.RadToVector3( tiC.rotation ) );
 				}
 			}
-			// Starts at 1 because entry 0 is the init component handled above.
-			for(int i = 1; i < GetState(state).actions.Length; ++i)
+			// Starts at 1 when entry 0 is the init component handled above; a movement action there
+			// is queued like the rest.
+			for(int i = tiC != null ? 1 : 0; i < GetState(state).actions.Length; ++i)
 			{
 				try{
 					AddAction(((AgentActionComponent)GetState(state).actions[i]).GetAction());

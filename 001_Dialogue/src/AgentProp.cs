@@ -54,6 +54,11 @@ public class AgentProp : MonoBehaviour
 			// Disabling keeps LateUpdate from running, since it is a Unity callback.
 			enabled = false;
 		}
+		else
+		{
+			// A later successful attach (ChangeLocator) lets LateUpdate follow the locator again.
+			enabled = true;
+		}
 	}
 	
 	

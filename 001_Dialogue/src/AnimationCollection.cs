@@ -94,7 +94,7 @@ public class AnimationContainer {
     public class NameComparer : IComparer<AnimationContainer> {
         public int Compare(AnimationContainer x, AnimationContainer y) {
             if (x == null || x.name == string.Empty) {
-                return 1;
+                return y == null || y.name == string.Empty ? 0 : 1;
             }
             if (y == null || y.name == string.Empty) {
                 return -1;
@@ -132,7 +132,7 @@ public class AnimationValuePair : System.IComparable {
     public class AnimationNameComparer : IComparer<AnimationValuePair> {
         public int Compare(AnimationValuePair x, AnimationValuePair y) {
             if (x == null || x.animation == string.Empty) {
-                return 1;
+                return y == null || y.animation == string.Empty ? 0 : 1;
             }
             if (y == null || y.animation == string.Empty) {
                 return -1;

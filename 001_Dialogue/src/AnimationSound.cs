@@ -90,6 +90,9 @@ public class AnimationSound : MonoBehaviour
                     }
                     else
                     {
+                        // A fade of this same sound is cancelled, as it is requested again.
+                        StopCoroutine("FadeOut");
+                        clip.SetVolume(1.0f);
                         Debug.Log("Sound already playing " + clipToPlay + " for animation " + animationName + " (" + gameObject.name + ")", gameObject);
                     }
                 }

@@ -92,7 +92,7 @@ public class ColorAnimator : MonoBehaviour
 				switch(mode)
 				{
 				case SelectionMode.FROM_FIRST:
-					yield return new WaitForSeconds(holdTime);
+					yield return new WaitForSeconds(GetRandomValue(holdTime, randomHoldTimeModifier));
 					yield return StartCoroutine(LerpColor(colors[colorIndex], colors[previousColorIndex], lerp));
 					// FROM_FIRST fades back to the starting colour, so the next effect starts from
 					// the same index.

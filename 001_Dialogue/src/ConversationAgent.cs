@@ -40,7 +40,7 @@ public abstract class ConversationAgent : Agent
 
 		public int Compare(ConversationAgent x, ConversationAgent y) {
 			// Agents w/o names should always go to the end of lists.
-			if ((x == null) || (x.name == string.Empty)) { return 1; }
+			if ((x == null) || (x.name == string.Empty)) { return ((y == null) || (y.name == string.Empty)) ? 0 : 1; }
 			if ((y == null) || (y.name == string.Empty)) { return -1; }
 			
 			return new System.Collections.CaseInsensitiveComparer().Compare(x.name, y.name);
@@ -52,7 +52,7 @@ public abstract class ConversationAgent : Agent
 
 		public int Compare(T x, T y) {
 			// Agents w/o names should always go to the end of lists.
-			if ((x == null) || (x.name == string.Empty)) { return 1; }
+			if ((x == null) || (x.name == string.Empty)) { return ((y == null) || (y.name == string.Empty)) ? 0 : 1; }
 			if ((y == null) || (y.name == string.Empty)) { return -1; }
 			
 			return new System.Collections.CaseInsensitiveComparer().Compare(x.name, y.name);

@@ -55,6 +55,7 @@ public class MoveAction : AgentAction {
 			Vector3 current = path[i];
 			ObstacleController.get.GetSafeTargetPosition(agent, 0, ref current);
 			realPathDistance += (current - previous).magnitude;
+			last = current;
 		}
 
 		// will take 2 goes to walk the distance, add a walk animation

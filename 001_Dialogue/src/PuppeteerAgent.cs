@@ -10,8 +10,8 @@ public class PuppeteerAgent : Agent {
     {
         if (HasState(state))
         {
-            // Starts at index 1, so the first action of each state is never queued.
-            for (int i = 1; i < GetState(state).actions.Length; i++)
+            // Skips entry 0 only when it is the state's init component, which is no action.
+            for (int i = GetState(state).actions[0] is TimelineInitComponent ? 1 : 0; i < GetState(state).actions.Length; i++)
             {		
 				try {
 					AgentActionComponent component = (AgentActionComponent)GetState(state).actions[i];

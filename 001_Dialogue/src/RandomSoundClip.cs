@@ -17,7 +17,7 @@ public class RandomSoundClip : SoundClip, IComparable<RandomSoundClip>, IRandomP
     public override void Init(GameObject gameObject)
     {        
         base.Init(gameObject);
-        CalculateWaitTime();
+        waitTime = CalculateWaitTime();
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ public class RigInformation : MonoBehaviour {
     public class AnimationClipNameComparer : IComparer<AnimationClip> {
         public int Compare(AnimationClip x, AnimationClip y) {
             if (x == null || x.name == string.Empty) {
-                return 1;
+                return y == null || y.name == string.Empty ? 0 : 1;
             }
             if (y == null || y.name == string.Empty) {
                 return -1;

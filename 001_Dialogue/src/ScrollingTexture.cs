@@ -31,7 +31,9 @@ public class ScrollingTexture : MonoBehaviour
 				{
                     // Repeat keeps the texture tiling once the offset leaves 0..1. This changes
                     // the texture itself, for every material that uses it.
-                    material.GetTexture(textureName).wrapMode = TextureWrapMode.Repeat;
+                    // A material without a texture there has no wrap mode to set, yet still scrolls.
+                    if (material.GetTexture(textureName) != null)
+                        material.GetTexture(textureName).wrapMode = TextureWrapMode.Repeat;
                     materials.Add(new MaterialData(material, material.GetTextureOffset(textureName), material.GetTextureScale(textureName)));
 				}
 			}

@@ -54,7 +54,7 @@ public class TimeScaleAction : AgentAction {
 	public override Hashtable storageDataDefaults {
 		get {
 			Hashtable hs = base.storageDataDefaults;
-			hs["timeScale"] = string.Empty;
+			hs["timeScale"] = 1f;
 			return hs;
 		}
 	}
