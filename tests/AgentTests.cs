@@ -354,6 +354,9 @@ public class AgentTests
 		List<string> changes = new List<string>();
 		info.SubscribeToVariable("gold", delegate (float before, float after) { changes.Add("gold " + before + ">" + after); });
 		info.SubscribeToPartialVariable("Node", delegate (string name, float before, float after) { changes.Add(name + " " + before + ">" + after); });
+		PartialVariableChanged gone = delegate { changes.Add("gone"); };
+		info.SubscribeToPartialVariable("Seen", gone);
+		info.UnsubscribeFromVariable("Seen", gone);
 		info.SetVariable("gold", 2);
 		info.ModifyVariable("gold", 5, 0, 4);
 		info.SetVariable("Dialogue.Node.IsSelected", true);	// a bool: stored, not notified

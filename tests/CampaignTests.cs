@@ -453,4 +453,14 @@ public class CampaignTests
 		Game.Control(Local.STR["LostHeader"]);
 		Assert.Equal(0, PlayerPrefs.GetInt("Win"));
 	}
+
+	[Fact]
+	public void AWindowShownByAButtonOfAnotherBlockJoinsAfterThatGUIPass()
+	{
+		NewCampaign();
+		GUIController.get.ShowBlock(delegate { if (GUILayout.Button("More")) GUIController.get.ShowNotification("Second"); }, 0f);
+		Engine.Run(0.5f);
+		Assert.DoesNotContain("Exception", Game.Log(() => Game.Click("More")));
+		Game.Control("Second");
+	}
 }

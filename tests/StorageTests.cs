@@ -158,6 +158,18 @@ public class StorageTests : IDisposable
 		Ok(new StorageOperation.ProfileIsUnique(name));
 	}
 
+	[Fact]
+	public void FileDeletingAnEarlierProfileKeepsTheCurrentOne()
+	{
+		Use(FILE);
+		foreach (string owner in new[] { "Bob", "Cid", name }) Create(FILE, new PlayerProfile(owner, "", "", PlayerProfile.Type.USER));
+		Ok(new StorageOperation.GetProfileNames());
+		PlayerProfile last = PlayerProfileController.get[2];
+		PlayerProfileController.get.SetCurrentProfile(last.name);
+		Ok(new StorageOperation.DeleteProfile(PlayerProfileController.get[0]));
+		Assert.Same(last, PlayerProfileController.get.currentProfile);
+	}
+
 	PlayerProfile SaveGame(StorageLocation location, string savegame)
 	{
 		Create(location, NewProfile());

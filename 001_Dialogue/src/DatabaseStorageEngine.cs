@@ -335,7 +335,7 @@ public class DatabaseStorageEngine : StorageEngine {
     // Member variables
 
 
-    private const string portalStorageURL = "http://storage.example/portalstorage/ph-tbdstorage.php";
+    private const string portalStorageURL = "https://storage.example/portalstorage/ph-tbdstorage.php";
     private string secretKey = "YOUR_SECRET_KEY";
     private string log = string.Empty;
 

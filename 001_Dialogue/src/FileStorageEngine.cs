@@ -31,8 +31,8 @@ public class FileStorageEngine : StorageEngine
             else unknownOperation = true;
         }
         catch (Exception e) {
-            status.SetStatus(ProcessState.ERROR, "Exception while executing operation " + o.GetType().ToString() + ":\n" + e.ToString());
             o.success = false;
+            o.status.SetStatus(ProcessState.ERROR, "Exception while executing operation " + o.GetType().ToString() + ":\n" + e.ToString());
         }
         if (!unknownOperation) {
             status = o.status;

@@ -329,9 +329,8 @@ public class GUIController : MonoBehaviour
 				{
 					return 1;
 				}
-				// Equal depths fall back to hash codes so distinct blocks rarely compare equal;
-				// the subtraction can overflow for far-apart hash codes.
-				return x.GetHashCode() - y.GetHashCode();
+				// Equal depths fall back to hash codes so distinct blocks rarely compare equal.
+				return x.GetHashCode().CompareTo(y.GetHashCode());
 			}
 		}
 		
@@ -618,6 +617,7 @@ public class GUIController : MonoBehaviour
 		float startTime = Time.realtimeSinceStartup;
 		// The block is moved into the drawn list one frame after ShowBlock, once its depth can be
 		// sorted in.
+		yield return 0;
 		if(blocksWaitingToBeAdded.Contains(block))
 		{
 			blocksWaitingToBeAdded.Remove(block);

@@ -20,9 +20,12 @@ public class GUIScale : MonoBehaviour
 			// Fit to a widescreen phone
 			if(screenWidth > height)
 			{
-				// Only wider screens set the offset; otherwise the previous static value stays,
-				// e.g. 1920 by 1080 gives width 1440 and offset 240.
+				// Only wider screens get an offset, e.g. 1920 by 1080 gives width 1440 and offset 240.
 				xCoordinate = (screenWidth - height) / 2;
+			}
+			else
+			{
+				xCoordinate = 0;
 			}
 
 			int yCoordinate = 0;

@@ -51,8 +51,7 @@ public class GameController
 	private int lastCall = -1;
 	protected int signalFrame = -1;
 	/// <summary>
-	/// Signals sent during frame signalFrame; emptied on the first signal of a new frame, so it may
-	/// still hold an older frame's signals if none were sent since.
+	/// Signals sent during frame signalFrame; emptied on the first signal of a new frame.
 	/// </summary>
 	protected List<string> sentSignals = new List<string>();
 
@@ -293,7 +292,7 @@ public class GameController
 	
 	public bool SignalSentThisFrame( string signal )
 	{
-		return sentSignals.Contains( signal );
+		return signalFrame == Time.frameCount && sentSignals.Contains( signal );
 	}
 	
 	protected void RegisterSignal( string signal )

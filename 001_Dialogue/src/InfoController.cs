@@ -102,7 +102,7 @@ public class InfoController : MonoBehaviour, IStorable
         foreach(KeyValuePair<string, PartialVariableChanged>  a in partialVariableSubscriptions) {
             // Substring match: a key of "Node" fires for "Dialogue.Node.IsSelected" and for any
             // other name containing it.
-            if(variable.Contains(a.Key))
+            if(variable.Contains(a.Key) && a.Value != null)
                 a.Value(variable, before, after);
         }
     }

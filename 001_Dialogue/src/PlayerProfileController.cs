@@ -143,8 +143,10 @@ public class PlayerProfileController : MonoBehaviour, IStorable
         int index = profileList.FindIndex(p => p.name == name);
         if (index >= 0) {
             profileList.RemoveAt(index);
-            // Keeps the index on the same slot, or the new last one; an emptied list gives -1.
-            currentProfileIndex = Mathf.Min(profileList.Count-1, index);
+            // An earlier entry shifts the current one down a slot; deleting the current one keeps
+            // the index on the same slot, or the new last one; an emptied list gives -1.
+            if (index < currentProfileIndex) currentProfileIndex--;
+            else if (index == currentProfileIndex) currentProfileIndex = Mathf.Min(profileList.Count-1, index);
         }
     }
 

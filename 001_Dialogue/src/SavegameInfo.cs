@@ -44,8 +44,10 @@ public class SavegameInfoList : List<SavegameInfo> {
             Update();
     }
     public SavegameInfoList Copy() {
-        // Shallow copy: the new list shares the same SavegameInfo objects.
-        return (SavegameInfoList)MemberwiseClone();
+        // Shallow copy: the new list shares the same SavegameInfo objects, but not its storage.
+        SavegameInfoList copy = new SavegameInfoList(false);
+        copy.AddRange(this);
+        return copy;
     }
     /// <summary>
     /// Matches by name only, rather than by the IEquatable comparison.
