@@ -16,22 +16,21 @@ public static class AutoReport
 	{
 		// Nothing is sent from the editor.
 		if (!Application.isEditor) {
-			using (WebClient wc = new WebClient ()) {
+			using WebClient wc = new WebClient ();
 
-				wc.QueryString.Add ("Description", errorDescription);
-				// Extra is omitted only when exactly empty; a null value is still added.
-				if (extraInfo != string.Empty) {
-					wc.QueryString.Add ("Extra", extraInfo);
-				}
-				wc.QueryString.Add ("ScoutUserName", "Scout");
-				wc.QueryString.Add ("ScoutProject", "AutoReports");
-				wc.QueryString.Add ("ScoutArea", "Misc");
-				wc.QueryString.Add ("ForceNewBug", "0");
-
-				// The call blocks until the server answers and throws on network failure; the response
-				// is discarded.
-				wc.DownloadData ("http://203.0.113.10/fogbugz/scoutSubmit.asp");
+			wc.QueryString.Add ("Description", errorDescription);
+			// Extra is omitted only when exactly empty; a null value is still added.
+			if (extraInfo != string.Empty) {
+				wc.QueryString.Add ("Extra", extraInfo);
 			}
+			wc.QueryString.Add ("ScoutUserName", "Scout");
+			wc.QueryString.Add ("ScoutProject", "AutoReports");
+			wc.QueryString.Add ("ScoutArea", "Misc");
+			wc.QueryString.Add ("ForceNewBug", "0");
+
+			// The call blocks until the server answers and throws on network failure; the response
+			// is discarded.
+			wc.DownloadData ("http://203.0.113.10/fogbugz/scoutSubmit.asp");
 		}
 	}
 
