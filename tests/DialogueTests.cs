@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -206,6 +207,19 @@ public class DialogueTests
 		Assert.Equal(2, c.currentCard.validReplies.Count);
 		c.currentCard.SelectReply(1);
 		Assert.Equal("b", c.next);
+	}
+
+	[Fact]
+	public void AReplyWithoutAnActionEndsTheConversation()
+	{
+		Conversation c = new Conversation("<html><body><h1>#a</h1><p>A</p><h2>On</h2><pre>GOTO #b</pre><h1>#b</h1><p>B</p><h2>Bye</h2></body></html>", Scene());
+		IEnumerator cards = c.Run();
+		cards.MoveNext();
+		((Card)cards.Current).SelectReply(0);
+		cards.MoveNext();
+		Assert.Equal("b", ((Card)cards.Current).name);
+		((Card)cards.Current).SelectReply(0);
+		Assert.False(cards.MoveNext());
 	}
 
 	[Fact]

@@ -219,6 +219,20 @@ public class PathTests
 	}
 
 	[Fact]
+	public void AWayFromACornerOfOneObstacleStillGoesAroundTheNext()
+	{
+		Room();
+		// The player stands on a corner of the table's safe zone, where going around it leads; the way on grazes the
+		// table and then crosses a crate
+		Vector2 corner = new Obstacle(GameObject.Find("Table").GetComponent<Collider>()).GetAvoidancePoint(new Vector2(0, 1), new Vector2(4, 1));
+		Engine.Fill(new GameObject("Crate"), "{ \"BoxCollider\": {}, \"Transform\": { \"position\": { \"x\": 4, \"y\": 0, \"z\": 0.87 } } }");
+		Player.get.position = new Vector3(corner.x, 0, corner.y);
+		Engine.Step();
+		Vector3 target = new Vector3(corner.x + 5, 0, corner.y + 0.01f);
+		Assert.Equal(ObstacleController.Avoidance.AVOID, ObstacleController.get.GetSafeTargetPosition(Player.get, 0, ref target));
+	}
+
+	[Fact]
 	public void ObstacleShapesAndATargetInsideOne()
 	{
 		Agent guard = Room();
@@ -226,6 +240,15 @@ public class PathTests
 		BoxCollider box = Player.get.puppetCollider as BoxCollider;
 		Assert.NotNull(box);
 		Assert.Equal(Player.get.template.obstacleSize, box.size);
+
+		// An agent placed away from the origin is an obstacle where it stands
+		GameObject porterObject = new GameObject("Porter");
+		porterObject.transform.position = new Vector3(-1.5f, 0, -1.5f);
+		Agent porter = Engine.Fill(porterObject.AddComponent<Agent>(), "{ \"_templateID\": \"Player\", \"scene\": \"Interior\" }");
+		porter.position = new Vector3(-1.5f, 0, -1.5f);
+		Engine.Step();
+		Vector3 onPorter = porter.position;
+		Assert.Equal(ObstacleController.Avoidance.UNREACHABLE, ObstacleController.get.GetSafeTargetPosition(Player.get, 0.1f, ref onPorter));
 
 		// A target inside the table's safe zone is unreachable: the walk ends at its border, on the near side
 		Obstacle table = new Obstacle(GameObject.Find("Table").GetComponent<Collider>());
@@ -238,6 +261,13 @@ public class PathTests
 			Assert.False(table.IsPointInside(new Vector2(end.x, end.z)), end + " is inside the table's safe zone");
 			Assert.True(table.SqrDistance(new Vector2(end.x, end.z)) < 0.01f && end.x < 2 && end.z < 1.7f, end + " is not at the near border");
 		}
+
+		// A box whose center is off its origin stands around its center
+		BoxCollider tableBox = GameObject.Find("Table").GetComponent<BoxCollider>();
+		tableBox.center = new Vector3(1, 0, 0);
+		Obstacle moved = new Obstacle(tableBox);
+		Assert.True(moved.IsPointInside(new Vector2(3, 1.7f)) && !moved.IsPointInside(new Vector2(2, 1.7f)) && !moved.IsPointInside(new Vector2(5, 1.7f)));
+		tableBox.center = Vector3.zero;
 
 		// A box turned 45 degrees keeps its corners, not the square around it
 		Obstacle square = new Obstacle(GameObject.Find("Table").GetComponent<Collider>());

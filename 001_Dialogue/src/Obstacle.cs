@@ -502,11 +502,10 @@ public class Obstacle
 	private void GetEndPoints(Transform transform, Vector3 me, Vector3 other, ref Vector3[] points, int index)
 	{
 		points[index++] = transform.TransformPoint(me);
-		// Adds twice the other corner's component, so the corners fall at me + 2*other; this
-		// matches the real box only when center is zero.
-		points[index++] = transform.TransformPoint(me + 2 * new Vector3(0, 0, other.z));
-		points[index++] = transform.TransformPoint(me + 2 * new Vector3(other.x, 0, 0));
-		points[index] = transform.TransformPoint(me + 2 * new Vector3(other.x, 0, other.z));
+		// The other corners at this corner's height take x, z or both from the opposite corner.
+		points[index++] = transform.TransformPoint(me + new Vector3(0, 0, other.z - me.z));
+		points[index++] = transform.TransformPoint(me + new Vector3(other.x - me.x, 0, 0));
+		points[index] = transform.TransformPoint(me + new Vector3(other.x - me.x, 0, other.z - me.z));
 	}
 	#endregion
 	#endregion

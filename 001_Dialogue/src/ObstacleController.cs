@@ -42,7 +42,7 @@ public class ObstacleController : MonoBehaviour
 					}
 					
 					// Kept across scene loads, so obstacles from earlier scenes stay in the
-					// dictionary.
+					// dictionary; IsPositionSafe skips those whose collider is gone.
 					DontDestroyOnLoad(instance);
 				}
 			}
@@ -88,9 +88,9 @@ public class ObstacleController : MonoBehaviour
 		{
 			BoxCollider collider = puppet.AddComponent(typeof(BoxCollider)) as BoxCollider;
 			collider.size = agent.template.obstacleSize;
-			// The center is in collider-local space, yet it gets the agent's world position plus
-			// half the height.
-			collider.center = agent.transform.position + Vector3.up * collider.size.y / 2;
+			// The center is in the puppet's local space: half the height up, so the box stands on
+			// the ground.
+			collider.center = Vector3.up * collider.size.y / 2;
 			// Keyed by collider instance id, the same key that GetSafeTargetPosition and
 			// GetNearbyObstacles look up. Add throws if the puppet is registered twice.
 			obstacles.Add(collider.GetInstanceID(), new Obstacle(agent, puppet.collider));
@@ -198,10 +198,10 @@ public class ObstacleController : MonoBehaviour
 									{
 										obstaclesHit.Add(obstacl);
 										obstaclesLeft = true;
+										// Only one avoidance per pass; the scan starts over against
+										// the new target. Without one, the scan goes on.
+										break;
 									}
-									// Only one avoidance per pass; the scan starts over against
-									// the new target.
-									break;
 								}
 							}
 						}
@@ -296,7 +296,7 @@ public class ObstacleController : MonoBehaviour
 		Vector2 target = Utilities.Vector3ToVector2(position);
 		foreach (Obstacle obstacle in obstacles.Values)
 		{
-			if (obstacle.IsPointInside(target))
+			if (obstacle.collider != null && obstacle.IsPointInside(target)) // Entries of colliders destroyed with an earlier scene are skipped
 			{
 				safe = false;
 				break;
@@ -321,7 +321,7 @@ public class ObstacleController : MonoBehaviour
 				
 				int ID = overlappedCollider.GetInstanceID();
 				// Excluding our own collider keeps an agent from avoiding or pushing itself.
-				if (ID != agent.puppetCollider.GetInstanceID()) // Don't update this obstacle incase this is also one
+				if (agent.puppetCollider == null || ID != agent.puppetCollider.GetInstanceID()) // Don't update this obstacle incase this is also one
 				{
 					Obstacle obstacle;
 					if (obstacles.ContainsKey(ID))
@@ -368,10 +368,10 @@ public class ObstacleController : MonoBehaviour
 			{
 				obstacles.Add(collider.GetInstanceID(), new Obstacle(collider));
 			}
-			else
+			else if (!Application.isPlaying)
 			{
-				// Replaces existing entries, so agent obstacles on these layers lose their agent
-				// link and become static until re-added below.
+				// Existing entries are rebuilt only outside play mode, so agent obstacles on these
+				// layers keep their agent link and dynamic flags.
 				obstacles[collider.GetInstanceID()] = new Obstacle(collider);
 			}
 		}

@@ -34,7 +34,10 @@ namespace Dialogue {
 		
 		public override string ToString()
 		{
-			// Needs a predicate; the one-argument form leaves it null.
+			if (predicate == null) {
+				return command.ToString();
+			}
+			
 			return string.Format("{0}\t\tIF {1}", command.ToString(), predicate.ToString());
 		}
 	}

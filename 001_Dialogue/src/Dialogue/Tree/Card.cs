@@ -82,7 +82,9 @@ namespace Dialogue.Tree
 		/// </summary>
 		public void SelectReply (int i)
 		{
-			validReplies [i].action.Run (state);
+			if (validReplies [i].action != null) {
+				validReplies [i].action.Run (state);
+			}
 		}
 	}
 

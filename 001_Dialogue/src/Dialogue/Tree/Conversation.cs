@@ -130,6 +130,7 @@ namespace Dialogue.Tree
 						if (currentReply != string.Empty) {
 							replies.Add (new Reply (currentReply, curAction));
 							currentReply = string.Empty;
+							curAction = null;
 						}
 
 						if (currentCard != string.Empty) {
@@ -147,8 +148,8 @@ namespace Dialogue.Tree
 						}
 
 					} else if (reader.Name == "h2") {
-						// Unlike the h1 branch, curAction is reset here; a reply without its own
-						// pre reuses no action only after this reset.
+						// As in the h1 branch, curAction is reset once a reply is flushed, so a reply
+						// without its own pre has no action.
 						if (currentReply != string.Empty) {
 							replies.Add (new Reply (currentReply, curAction));
 							curAction = null;
@@ -286,7 +287,7 @@ namespace Dialogue.Tree
 			foreach (Reply r in card.replies) {
 				// Each line of the action may hold one END or GOTO, optionally followed by an IF
 				// clause.
-				string[] lines = r.action.originalText.Split ("\n\r".ToCharArray ());
+				string[] lines = r.action != null ? r.action.originalText.Split ("\n\r".ToCharArray ()) : new string[0];
 				string replyCondition = GetReplyConditions (r.conditionText);
 				foreach (string line in lines) {
 					string action = GetAction (line);
