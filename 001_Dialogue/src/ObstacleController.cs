@@ -368,10 +368,10 @@ public class ObstacleController : MonoBehaviour
 			{
 				obstacles.Add(collider.GetInstanceID(), new Obstacle(collider));
 			}
-			else if (!Application.isPlaying)
+			else
 			{
-				// Existing entries are rebuilt only outside play mode, so agent obstacles on these
-				// layers keep their agent link and dynamic flags.
+				// Replaces existing entries; agent obstacles on these layers get their agent link
+				// back below.
 				obstacles[collider.GetInstanceID()] = new Obstacle(collider);
 			}
 		}
@@ -385,10 +385,7 @@ public class ObstacleController : MonoBehaviour
 					if (agent.puppetCollider != null)
 					{
 						int ID = agent.puppetCollider.GetInstanceID();
-						if (!obstacles.ContainsKey(ID)) 
-						{ 
-							obstacles.Add(ID, new Obstacle(agent, agent.puppetCollider));
-						}
+						obstacles[ID] = new Obstacle(agent, agent.puppetCollider);
 					}
 				}
 				initialized = true;
