@@ -9,9 +9,9 @@ public class CampaignTests
 	static DataController dc { get { return DataController.get; } }
 
 	/// <summary>The intro, the help toggle (off unless asked for) and Start Your Campaign.</summary>
-	static void NewCampaign(bool help = false)
+	static void NewCampaign(bool help = false, string seed = null)
 	{
-		Game.Start("Init");
+		Game.Start("Init", seed: seed);
 		if (!help) Game.Click("ToggleOff");
 		Game.Click(Local.STR["StartYourCampaign"]);
 		Assert.Equal("Region", Game.scene);
@@ -264,6 +264,13 @@ public class CampaignTests
 		Assert.False(dc.GetRegion(RegionID.PUNJABNORTH).isFlooded);
 		Assert.True(FloodShown("KhyberFlood"));
 		Assert.False(FloodShown("NorthPunjabFlood"));
+		Assert.False(FloodShown("FATAFlood"));
+		Assert.False(FloodShown("SouthBaloFlood"));
+		dc.GetDistrict(DistrictID.KHYBER).flooded = true;
+		dc.GetDistrict(DistrictID.AWARAN).flooded = true;
+		Engine.Step();
+		Assert.True(FloodShown("FATAFlood"));
+		Assert.True(FloodShown("SouthBaloFlood"));
 	}
 
 	[Fact]
@@ -418,6 +425,7 @@ public class CampaignTests
 		NewCampaign();
 		District kohistan = dc.GetDistrict(DistrictID.KOHISTAN), swat = dc.GetDistrict(DistrictID.SWAT), khyber = dc.GetDistrict(DistrictID.KHYBER);
 		khyber.foodStorage = 0;
+		dc.GetRegion(RegionID.FATA).control = 100;
 		NextRoundToNewspaper();
 		Assert.Equal(790 + 210, dc.data.politicalPower);
 
@@ -426,11 +434,12 @@ public class CampaignTests
 		Assert.Equal(55 - 18 - 10, kohistan.foodStorage);
 		Assert.InRange(kohistan.refugees, 475000 * 29.5 / 100, 475000 * 34.5 / 100);
 		Assert.Equal(55, kohistan.health);
-		// Swat floods in round 2; Khyber, without food for its 550,000 people, loses health and popularity.
+		// Swat floods in round 2; Khyber, without food for its 550,000 people, loses health and 5 popularity,
+		// and gains the base popularity of FATA's control and health (100 / 5 + 50 / 5).
 		Assert.False(swat.flooded);
 		Assert.Equal(100 - 30, swat.foodStorage);
 		Assert.Equal(45, khyber.health);
-		Assert.Equal(45, khyber.popularity);
+		Assert.Equal(50 - 5 + 30, khyber.popularity);
 		Assert.Equal(0, khyber.foodStorage);
 		Assert.Equal(kohistan.refugees + swat.refugees + dc.GetDistrict(DistrictID.HARIPUR).refugees, dc.GetRegion(RegionID.KHYBER).refugees);
 		Assert.Equal(kohistan.refugees, dc.data.refugees);
@@ -445,11 +454,12 @@ public class CampaignTests
 	}
 
 	[Fact]
-	public void TheWinChanceIsPopularityLessTheControlShortfallPlusAQuarterOfTheHealthShortfallAndAPointPerHundredPower()
+	public void TheWinChanceIsPopularityLessTheControlShortfallAndAQuarterOfTheHealthShortfallPlusAPointPerHundredPower()
 	{
-		// Health above 50 lowers the chance as the formula is written: 10 - (0 - (-40) / 4) + 0 = 0, a sure loss.
-		NewCampaign();
-		PlayAllRounds(() => SetEndFigures(10, 50, 90, 0));
+		// Health below 50 lowers the chance: 12 - (0 + 50 / 4) + 0 rounds up to 0, a sure loss; the seeded roll would win
+		// the 25 that adding the shortfall gives.
+		NewCampaign(seed: "1");
+		PlayAllRounds(() => SetEndFigures(12, 50, 0, 0));
 		Game.Control(Local.STR["LostHeader"]);
 		Assert.Equal(0, PlayerPrefs.GetInt("Win"));
 	}

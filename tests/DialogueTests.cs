@@ -60,7 +60,8 @@ public class DialogueTests
 		Assert.True(GUIController.get.waitingForUser);
 		Assert.False(MouseController.get.canMove);
 		Game.Control("Hello.\n");
-		Game.Control("TestAgent");
+		// The name tag sits at three quarters of the 800-wide area centred on the 1024-wide screen.
+		Assert.Equal((1024 - 800) / 2 + 600 - 160 / 2, Game.Control("TestAgent").rect.x);
 		Assert.Equal("test_01", voice);
 		Assert.Equal(-1, Game.Find("\t\tThe flood?"));
 

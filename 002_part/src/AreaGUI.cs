@@ -168,10 +168,8 @@ public class AreaGUI : MonoBehaviour
         cardSetIndex = currentAdvisor == "Health" ? 0 :
                         currentAdvisor == "Popularity" ? 2 :
                         currentAdvisor == "ForeignRelations" ? 6 : 4;
-        // Sets the starting offset without GUIScale.Ratio, but HandleGUIMovement's targets use the
-        // ratio. Where the ratio is not 1 the strip slides from this unscaled spot to the scaled
-        // one on the first frames instead of starting in place.
-        currentGUIOffset = cardSetIndex * -1024;
+        // Scaled like HandleGUIMovement's targets, so the strip starts in place.
+        currentGUIOffset = cardSetIndex * -1024 * GUIScale.Ratio;
 
         data = DataController.get;
 
@@ -262,10 +260,9 @@ public class AreaGUI : MonoBehaviour
             // and flips Y, since Input counts Y from the bottom and IMGUI from the top.
             Vector2 checker = new Vector2(Input.mousePosition.x - GUIScale.xCoordinate, gameRect.height - Input.mousePosition.y);
 
-            // Android reads the first touch instead. Unlike the mouse path it does not subtract
-            // GUIScale.xCoordinate.
+            // Android reads the first touch instead, turned into GUI space the same way.
             if(Application.platform == RuntimePlatform.Android && Input.touchCount > 0)
-                checker = new Vector2(Input.touches[0].position.x, gameRect.height - Input.touches[0].position.y);
+                checker = new Vector2(Input.touches[0].position.x - GUIScale.xCoordinate, gameRect.height - Input.touches[0].position.y);
             // selectedHover is true only while a card is being dragged and the pointer is over the
             // drop frame.
             selectedHover = cardFrameCheck.Contains(checker);
@@ -680,12 +677,12 @@ public class AreaGUI : MonoBehaviour
 
 
                     // floodRisk is a percentage. The clip width is 215·risk·0.01 (a risk of 50
-                    // gives about 107), while the inner bar is drawn 215·risk wide and gets cut by
-                    // the group.
+                    // gives about 107), while the inner bar is drawn its full 215 wide and gets cut
+                    // by the group.
                     float floodRiskPercent = districtData.floodRisk;
                     GUI.Label(new Rect(125*GUIScale.Ratio + 35*GUIScale.Ratio, 0, 215*GUIScale.Ratio, 34*GUIScale.Ratio), string.Empty, Styles.get.emptyBar);
                     GUI.BeginGroup(new Rect(125*GUIScale.Ratio + 35*GUIScale.Ratio, 0, (215*floodRiskPercent*0.01f)*GUIScale.Ratio, 34*GUIScale.Ratio));
-                    GUI.Label(new Rect(0, 0, (215*floodRiskPercent)*GUIScale.Ratio, 34*GUIScale.Ratio), string.Empty, Styles.get.blueBar);
+                    GUI.Label(new Rect(0, 0, 215*GUIScale.Ratio, 34*GUIScale.Ratio), string.Empty, Styles.get.blueBar);
                     GUI.EndGroup();
                     GUI.Label(new Rect(340*GUIScale.Ratio, 0, 100*GUIScale.Ratio, 29*GUIScale.Ratio), districtData.floodRisk.ToString() + "%", Styles.get.labelRss17);
 

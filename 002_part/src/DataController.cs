@@ -203,8 +203,8 @@ public class DataController : MonoBehaviour {
         float endPopularity = data.popularity;
         // Win chance starts from national popularity, then subtracts the control shortfall below
         // 50 and a quarter of the health shortfall below 50. Only the health term is divided by 4.
-        // Example: popularity 60, control 40, health 30 gives 60 - (10 - 5) = 55.
-        int endWinChance = Mathf.CeilToInt(endPopularity - ((50f - data.control) - (50f - data.health) / 4f));
+        // Example: popularity 60, control 40, health 30 gives 60 - (10 + 5) = 45.
+        int endWinChance = Mathf.CeilToInt(endPopularity - ((50f - data.control) + (50f - data.health) / 4f));
         // Every 100 political power left at the end adds one point of win chance, rounded up.
         // Example: 250 power adds 3.
         int ppExtra = Mathf.CeilToInt(data.politicalPower / 100f);
@@ -258,10 +258,10 @@ public class DataController : MonoBehaviour {
                 int controlPopularity = r.control / 5;
                 int healthPopularity = r.health / 5;
                 
+                //take out the previous round's base; the new one is added back below
+                d.popularity -= d.basePopularity;
                 d.basePopularity = controlPopularity + healthPopularity;
                 
-                //set previous changes to a state where only the base popularity is active
-                d.popularity -= d.basePopularity;
                 if(hasFoodConsumptionPenalty) {
                     d.popularity -= 5;
                 }
@@ -832,10 +832,8 @@ public class DataController : MonoBehaviour {
             
             case CardID.IDP_CAMP:
                 d.camps++;
-                // SetCampCapacityLeft already counts the new camp. The extra 250,000 added on the
-                // next line is counted on top of that.
+                // SetCampCapacityLeft counts the new camp.
                 SetCampCapacityLeft();
-                r.campCapacityLeft += 250000;
                 AdjustCurrentRegionPopularity(3);
             break;
             

@@ -87,7 +87,7 @@ public class ForeignRelationsGUI : MonoBehaviour
 		GUILayout.BeginArea(new Rect(7, 7 * GUIScale.Ratio, contentRect.width - 10 * GUIScale.Ratio, 81 * GUIScale.Ratio), Styles.get.header1);
 
 		// HEADER 1 BACKGROUND AREA
-		GUILayout.BeginArea(new Rect(0, 0, contentRect.width - 10, 46 * GUIScale.Ratio));
+		GUILayout.BeginArea(new Rect(0, 0, contentRect.width - 10 * GUIScale.Ratio, 46 * GUIScale.Ratio));
 		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
 		GUILayout.BeginHorizontal();
@@ -271,7 +271,7 @@ public class ForeignRelationsGUI : MonoBehaviour
 
 		// One rect, based on the promise area's size, is used for both panes, so the two areas are
 		// assumed to be the same size.
-		Rect rect = new Rect(20, 20, promiseArea.width - 40, (promiseArea.height - 40) * GUIScale.Ratio);
+		Rect rect = new Rect(20, 20, promiseArea.width - 40, promiseArea.height - 40);
 
 		GUILayout.BeginArea(promiseArea, Styles.get.infoAreaBackground);
 		if (chosenRelation != null)

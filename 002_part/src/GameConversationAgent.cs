@@ -89,9 +89,9 @@ public class GameConversationAgent : TreeConversationAgent {
     protected void DrawName(Rect screen, Rect conversationArea) {
         GUIStyle nameStyle = GUI.skin.GetStyle("ConversationNameTag");
         // The tag is centred at three quarters of the area's width and straddles its top edge.
-        // With width 800 and a tag 100 wide, x = 600 - 50 = 550.
+        // With the area at x 100, width 800 and a tag 100 wide, x = 100 + 600 - 50 = 650.
         Rect nameRect = new Rect(
-            conversationArea.width * (3f/4f) - nameStyle.fixedWidth / 2,
+            conversationArea.x + conversationArea.width * (3f/4f) - nameStyle.fixedWidth / 2,
             screen.height - conversationArea.height - nameStyle.fixedHeight / 2,
             nameStyle.fixedWidth,
             nameStyle.fixedHeight

@@ -80,7 +80,7 @@ public class HealthGUI : MonoBehaviour
 		GUILayout.BeginArea(new Rect(7, 7 * GUIScale.Ratio, healthArea.width - 12 * GUIScale.Ratio, 81 * GUIScale.Ratio), Styles.get.header1);
 
 		// HEADER 1 BACKGROUND AREA
-		GUILayout.BeginArea(new Rect(0, 0, healthArea.width - 12, 46 * GUIScale.Ratio));
+		GUILayout.BeginArea(new Rect(0, 0, healthArea.width - 12 * GUIScale.Ratio, 46 * GUIScale.Ratio));
 		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
 		GUILayout.BeginHorizontal();
@@ -177,7 +177,7 @@ public class HealthGUI : MonoBehaviour
 				foodStores += "/";
 		}
 
-		GUI.Label(new Rect(685 * GUIScale.Ratio, 0 * GUIScale.Ratio, 100 * GUIScale.Ratio, 30 * GUIScale.Ratio), foodStores, tmpStyleLeftx17White);
+		GUI.Label(new Rect(685 * GUIScale.Ratio, 0 * GUIScale.Ratio, 100 * GUIScale.Ratio, 30 * GUIScale.Ratio), foodStores, tmpStyleRightx17White);
 
 		if (GUI.Button(new Rect(875 * GUIScale.Ratio, 2 * GUIScale.Ratio, 125 * GUIScale.Ratio, 30 * GUIScale.Ratio), Local.STR["Go"], Styles.get.blueButton))
 		{
@@ -226,7 +226,7 @@ public class HealthGUI : MonoBehaviour
 		GUILayout.EndArea();
 
 		// Both info panes share a rect taken from leftArea's size.
-		Rect rect = new Rect(20, 20, leftArea.width - 40, (leftArea.height - 40) * GUIScale.Ratio);
+		Rect rect = new Rect(20, 20, leftArea.width - 40, leftArea.height - 40);
 
 		GUILayout.BeginArea(leftArea, Styles.get.infoAreaBackground);
 		GUI.Label(rect, Local.STR["HealthAdvisorLeftInfoAreaText"], Styles.get.relationsText);

@@ -77,7 +77,7 @@ public class MilitaryGUI : MonoBehaviour {
 
 		GUILayout.BeginArea(militaryArea, Styles.get.blackBackground);	// Sets a large blackish background for the military statistics
 			GUILayout.BeginArea(new Rect(7, 7 * GUIScale.Ratio, militaryArea.width - 12 * GUIScale.Ratio, 81 * GUIScale.Ratio), Styles.get.header1);
-				GUILayout.BeginArea(new Rect(0, 0, militaryArea.width - 12, 46 * GUIScale.Ratio));
+				GUILayout.BeginArea(new Rect(0, 0, militaryArea.width - 12 * GUIScale.Ratio, 46 * GUIScale.Ratio));
 					GUILayout.BeginVertical();
 						GUILayout.FlexibleSpace();
 						GUILayout.BeginHorizontal();
@@ -199,7 +199,7 @@ public class MilitaryGUI : MonoBehaviour {
 		
 		// One rect serves both panels, so it is sized from leftArea only; it is relative to
 		// whichever area is open.
-		Rect t = new Rect(20, 20, leftArea.width - 40, (leftArea.height - 40) * GUIScale.Ratio);
+		Rect t = new Rect(20, 20, leftArea.width - 40, leftArea.height - 40);
 		
 		GUILayout.BeginArea(leftArea, Styles.get.infoAreaBackground);
 			GUI.Label(t, Local.STR["MilitaryAdvisorLeftInfoAreaText"], Styles.get.relationsText);

@@ -64,7 +64,7 @@ public class PopularityGUI : MonoBehaviour
 
 		GUILayout.BeginArea (this.popularityArea, Styles.get.blackBackground);
 			GUILayout.BeginArea (new Rect (7f, 7f * GUIScale.Ratio, this.popularityArea.width - 12f * GUIScale.Ratio, 81f * GUIScale.Ratio), Styles.get.header1);
-				GUILayout.BeginArea (new Rect (0f, 0f, this.popularityArea.width - 12f, 46f * GUIScale.Ratio));
+				GUILayout.BeginArea (new Rect (0f, 0f, this.popularityArea.width - 12f * GUIScale.Ratio, 46f * GUIScale.Ratio));
 					GUILayout.BeginVertical ();
 						GUILayout.FlexibleSpace ();
 						GUILayout.BeginHorizontal ();
@@ -203,7 +203,7 @@ public class PopularityGUI : MonoBehaviour
 
 		// One rect serves both panels, so it is sized from leftArea and rightArea's text gets the
 		// same inset and size.
-		Rect infoText = new Rect (20f, 20f, this.leftArea.width - 40f, (this.leftArea.height - 40f) * GUIScale.Ratio);
+		Rect infoText = new Rect (20f, 20f, this.leftArea.width - 40f, this.leftArea.height - 40f);
 
 		GUILayout.BeginArea (this.leftArea, Styles.get.infoAreaBackground);
 			GUI.Label (infoText, Local.STR ["PopularityAdvisorLeftInfoAreaText"], Styles.get.relationsText);

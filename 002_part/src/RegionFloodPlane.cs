@@ -16,9 +16,11 @@ public class RegionFloodPlane : MonoBehaviour
     public GameObject southSindhPlane;
 
     private MeshRenderer khyber;
+    private MeshRenderer fata;
     private MeshRenderer punjabN;
     private MeshRenderer punjabS;
     private MeshRenderer nBalo;
+    private MeshRenderer sBalo;
     private MeshRenderer nSindh;
     private MeshRenderer sSindh;
 
@@ -28,9 +30,11 @@ public class RegionFloodPlane : MonoBehaviour
     private void Start()
     {
         khyber = khyberPlane.GetComponentInChildren<MeshRenderer>();
+        fata = fataPlane.GetComponentInChildren<MeshRenderer>();
         punjabN = punjabNorthPlane.GetComponentInChildren<MeshRenderer>();
         punjabS = pubjabSouthPlane.GetComponentInChildren<MeshRenderer>();
         nBalo = northBaloPlane.GetComponentInChildren<MeshRenderer>();
+        sBalo = southBaloPlane.GetComponentInChildren<MeshRenderer>();
         nSindh = northSindhPlane.GetComponentInChildren<MeshRenderer>();
         sSindh = southSindhPlane.GetComponentInChildren<MeshRenderer>();
         khyber2 = khyberPlane2.GetComponentInChildren<MeshRenderer>();
@@ -42,6 +46,11 @@ public class RegionFloodPlane : MonoBehaviour
         if(khyber)
         {
             khyber.enabled = DataController.get.GetRegion(RegionID.KHYBER).isFlooded;
+        }
+
+        if(fata)
+        {
+            fata.enabled = DataController.get.GetRegion(RegionID.FATA).isFlooded;
         }
 
         if(punjabN)
@@ -57,6 +66,11 @@ public class RegionFloodPlane : MonoBehaviour
         if(nBalo)
         {
             nBalo.enabled = DataController.get.GetRegion(RegionID.NORTHBALO).isFlooded;
+        }
+
+        if(sBalo)
+        {
+            sBalo.enabled = DataController.get.GetRegion(RegionID.SOUTHBALO).isFlooded;
         }
 
         if(nSindh)
