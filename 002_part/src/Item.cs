@@ -78,7 +78,7 @@ public class Item : MonoBehaviour, IClickable {
 			if( collider.Raycast( CameraController.main.ScreenPointToRay( Input.mousePosition ), out hit, Mathf.Infinity ) )
 			{
 				accessP = hit.point;
-				accessP.y = collider.center.y - collider.size.y / 2.0f;
+				accessP.y = transform.TransformPoint( collider.center - Vector3.up * collider.size.y / 2.0f ).y;
 				accessP += (Player.get.position - accessP).normalized * MIN_DISTANCE_TO_ACTIVATE;
 			}
 			return accessP;

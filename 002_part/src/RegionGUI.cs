@@ -576,12 +576,11 @@ public class RegionGUI : MonoBehaviour {
 	
 	protected RegionID GetArmyID() {
 		
-		// The click is turned into GUI space: the mouse path subtracts GUIScale.xCoordinate and
-		// both paths flip y, since Input measures y from the bottom and GUI rects measure it from
-		// the top.
+		// The click is turned into GUI space: both paths subtract GUIScale.xCoordinate and flip y,
+		// since Input measures y from the bottom and GUI rects measure it from the top.
 		Vector2 clickPosition = new Vector2(Input.mousePosition.x - GUIScale.xCoordinate,Screen.height - Input.mousePosition.y);
 		if(Application.platform == RuntimePlatform.IPhonePlayer) 
-			clickPosition = new Vector2(Input.touches[0].position.x,Screen.height - Input.touches[0].position.y);
+			clickPosition = new Vector2(Input.touches[0].position.x - GUIScale.xCoordinate,Screen.height - Input.touches[0].position.y);
 		
 		// The first rect that contains the click and belongs to a region with at least one army
 		// wins, so where army rects overlap, this order decides the result.
