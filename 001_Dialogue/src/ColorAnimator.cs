@@ -87,7 +87,7 @@ public class ColorAnimator : MonoBehaviour
 					colorIndex = (int)Mathf.Repeat(previousColorIndex + 1, colors.Length);
 					break;
 				}
-				float lerp = (float)GetRandomValue(lerpTime, randomLerpModifier);
+				float lerp = GetRandomValue(lerpTime, randomLerpModifier);
 				yield return StartCoroutine(LerpColor(colors[previousColorIndex], colors[colorIndex], lerp));
 				switch(mode)
 				{
