@@ -67,7 +67,7 @@ namespace Dialogue {
 				} else if (val1 is IComparable && val2 is IComparable && val1.GetType() == val2.GetType()) {
 					// Mixed types such as float against string compare as text below, so an
 					// unset variable is not EQ to a string.
-					cmp = ((IComparable)val1).CompareTo((IComparable)val2);
+					cmp = ((IComparable)val1).CompareTo(val2);
 				} else {
 					cmp = (val1.ToString()).CompareTo(val2.ToString());
 				}
