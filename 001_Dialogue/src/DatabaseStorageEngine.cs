@@ -384,8 +384,7 @@ public class DatabaseStorageEngine : StorageEngine {
         }
         string hash = GetMD5Sum(variableString + secretKey);
         form.AddField("hash", hash);
-        string URL = portalStorageURL;
-        WWW www = new WWW(URL, form);
+        WWW www = new WWW(portalStorageURL, form);
         UpdateProgress(www);
         while (www != null && !www.isDone) {
             UpdateProgress(www);
