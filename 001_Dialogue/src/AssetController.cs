@@ -104,8 +104,8 @@ public class AssetController : MonoBehaviour
                 path = path.Replace("\\","/");
             // Drops the extension, which Resources.Load paths must omit.
             if(path.IndexOf(".") != -1) path = path.Substring(0,path.LastIndexOf("."));
-                T ta = Resources.Load(path,typeof(T)) as T;
-                if(ta) {
+                T asset = Resources.Load(path,typeof(T)) as T;
+                if(asset) {
                     // Strips the first folder ("Shared Assets/"), which LoadAsset adds back.
                     path = path.Remove(0,path.IndexOf("/")+1);
                     if(!pathList.Contains(path))
