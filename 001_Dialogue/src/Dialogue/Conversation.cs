@@ -69,8 +69,7 @@ namespace Dialogue {
 		public void AssignVariable(string var, object value) {
 			//Force ints to floats so all of them will correctly compare
 			if (value is int) {
-				int v = (int)value;
-				value = (float)v;
+				value = (float)(int)value;
 			}
 			
 			InfoController.get.SetVariable(var, value);
