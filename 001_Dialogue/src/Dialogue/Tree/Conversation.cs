@@ -240,8 +240,7 @@ namespace Dialogue.Tree
 
 			sw.Seek (0, SeekOrigin.Begin);
 			StreamReader sr = new StreamReader (sw);
-			string retval = sr.ReadToEnd ();
-			return retval;
+			return sr.ReadToEnd ();
 		}
 
 		/// <summary>
