@@ -8,7 +8,7 @@ public class AreaGUI : MonoBehaviour
     public Rect districtArea = new Rect(0,0,0,0);
     public Rect cardArea = new Rect(0,0,0,0);
 
-    protected DataController data;
+    protected DataController dataController;
     protected string areaName = string.Empty;
 
     protected Region regionData;
@@ -171,11 +171,11 @@ public class AreaGUI : MonoBehaviour
         // Scaled like HandleGUIMovement's targets, so the strip starts in place.
         currentGUIOffset = cardSetIndex * -1024 * GUIScale.Ratio;
 
-        data = DataController.get;
+        dataController = DataController.get;
 
         // The area name from PlayerPrefs must match a region known to DataController, and that
         // region must have at least one district, or indexing districts[0] fails.
-        regionData = data.GetRegion(data.GetRegionID(areaName)); // store the specific region data
+        regionData = dataController.GetRegion(dataController.GetRegionID(areaName)); // store the specific region data
         districtData = regionData.districts[0]; // set the initial district info
         // Goes through the property setter, so the "District" PlayerPrefs key is written for
         // district 0 as soon as the screen starts.
@@ -613,7 +613,7 @@ public class AreaGUI : MonoBehaviour
                     {
                         GUIStyle gs = (selectedDistrictIndex == i) ? Styles.get.districtSelectedButton : Styles.get.districtButton;
 
-                        if(GUILayout.Button(data.GetDistrictName(regionData.districts[i].districtID), gs, GUILayout.Width(139 * GUIScale.Ratio)))
+                        if(GUILayout.Button(dataController.GetDistrictName(regionData.districts[i].districtID), gs, GUILayout.Width(139 * GUIScale.Ratio)))
                         {
                             Sound.get.PlayDistrict();
                             districtData = regionData.districts[i];
@@ -1482,7 +1482,7 @@ public class AreaGUI : MonoBehaviour
             areaName = newRegion;
 
             // The new region must exist and have a district at index 0.
-            regionData = data.GetRegion(data.GetRegionID(newRegion));
+            regionData = dataController.GetRegion(dataController.GetRegionID(newRegion));
             districtData = regionData.districts[0];
 
             SetDistrictInRegion(0);
