@@ -632,12 +632,12 @@ public class AreaGUI : MonoBehaviour
                     GUILayout.FlexibleSpace();
                     for(int i = 0; i < districtCount; i++)
                     {
-                        bool refugeIckyThump = regionData.districts[i].refugees > 0;
+                        bool refugeesIconBlink = regionData.districts[i].refugees > 0;
                         Color originalColor = GUI.color;
 
                         // Each icon flashes in step with the shared blink flag when its condition
                         // holds, and otherwise stays dimmed at alpha 0.2.
-                        GUI.color = refugeIckyThump && blink ? Color.white : new Color(1,1,1,0.2f);
+                        GUI.color = refugeesIconBlink && blink ? Color.white : new Color(1,1,1,0.2f);
                         GUILayout.Label(Styles.get.refugeesIcon, GUIStyle.none, GUILayout.Width(27*GUIScale.Ratio));
                     
                         bool floodIconBlink = regionData.districts[i].flooded && regionData.districts[i].floodRisk > 0;
