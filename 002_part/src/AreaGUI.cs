@@ -904,12 +904,12 @@ public class AreaGUI : MonoBehaviour
         GUILayout.EndArea();
     }
 
-    protected void DrawCard(AdvisorTopic topic, int num, AdvisorCard card)
+    protected void DrawCard(AdvisorTopic topic, int slot, AdvisorCard card)
     {
         GUIStyle cardStyle = topic == AdvisorTopic.POPULARITY ? Styles.get.popularityCard : topic == AdvisorTopic.CONTROL ? Styles.get.controlCard : topic == AdvisorTopic.HEALTH ? Styles.get.healthCard : Styles.get.relationsCard;
         string cardAdvisorTag = topic == AdvisorTopic.POPULARITY ? Local.STR["Popularity"] : topic == AdvisorTopic.CONTROL ? Local.STR["Control"] : topic == AdvisorTopic.HEALTH ? Local.STR["Health"] : Local.STR["ForeignRelationsShort"];
-        // num indexes cardPositions, which must hold at least 4 entries.
-        Rect cardRect = new Rect(cardPositions[num].x, cardPositions[num].y, 187 * GUIScale.Ratio, 263 * GUIScale.Ratio);
+        // slot indexes cardPositions, which must hold at least 4 entries.
+        Rect cardRect = new Rect(cardPositions[slot].x, cardPositions[slot].y, 187 * GUIScale.Ratio, 263 * GUIScale.Ratio);
 
         // Each disabling condition only ever turns GUI.enabled off. It is restored to true at the
         // end so later cards start enabled.
