@@ -364,28 +364,28 @@ public class GameGUI : MonoBehaviour {
 		if(advisorID == 4)
         {
             // The next-round gain is summed across every district of every region on each draw.
-            int commits = 0;
+            int powerGain = 0;
             foreach (Region r in DataController.@get.data.regions) {
                 foreach (District d in r.districts) {
-                    commits += d.politicalPowerGeneration;
+                    powerGain += d.politicalPowerGeneration;
                 }
             }
 
             string advisorValue = DataController.@get.data.politicalPower.ToString();
             string nextLabel = Local.STR["Help_Next"];
-            string incomingValue = commits.ToString();
+            string incomingValue = powerGain.ToString();
 
             GUIStyle newStyle = new GUIStyle(Styles.@get.politicalPowerLabel);
             newStyle.fontSize /= 2;
 
             // A positive total gets a "+"; zero is shown as a bare 0.
-            if (commits > 0)
+            if (powerGain > 0)
             {
                 incomingValue = "+" + incomingValue;
             }
-            else if (commits < 0)
+            else if (powerGain < 0)
             {
-                incomingValue = "-" + Mathf.Abs(commits).ToString();
+                incomingValue = "-" + Mathf.Abs(powerGain).ToString();
             }
 
             GUILayout.BeginArea(new Rect(politicalPowerLabelPos.x, politicalPowerLabelPos.y, rect.width, 40f * GUIScale.Ratio));
