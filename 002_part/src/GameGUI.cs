@@ -500,8 +500,8 @@ public class GameGUI : MonoBehaviour {
                             cardSetIndex = 6;
                         }
 
-                        AreaGUI instance = GameObject.Find("AreaGUI").GetComponent<AreaGUI>();
-                        instance.cardSetIndex = cardSetIndex;
+                        AreaGUI areaGUI = GameObject.Find("AreaGUI").GetComponent<AreaGUI>();
+                        areaGUI.cardSetIndex = cardSetIndex;
                     }
                     else
                     {
