@@ -873,10 +873,10 @@ public class GameGUI : MonoBehaviour {
 
         // 100 / 48 = 2.0833, so each tick is one 48th of the round; 25% of the round elapsed gives
         // 25 / 2.0833 = 12 ticks.
-        float roundTime = 2.08333333333333333333333333333333f;
+        float percentPerTick = 2.08333333333333333333333333333333f;
         // Elapsed fraction of the round in ticks, clamped to 0..48 so an out-of-range
         // timeLeftPercentile cannot widen the bar past the empty timer.
-        int percentileTicks = Mathf.Clamp(Mathf.RoundToInt((1 - DataController.@get.timeLeftPercentile) * 100f / roundTime),0,48);
+        int percentileTicks = Mathf.Clamp(Mathf.RoundToInt((1 - DataController.@get.timeLeftPercentile) * 100f / percentPerTick),0,48);
         // Between rounds the bar is drawn empty and the warning flag is reset, so the red-timer
         // sound can play again next round.
         if (betweenRounds)
