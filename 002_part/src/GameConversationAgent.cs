@@ -61,10 +61,10 @@ public class GameConversationAgent : TreeConversationAgent {
                         GUI.skin.GetStyle("ConversationText"));
         for (int i = 0; i < card.validReplies.Count; i++) {
             // Replies with empty text get no button.
-            if (((ConditionalText)card.validReplies[i]).text!=string.Empty && GUILayout.Button(
-                    "\t\t" + ((ConditionalText)card.validReplies[i]).text,
+            if (card.validReplies[i].text!=string.Empty && GUILayout.Button(
+                    "\t\t" + card.validReplies[i].text,
                     GUI.skin.GetStyle("ConversationText"))) {
-                ReplySelected(card.question.text, ((ConditionalText)card.validReplies[i]).text);
+                ReplySelected(card.question.text, card.validReplies[i].text);
                 card.SelectReply(i);
                 // Selecting a reply may move to another card or end the conversation, so check
                 // before speaking the new question.
