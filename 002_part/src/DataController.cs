@@ -369,11 +369,11 @@ public class DataController : MonoBehaviour {
             deathToll_rebels += r.rebelsKilled;
             
             //REBELS
-            int hasNukePenalty = r.hasNuke ? 5 : 0;
+            int nukePenalty = r.hasNuke ? 5 : 0;
             // The spawn chance grows as control falls below 65, and an unsecured nuke adds 5. The
             // chance is at least 1. It builds up across rounds until a roll spawns a rebel, then
             // goes back to 0.
-            int spawnChance = Mathf.Clamp(65 - r.control + hasNukePenalty, 1, 100);
+            int spawnChance = Mathf.Clamp(65 - r.control + nukePenalty, 1, 100);
             
             r.rebelSpawnChance += spawnChance;
             if(UnityEngine.Random.Range(0, 100) < r.rebelSpawnChance) {
