@@ -24,7 +24,7 @@ public class GameConversationAgent : TreeConversationAgent {
             // The card is marked seen on every draw call, and IMGUI draws several times per frame.
             convo.SetSeen(showCard.name);        	
 			
-			Rect screen = CameraController.@get.screenRect;
+			Rect screen = CameraController.get.screenRect;
 			
 			GUI.BeginGroup(screen);
 			{

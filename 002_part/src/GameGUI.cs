@@ -63,7 +63,7 @@ public class GameGUI : MonoBehaviour {
 	/// Resources, and calls Init either way; Init's Show methods return early if their block
 	/// already exists, so calling it again is harmless.
 	/// </summary>
-	public static GameGUI @get
+	public static GameGUI get
 	{
 		get {
 			if(instance==null)
@@ -141,7 +141,7 @@ public class GameGUI : MonoBehaviour {
 	{
 		if(bgBlock == null)
 		{	 
-			bgBlock = GUIController.@get.ShowBlock(new GUIController.DrawCustomBlock(DrawBG),0f);
+			bgBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawBG),0f);
 			bgBlock.depth = 18;
 		}
 	}
@@ -150,7 +150,7 @@ public class GameGUI : MonoBehaviour {
 	{
 		if(bgBlock != null && GUIController.exist)
 		{			
-			GUIController.@get.CloseBlock(bgBlock,0f);
+			GUIController.get.CloseBlock(bgBlock,0f);
 			bgBlock = null;			
 		}
 		
@@ -159,7 +159,7 @@ public class GameGUI : MonoBehaviour {
 	protected void DrawBG(GUIController.GUIBlock block)
 	{
 		
-		Rect containerRect = Utilities.Shrink(CameraController.@get.screenRect,0f,0f);
+		Rect containerRect = Utilities.Shrink(CameraController.get.screenRect,0f,0f);
 		GUI.BeginGroup(containerRect);
 		//Draw BG
 		
@@ -178,7 +178,7 @@ public class GameGUI : MonoBehaviour {
 	{
 		if(advisorsBlock == null)
 		{			
-			advisorsBlock = GUIController.@get.ShowBlock(new GUIController.DrawCustomBlock(DrawAdvisors),0f);
+			advisorsBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawAdvisors),0f);
 			advisorsBlock.depth = 19;
 			// Style scaling sits inside the null check so it runs only once per block; otherwise
 			// fontSize and offset would be reapplied each time ShowAdvisors is called.
@@ -191,7 +191,7 @@ public class GameGUI : MonoBehaviour {
 		// A separate depth-5 block draws the game menu again, so the menu also appears in this
 		// block's draw order as well as inside the advisors block.
 		if (menuHackBlock == null) {
-			menuHackBlock = GUIController.@get.ShowBlock(new GUIController.DrawCustomBlock(DrawGameMenuButtonHack), 0f);
+			menuHackBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawGameMenuButtonHack), 0f);
 			menuHackBlock.depth = 5;
 		}
 	}
@@ -200,13 +200,13 @@ public class GameGUI : MonoBehaviour {
 	{
 		if(advisorsBlock != null && GUIController.exist)
 		{			
-			GUIController.@get.CloseBlock(advisorsBlock,0f);
+			GUIController.get.CloseBlock(advisorsBlock,0f);
 			advisorsBlock = null;			
 		}
 
 		if(menuHackBlock != null && GUIController.exist)
 		{			
-			GUIController.@get.CloseBlock(menuHackBlock,0f);
+			GUIController.get.CloseBlock(menuHackBlock,0f);
 			menuHackBlock = null;			
 		}
 	}
@@ -218,7 +218,7 @@ public class GameGUI : MonoBehaviour {
 		if(Application.loadedLevelName == "Init" || Application.loadedLevelName == "Credits" || Application.loadedLevelName == "Help" || Application.loadedLevelName == "MainMenu" || Application.loadedLevelName == "Ending" || Application.loadedLevelName == "Statistics" || Application.loadedLevelName == "CrossPromoScene" || Application.loadedLevelName == "EndOfDemo")
 			return;
 
-		Rect containerRect = Utilities.Shrink(CameraController.@get.screenRect,screenMargin, screenMargin);
+		Rect containerRect = Utilities.Shrink(CameraController.get.screenRect,screenMargin, screenMargin);
 		
 		// In the Newspaper scene and in Region with RoundMode 1, the bar is drawn but inputs are
 		// disabled; GUI.enabled is reset at the end of the method.
@@ -265,7 +265,7 @@ public class GameGUI : MonoBehaviour {
 
 	protected void DrawGameMenuButtonHack(GUIController.GUIBlock block)
     {
-        Rect containerRect = Utilities.Shrink(CameraController.@get.screenRect, screenMargin, screenMargin);
+        Rect containerRect = Utilities.Shrink(CameraController.get.screenRect, screenMargin, screenMargin);
 
         GUI.BeginGroup(containerRect);
         GUILayout.BeginArea(new Rect(0, 0, containerRect.width, containerRect.height));
@@ -288,20 +288,20 @@ public class GameGUI : MonoBehaviour {
 
         // Captions name the action a click will perform, so the lookup key is the opposite of the
         // current state.
-        string helpCaption = DataController.@get.showingHelp ? Local.STR["HelpToggleOff"] : Local.STR["HelpToggleOn"];
+        string helpCaption = DataController.get.showingHelp ? Local.STR["HelpToggleOff"] : Local.STR["HelpToggleOn"];
 
         if (GUILayout.Button(helpCaption, helpButton, GUILayout.Width(gameHelpRect.width), GUILayout.Height(gameHelpRect.height / 5f)))
         {
-			DataController.@get.showingHelp = !DataController.@get.showingHelp;
+			DataController.get.showingHelp = !DataController.get.showingHelp;
         }
 
         GUILayout.Space(10f);
 
-        string soundCaption = DataController.@get.muted ? Local.STR["SoundToggleOn"] : Local.STR["SoundToggleOff"];
+        string soundCaption = DataController.get.muted ? Local.STR["SoundToggleOn"] : Local.STR["SoundToggleOff"];
 
         if (GUILayout.Button(soundCaption, helpButton, GUILayout.Width(gameHelpRect.width), GUILayout.Height(gameHelpRect.height / 5f)))
         {
-			DataController.@get.muted = !DataController.@get.muted;
+			DataController.get.muted = !DataController.get.muted;
         }
 
         GUILayout.Space(10f);
@@ -310,7 +310,7 @@ public class GameGUI : MonoBehaviour {
         {
 			// Rounds are stopped before the MainMenu load, and quitPrompt is cleared because this
 			// object survives scene loads.
-			DataController.@get.StopRounds();
+			DataController.get.StopRounds();
             quitPrompt = false;
             Application.LoadLevel("MainMenu");
         }
@@ -365,17 +365,17 @@ public class GameGUI : MonoBehaviour {
         {
             // The next-round gain is summed across every district of every region on each draw.
             int powerGain = 0;
-            foreach (Region r in DataController.@get.data.regions) {
+            foreach (Region r in DataController.get.data.regions) {
                 foreach (District d in r.districts) {
                     powerGain += d.politicalPowerGeneration;
                 }
             }
 
-            string advisorValue = DataController.@get.data.politicalPower.ToString();
+            string advisorValue = DataController.get.data.politicalPower.ToString();
             string nextLabel = Local.STR["Help_Next"];
             string incomingValue = powerGain.ToString();
 
-            GUIStyle newStyle = new GUIStyle(Styles.@get.politicalPowerLabel);
+            GUIStyle newStyle = new GUIStyle(Styles.get.politicalPowerLabel);
             newStyle.fontSize /= 2;
 
             // A positive total gets a "+"; zero is shown as a bare 0.
@@ -391,7 +391,7 @@ public class GameGUI : MonoBehaviour {
             GUILayout.BeginArea(new Rect(politicalPowerLabelPos.x, politicalPowerLabelPos.y, rect.width, 40f * GUIScale.Ratio));
             GUILayout.BeginHorizontal();
             GUILayout.FlexibleSpace();
-            GUILayout.Label(advisorValue, Styles.@get.politicalPowerLabel);
+            GUILayout.Label(advisorValue, Styles.get.politicalPowerLabel);
             GUILayout.Space(15);
             GUILayout.BeginVertical();
             GUILayout.Label(nextLabel + "\n" + incomingValue, newStyle);
@@ -401,9 +401,9 @@ public class GameGUI : MonoBehaviour {
             GUILayout.EndArea();
 
             string menu = Local.STR["GameMenu"];
-            if (GUI.Button(menuButtonRect, menu, Styles.@get.blackButton))
+            if (GUI.Button(menuButtonRect, menu, Styles.get.blackButton))
             {               
-				Sound.@get.PlayGameMenu();
+				Sound.get.PlayGameMenu();
 
                 // Stopping the coroutine first restarts the 3-second window on each click, so an
                 // earlier timer cannot close the menu early.
@@ -416,7 +416,7 @@ public class GameGUI : MonoBehaviour {
             GUIStyle style;
             if (Application.loadedLevelName == "Region" || Application.loadedLevelName == "Newspaper")
             {
-                style = Styles.@get.greenInactiveButton;
+                style = Styles.get.greenInactiveButton;
             }
             else if (Application.loadedLevelName == "Area")
             {
@@ -428,14 +428,14 @@ public class GameGUI : MonoBehaviour {
                                        advisorID == 2 ? "Control" :
                                        "ForeignRelations";
 
-                style = (currentAdvisor == advisorLookup) ? Styles.@get.greenButtonShadow : Styles.@get.greenInactiveButton;
+                style = (currentAdvisor == advisorLookup) ? Styles.get.greenButtonShadow : Styles.get.greenInactiveButton;
             }
             else
             {
                 // Outside Area, the button is highlighted when the scene name equals the advisor's
                 // non-localized label; for advisor 2 this is "Military", not "Control".
                 string levelName = Application.loadedLevelName;
-                style = (GetAdvisorLabelNonLocal(advisorID) == levelName) ? Styles.@get.greenButtonShadow : Styles.@get.greenInactiveButton;
+                style = (GetAdvisorLabelNonLocal(advisorID) == levelName) ? Styles.get.greenButtonShadow : Styles.get.greenInactiveButton;
             }
 
 
@@ -443,7 +443,7 @@ public class GameGUI : MonoBehaviour {
             // Styles.
             GUIStyle statsButtonStyle = new GUIStyle(style);
 
-            if ((advisorID == 3) && DataController.@get.AnyFRDemandsFulfilled())
+            if ((advisorID == 3) && DataController.get.AnyFRDemandsFulfilled())
             {
                 // Time.time * 2 rounded switches parity every half second, giving a blink about
                 // once per second.
@@ -456,7 +456,7 @@ public class GameGUI : MonoBehaviour {
                         
             if (GUI.Button(statsRect, Local.STR["StatsLabel"], statsButtonStyle))
             {
-                Sound.@get.PlayAdvisorStat();
+                Sound.get.PlayAdvisorStat();
                 Application.LoadLevel(GetAdvisorSceneName(advisorID));
             }           
 
@@ -464,7 +464,7 @@ public class GameGUI : MonoBehaviour {
             {
                 GUIStyle cardsButtonStyle = new GUIStyle(style);
 
-                if ((advisorID == 3) && InfoController.@get.IsVariableSet("Blink_FRCardsButton"))
+                if ((advisorID == 3) && InfoController.get.IsVariableSet("Blink_FRCardsButton"))
                 {
                     bool blink = (Mathf.RoundToInt(Time.time * 2f) % 2) == 0;
                     if (blink)
@@ -475,7 +475,7 @@ public class GameGUI : MonoBehaviour {
                 
                 if (GUI.Button(cardsRect, Local.STR["CardsLabel"], cardsButtonStyle))
                 {
-                    Sound.@get.PlayAdvisorCard();
+                    Sound.get.PlayAdvisorCard();
                     PlayerPrefs.SetString("CurrentAdvisor", 
                                           advisorID == 0 ? "Health" : 
                                           advisorID == 1 ? "Popularity" : 
@@ -512,7 +512,7 @@ public class GameGUI : MonoBehaviour {
                     // blink.
                     if (advisorID == 3)
                     {
-                        InfoController.@get.ClearVariable("Blink_FRCardsButton");
+                        InfoController.get.ClearVariable("Blink_FRCardsButton");
                     }
                 }
             }
@@ -729,13 +729,13 @@ public class GameGUI : MonoBehaviour {
 		switch(advisorID)
 		{
 		case 0: 
-			counter = ": " + DataController.@get.data.health.ToString(); 	//PERCENT 
+			counter = ": " + DataController.get.data.health.ToString(); 	//PERCENT 
 			break;
 		case 1: 
-			counter = ": " + DataController.@get.data.popularity.ToString();	//PERCENT
+			counter = ": " + DataController.get.data.popularity.ToString();	//PERCENT
 			break;		
 		case 2: 
-			counter = ": " + DataController.@get.data.control.ToString(); 	//PERCENT
+			counter = ": " + DataController.get.data.control.ToString(); 	//PERCENT
 			break;
 		}				
 		
@@ -749,7 +749,7 @@ public class GameGUI : MonoBehaviour {
 		{		
 			// Unlike the other blocks, this one is opened with a bool argument and not a 0f
 			// duration.
-			menuBlock = GUIController.@get.ShowBlock(new GUIController.DrawCustomBlock(DrawMenu),true);
+			menuBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawMenu),true);
 			menuBlock.depth = 20;
 		}
 	}
@@ -758,7 +758,7 @@ public class GameGUI : MonoBehaviour {
 	{
 		if(menuBlock != null && GUIController.exist)
 		{			
-			GUIController.@get.CloseBlock(menuBlock);
+			GUIController.get.CloseBlock(menuBlock);
 			menuBlock = null;			
 		}
 	}
@@ -772,7 +772,7 @@ public class GameGUI : MonoBehaviour {
 	{
 		if(roundBlock == null)
 		{		
-			roundBlock = GUIController.@get.ShowBlock(new GUIController.DrawCustomBlock(DrawRoundInfo),0f);
+			roundBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawRoundInfo),0f);
 			roundBlock.depth = 19;
 		}
 	}
@@ -781,7 +781,7 @@ public class GameGUI : MonoBehaviour {
 	{
 		if(roundBlock != null && GUIController.exist)
 		{			
-			GUIController.@get.CloseBlock(roundBlock,0f);
+			GUIController.get.CloseBlock(roundBlock,0f);
 			roundBlock = null;			
 		}
 	}
@@ -791,7 +791,7 @@ public class GameGUI : MonoBehaviour {
 		if(Application.loadedLevelName == "Init" || Application.loadedLevelName == "Credits" || Application.loadedLevelName == "Help" || Application.loadedLevelName == "MainMenu" || Application.loadedLevelName == "Ending" || Application.loadedLevelName == "Statistics" || Application.loadedLevelName == "CrossPromoScene" || Application.loadedLevelName == "EndOfDemo")
 			return;
 
-		Rect containerRect = Utilities.Shrink(CameraController.@get.screenRect,screenMargin, screenMargin);
+		Rect containerRect = Utilities.Shrink(CameraController.get.screenRect,screenMargin, screenMargin);
 		
 		// Recomputed on every draw, because the timer reset below depends on the scene currently
 		// loaded.
@@ -821,26 +821,26 @@ public class GameGUI : MonoBehaviour {
 		// back to true straight after, so the Next Round button is always clickable, even in the
 		// Newspaper scene.
 		GUI.enabled = (Application.loadedLevelName != "Region");
-		if(GUILayout.Button(Local.STR["BackToMap"],Styles.@get.greenButtonShadow,GUILayout.Width(145f * GUIScale.Ratio),GUILayout.Height(40f * GUIScale.Ratio)))
+		if(GUILayout.Button(Local.STR["BackToMap"],Styles.get.greenButtonShadow,GUILayout.Width(145f * GUIScale.Ratio),GUILayout.Height(40f * GUIScale.Ratio)))
 		{	
-			Sound.@get.PlayBackToMap();
+			Sound.get.PlayBackToMap();
 			Application.LoadLevel("Region");
 		}
 		GUI.enabled = true;
 		GUILayout.FlexibleSpace();
 				
-		if(GUILayout.Button(Local.STR["NextRound"],Styles.@get.blueButtonShadow,GUILayout.Width(145f * GUIScale.Ratio),GUILayout.Height(40f * GUIScale.Ratio)))
+		if(GUILayout.Button(Local.STR["NextRound"],Styles.get.blueButtonShadow,GUILayout.Width(145f * GUIScale.Ratio),GUILayout.Height(40f * GUIScale.Ratio)))
 		{
             // Web player demo builds go to EndOfDemo once currentRound is above 3, and the round
             // does not advance.
-            if (DataController.@get.currentRound > 3 && DataController.@get.isThisAWebplayerDemoBuild)
+            if (DataController.get.currentRound > 3 && DataController.get.isThisAWebplayerDemoBuild)
             {
                 Application.LoadLevel("EndOfDemo");
             }
             else
             {
-                Sound.@get.PlayNextDay();
-                DataController.@get.ForceNextRound();
+                Sound.get.PlayNextDay();
+                DataController.get.ForceNextRound();
             }
 		}
 		
@@ -852,22 +852,22 @@ public class GameGUI : MonoBehaviour {
 		GUILayout.EndArea();
 		
 		//Time line bar
-		GUILayout.BeginArea(infoBarRect,Styles.@get.timerBackground);
+		GUILayout.BeginArea(infoBarRect,Styles.get.timerBackground);
 		
 		// date1 shows the current round's date and date2 the next round's, so the timer bar spans
 		// from one to the other.
-		int roundIndex = DataController.@get.currentRound;
-        GUI.Label(date1, DateHelper.DateString(roundIndex), Styles.@get.labelRss17);
+		int roundIndex = DataController.get.currentRound;
+        GUI.Label(date1, DateHelper.DateString(roundIndex), Styles.get.labelRss17);
 		
 		//Progress	
 		GUI.DrawTexture(new Rect(timerPos.x, timerPos.y,emptyTimer.width * GUIScale.Ratio, emptyTimer.height * GUIScale.Ratio),emptyTimer);	
-		Texture2D texture = ((DataController.@get.timeLeftPercentile * 100) < 20) ? redTimer : blueTimer;
+		Texture2D texture = ((DataController.get.timeLeftPercentile * 100) < 20) ? redTimer : blueTimer;
 
         // playedWarning makes the warning sound play once per round and not on every OnGUI call
         // while under 20%.
-        if (((DataController.@get.timeLeftPercentile * 100) < 20) && !playedWarning)
+        if (((DataController.get.timeLeftPercentile * 100) < 20) && !playedWarning)
         {
-            Sound.@get.PlayRedTimer();
+            Sound.get.PlayRedTimer();
             playedWarning = true;
         }
 
@@ -876,7 +876,7 @@ public class GameGUI : MonoBehaviour {
         float percentPerTick = 2.08333333333333333333333333333333f;
         // Elapsed fraction of the round in ticks, clamped to 0..48 so an out-of-range
         // timeLeftPercentile cannot widen the bar past the empty timer.
-        int percentileTicks = Mathf.Clamp(Mathf.RoundToInt((1 - DataController.@get.timeLeftPercentile) * 100f / percentPerTick),0,48);
+        int percentileTicks = Mathf.Clamp(Mathf.RoundToInt((1 - DataController.get.timeLeftPercentile) * 100f / percentPerTick),0,48);
         // Between rounds the bar is drawn empty and the warning flag is reset, so the red-timer
         // sound can play again next round.
         if (betweenRounds)
@@ -894,7 +894,7 @@ public class GameGUI : MonoBehaviour {
 		GUI.DrawTexture(new Rect(0,0,texture.width * GUIScale.Ratio, texture.height * GUIScale.Ratio),texture);
 		GUI.EndGroup();
 		
-        GUI.Label(date2, DateHelper.DateString(roundIndex + 1), Styles.@get.labelRss17);
+        GUI.Label(date2, DateHelper.DateString(roundIndex + 1), Styles.get.labelRss17);
 		
 		GUILayout.EndArea();
         GUI.EndGroup();

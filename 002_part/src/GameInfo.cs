@@ -5,7 +5,7 @@ public class GameInfo : MonoBehaviour {
 	#region Singleton
 	
 	static GameInfo instance = null;
-	public static GameInfo @get{
+	public static GameInfo get{
 		get{
 			if(instance == null) {
 				// Loaded from Resources on first access. It stays null if the asset is absent.
