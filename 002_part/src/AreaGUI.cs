@@ -8,7 +8,7 @@ public class AreaGUI : MonoBehaviour
     public Rect districtArea = new Rect(0,0,0,0);
     public Rect cardArea = new Rect(0,0,0,0);
 
-    protected DataController data;
+    protected DataController dataController;
     protected string areaName = string.Empty;
 
     protected Region regionData;
@@ -171,11 +171,11 @@ public class AreaGUI : MonoBehaviour
         // Scaled like HandleGUIMovement's targets, so the strip starts in place.
         currentGUIOffset = cardSetIndex * -1024 * GUIScale.Ratio;
 
-        data = DataController.get;
+        dataController = DataController.get;
 
         // The area name from PlayerPrefs must match a region known to DataController, and that
         // region must have at least one district, or indexing districts[0] fails.
-        regionData = data.GetRegion(data.GetRegionID(areaName)); // store the specific region data
+        regionData = dataController.GetRegion(dataController.GetRegionID(areaName)); // store the specific region data
         districtData = regionData.districts[0]; // set the initial district info
         // Goes through the property setter, so the "District" PlayerPrefs key is written for
         // district 0 as soon as the screen starts.
@@ -613,7 +613,7 @@ public class AreaGUI : MonoBehaviour
                     {
                         GUIStyle gs = (selectedDistrictIndex == i) ? Styles.get.districtSelectedButton : Styles.get.districtButton;
 
-                        if(GUILayout.Button(data.GetDistrictName(regionData.districts[i].districtID), gs, GUILayout.Width(139 * GUIScale.Ratio)))
+                        if(GUILayout.Button(dataController.GetDistrictName(regionData.districts[i].districtID), gs, GUILayout.Width(139 * GUIScale.Ratio)))
                         {
                             Sound.get.PlayDistrict();
                             districtData = regionData.districts[i];
@@ -632,12 +632,12 @@ public class AreaGUI : MonoBehaviour
                     GUILayout.FlexibleSpace();
                     for(int i = 0; i < districtCount; i++)
                     {
-                        bool refugeIckyThump = regionData.districts[i].refugees > 0;
+                        bool refugeesIconBlink = regionData.districts[i].refugees > 0;
                         Color originalColor = GUI.color;
 
                         // Each icon flashes in step with the shared blink flag when its condition
                         // holds, and otherwise stays dimmed at alpha 0.2.
-                        GUI.color = refugeIckyThump && blink ? Color.white : new Color(1,1,1,0.2f);
+                        GUI.color = refugeesIconBlink && blink ? Color.white : new Color(1,1,1,0.2f);
                         GUILayout.Label(Styles.get.refugeesIcon, GUIStyle.none, GUILayout.Width(27*GUIScale.Ratio));
                     
                         bool floodIconBlink = regionData.districts[i].flooded && regionData.districts[i].floodRisk > 0;
@@ -904,12 +904,12 @@ public class AreaGUI : MonoBehaviour
         GUILayout.EndArea();
     }
 
-    protected void DrawCard(AdvisorTopic topic, int num, AdvisorCard card)
+    protected void DrawCard(AdvisorTopic topic, int slot, AdvisorCard card)
     {
         GUIStyle cardStyle = topic == AdvisorTopic.POPULARITY ? Styles.get.popularityCard : topic == AdvisorTopic.CONTROL ? Styles.get.controlCard : topic == AdvisorTopic.HEALTH ? Styles.get.healthCard : Styles.get.relationsCard;
         string cardAdvisorTag = topic == AdvisorTopic.POPULARITY ? Local.STR["Popularity"] : topic == AdvisorTopic.CONTROL ? Local.STR["Control"] : topic == AdvisorTopic.HEALTH ? Local.STR["Health"] : Local.STR["ForeignRelationsShort"];
-        // num indexes cardPositions, which must hold at least 4 entries.
-        Rect cardRect = new Rect(cardPositions[num].x, cardPositions[num].y, 187 * GUIScale.Ratio, 263 * GUIScale.Ratio);
+        // slot indexes cardPositions, which must hold at least 4 entries.
+        Rect cardRect = new Rect(cardPositions[slot].x, cardPositions[slot].y, 187 * GUIScale.Ratio, 263 * GUIScale.Ratio);
 
         // Each disabling condition only ever turns GUI.enabled off. It is restored to true at the
         // end so later cards start enabled.
@@ -1482,7 +1482,7 @@ public class AreaGUI : MonoBehaviour
             areaName = newRegion;
 
             // The new region must exist and have a district at index 0.
-            regionData = data.GetRegion(data.GetRegionID(newRegion));
+            regionData = dataController.GetRegion(dataController.GetRegionID(newRegion));
             districtData = regionData.districts[0];
 
             SetDistrictInRegion(0);
