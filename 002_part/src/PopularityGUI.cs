@@ -41,7 +41,7 @@ public class PopularityGUI : MonoBehaviour
 		if (this.popularityBlock == null) {
 			// The null check keeps a second Show from registering a duplicate block that would
 			// draw the screen twice.
-			this.popularityBlock = GUIController.get.ShowBlock (new GUIController.DrawCustomBlock(this.DrawHealthGUI), 0f);
+			this.popularityBlock = GUIController.get.ShowBlock (new GUIController.DrawCustomBlock(this.DrawPopularityGUI), 0f);
 			this.popularityBlock.depth = 10;
 		}
 	}
@@ -56,7 +56,7 @@ public class PopularityGUI : MonoBehaviour
 		}
 	}
 
-	protected void DrawHealthGUI (GUIController.GUIBlock block)
+	protected void DrawPopularityGUI (GUIController.GUIBlock block)
 	{
 		// Everything is laid out inside gameRect; the child areas take their positions relative to
 		// it.
