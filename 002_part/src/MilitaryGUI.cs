@@ -130,10 +130,10 @@ public class MilitaryGUI : MonoBehaviour {
 		
 		// Rows start 88 units down, below the 81-unit header, and are 34 apart; row 3 sits at 88 +
 		// 3 * 34 = 190 before scaling.
-		float height = 88;
-		height += id * 34;
+		float top = 88;
+		top += id * 34;
 		
-		GUILayout.BeginArea(new Rect(7 * GUIScale.Ratio, height * GUIScale.Ratio, militaryArea.width - 12 * GUIScale.Ratio, 34 * GUIScale.Ratio));
+		GUILayout.BeginArea(new Rect(7 * GUIScale.Ratio, top * GUIScale.Ratio, militaryArea.width - 12 * GUIScale.Ratio, 34 * GUIScale.Ratio));
 			GUI.Label(new Rect(0, 0, militaryArea.width - 136 * GUIScale.Ratio, 34 * GUIScale.Ratio), string.Empty, Styles.get.infoBar);
 			Texture2D img = Styles.get.regionIcons[id];
 			GUI.DrawTexture(new Rect(1 * GUIScale.Ratio, -1 * GUIScale.Ratio, img.width * GUIScale.Ratio, img.height * GUIScale.Ratio), img);
