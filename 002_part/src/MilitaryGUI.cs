@@ -199,14 +199,14 @@ public class MilitaryGUI : MonoBehaviour {
 		
 		// One rect serves both panels, so it is sized from leftArea only; it is relative to
 		// whichever area is open.
-		Rect t = new Rect(20, 20, leftArea.width - 40, leftArea.height - 40);
+		Rect infoText = new Rect(20, 20, leftArea.width - 40, leftArea.height - 40);
 		
 		GUILayout.BeginArea(leftArea, Styles.get.infoAreaBackground);
-			GUI.Label(t, Local.STR["MilitaryAdvisorLeftInfoAreaText"], Styles.get.relationsText);
+			GUI.Label(infoText, Local.STR["MilitaryAdvisorLeftInfoAreaText"], Styles.get.relationsText);
 		GUILayout.EndArea();
 		
 		GUILayout.BeginArea(rightArea, Styles.get.infoAreaBackground);
-			GUI.Label(t, Local.STR["MilitaryAdvisorRightInfoAreaText"], Styles.get.relationsText);
+			GUI.Label(infoText, Local.STR["MilitaryAdvisorRightInfoAreaText"], Styles.get.relationsText);
 		GUILayout.EndArea();
 	}
 }
