@@ -143,13 +143,13 @@ public class MilitaryGUI : MonoBehaviour {
 			
 			// control is read as a percentage: 75 becomes 0.75 and fills 172.5 of the 230-unit
 			// bar.
-			float val = region.control/100f;
+			float fill = region.control/100f;
 			
 			GUI.Label(new Rect(250 * GUIScale.Ratio, 0, 230 * GUIScale.Ratio, 34 * GUIScale.Ratio), string.Empty, Styles.get.emptyBar);
 			
 			// The group clips the full-width green bar to the filled fraction, so the bar's
 			// graphic is cropped rather than stretched.
-			GUI.BeginGroup(new Rect(250 * GUIScale.Ratio, 0, 230 * val * GUIScale.Ratio, 34 * GUIScale.Ratio));
+			GUI.BeginGroup(new Rect(250 * GUIScale.Ratio, 0, 230 * fill * GUIScale.Ratio, 34 * GUIScale.Ratio));
 				GUI.Label(new Rect(0, 0, 230 * GUIScale.Ratio, 34 * GUIScale.Ratio), string.Empty, Styles.get.greenBar);
 			GUI.EndGroup();
 			
