@@ -122,18 +122,18 @@ public class NewspaperArticleController : MonoBehaviour
 
             if(round == 4)
             {
-                int refCount = 0;
+                int refugeeCount = 0;
 
                 foreach(Region region in DataController.get.data.regions)
                 {
-                    refCount += region.refugees;
+                    refugeeCount += region.refugees;
                 }
                 
-                if(refCount <= 25000)
+                if(refugeeCount <= 25000)
                 {
                     return preset.article2[0];
                 }
-                else if(refCount <= 250000)
+                else if(refugeeCount <= 250000)
                 {
                     return preset.article2[1];
                 }
