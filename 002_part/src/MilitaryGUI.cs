@@ -130,10 +130,10 @@ public class MilitaryGUI : MonoBehaviour {
 		
 		// Rows start 88 units down, below the 81-unit header, and are 34 apart; row 3 sits at 88 +
 		// 3 * 34 = 190 before scaling.
-		float height = 88;
-		height += id * 34;
+		float top = 88;
+		top += id * 34;
 		
-		GUILayout.BeginArea(new Rect(7 * GUIScale.Ratio, height * GUIScale.Ratio, militaryArea.width - 12 * GUIScale.Ratio, 34 * GUIScale.Ratio));
+		GUILayout.BeginArea(new Rect(7 * GUIScale.Ratio, top * GUIScale.Ratio, militaryArea.width - 12 * GUIScale.Ratio, 34 * GUIScale.Ratio));
 			GUI.Label(new Rect(0, 0, militaryArea.width - 136 * GUIScale.Ratio, 34 * GUIScale.Ratio), string.Empty, Styles.get.infoBar);
 			Texture2D img = Styles.get.regionIcons[id];
 			GUI.DrawTexture(new Rect(1 * GUIScale.Ratio, -1 * GUIScale.Ratio, img.width * GUIScale.Ratio, img.height * GUIScale.Ratio), img);
@@ -143,13 +143,13 @@ public class MilitaryGUI : MonoBehaviour {
 			
 			// control is read as a percentage: 75 becomes 0.75 and fills 172.5 of the 230-unit
 			// bar.
-			float val = region.control/100f;
+			float fill = region.control/100f;
 			
 			GUI.Label(new Rect(250 * GUIScale.Ratio, 0, 230 * GUIScale.Ratio, 34 * GUIScale.Ratio), string.Empty, Styles.get.emptyBar);
 			
 			// The group clips the full-width green bar to the filled fraction, so the bar's
 			// graphic is cropped rather than stretched.
-			GUI.BeginGroup(new Rect(250 * GUIScale.Ratio, 0, 230 * val * GUIScale.Ratio, 34 * GUIScale.Ratio));
+			GUI.BeginGroup(new Rect(250 * GUIScale.Ratio, 0, 230 * fill * GUIScale.Ratio, 34 * GUIScale.Ratio));
 				GUI.Label(new Rect(0, 0, 230 * GUIScale.Ratio, 34 * GUIScale.Ratio), string.Empty, Styles.get.greenBar);
 			GUI.EndGroup();
 			
@@ -199,14 +199,14 @@ public class MilitaryGUI : MonoBehaviour {
 		
 		// One rect serves both panels, so it is sized from leftArea only; it is relative to
 		// whichever area is open.
-		Rect t = new Rect(20, 20, leftArea.width - 40, leftArea.height - 40);
+		Rect infoText = new Rect(20, 20, leftArea.width - 40, leftArea.height - 40);
 		
 		GUILayout.BeginArea(leftArea, Styles.get.infoAreaBackground);
-			GUI.Label(t, Local.STR["MilitaryAdvisorLeftInfoAreaText"], Styles.get.relationsText);
+			GUI.Label(infoText, Local.STR["MilitaryAdvisorLeftInfoAreaText"], Styles.get.relationsText);
 		GUILayout.EndArea();
 		
 		GUILayout.BeginArea(rightArea, Styles.get.infoAreaBackground);
-			GUI.Label(t, Local.STR["MilitaryAdvisorRightInfoAreaText"], Styles.get.relationsText);
+			GUI.Label(infoText, Local.STR["MilitaryAdvisorRightInfoAreaText"], Styles.get.relationsText);
 		GUILayout.EndArea();
 	}
 }
