@@ -31,13 +31,13 @@ public class RandomPicker {
     }
 
     private int Pick(float pick, int min, int max) {
-        int first = (min + max) / 2;
-        if (picks[first] > pick) {
-            return Pick(pick, min, first - 1);
-        } else if (first + 1 <= max && picks[first + 1] <= pick) {
-            return Pick(pick, first + 1, max);
+        int middle = (min + max) / 2;
+        if (picks[middle] > pick) {
+            return Pick(pick, min, middle - 1);
+        } else if (middle + 1 <= max && picks[middle + 1] <= pick) {
+            return Pick(pick, middle + 1, max);
         } else {
-            return first;
+            return middle;
         }
     }
 }
