@@ -20,13 +20,13 @@ public class VariableCondition
     {
         // IF and IF_NOT use IsVariableSet, so bools count too; comparisons read only float values,
         // other types reading as 0.
-        bool varValue = InfoController.get.IsVariableSet(variable);
+        bool isSet = InfoController.get.IsVariableSet(variable);
         float varVal = InfoController.get.GetVariable<float>(variable);
         switch (condition)
         {
             case VARIABLE_CONDITION.NONE: return true;
-            case VARIABLE_CONDITION.IF: return varValue;
-            case VARIABLE_CONDITION.IF_NOT: return !varValue;
+            case VARIABLE_CONDITION.IF: return isSet;
+            case VARIABLE_CONDITION.IF_NOT: return !isSet;
             case VARIABLE_CONDITION.GREATER_THEN: return varVal > value;
             // Approximately lets values within float rounding count as equal, so 0.1+0.2 still
             // meets ">= 0.3".
