@@ -22,8 +22,7 @@ public class SavegameInfo : BasicSavegameInfo, IEquatable<SavegameInfo>, IStorab
 
     public override Hashtable storageData {
         get {
-            Hashtable ht = base.storageData;
-            return ht;
+            return base.storageData;
         }
         set {
             base.storageData = value;
@@ -31,8 +30,7 @@ public class SavegameInfo : BasicSavegameInfo, IEquatable<SavegameInfo>, IStorab
     }
     public override Hashtable storageDataDefaults {
         get {
-            Hashtable ht = base.storageDataDefaults;
-            return ht; 
+            return base.storageDataDefaults;
         }
     }
 }
