@@ -13,13 +13,9 @@ public class ProximityTriggerBox : TriggerBox {
 
     public bool inRange {
         get {
-            bool inRange = false;
-
             // ClosestPointOnBounds returns the player position itself when inside the bounds,
             // giving distance 0.
-            inRange = (collider.ClosestPointOnBounds(Player.get.realPosition) - Player.get.realPosition).magnitude <= range;
-
-            return inRange;
+            return (collider.ClosestPointOnBounds(Player.get.realPosition) - Player.get.realPosition).magnitude <= range;
         }
     }
 
