@@ -57,12 +57,12 @@ public class PlayerProfileController : MonoBehaviour, IStorable
                 // On the web player with no user ID, the stored ten-digit GUID becomes the ID when
                 // it parses as a uint.
                 if (Utilities.isWebPlayer && id == string.Empty) {
-                    uint dummy;
+                    uint numericId;
                     string guid = GetGUID();
                     // A GUID starting 4 or above would overflow uint and fail to parse, leaving
                     // the ID empty and falling through to the guest profile.
-                    if(uint.TryParse(guid, out dummy))
-                        id = dummy.ToString() ;
+                    if(uint.TryParse(guid, out numericId))
+                        id = numericId.ToString() ;
                     else
                         Debug.Log("GUID is not valid: " + guid);
                     
