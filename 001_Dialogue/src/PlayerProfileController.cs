@@ -119,9 +119,9 @@ public class PlayerProfileController : MonoBehaviour, IStorable
     public void UseGuestProfile() {                
         // If a profile with the default name already exists, AddProfile skips this one and the
         // existing profile becomes current.
-        PlayerProfile o = new PlayerProfile(Local.STR["DefaultProfileName"], string.Empty, string.Empty, PlayerProfile.Type.GUEST);
-        AddProfile(o);
-        SetCurrentProfile(o.name);
+        PlayerProfile guestProfile = new PlayerProfile(Local.STR["DefaultProfileName"], string.Empty, string.Empty, PlayerProfile.Type.GUEST);
+        AddProfile(guestProfile);
+        SetCurrentProfile(guestProfile.name);
         // Only file storage loads the guest profile; other storage locations start from the fresh
         // in-memory profile.
         if (Storage.location == StorageLocation.FILE)
