@@ -57,12 +57,12 @@ public class PlayerProfileController : MonoBehaviour, IStorable
                 // On the web player with no user ID, the stored ten-digit GUID becomes the ID when
                 // it parses as a uint.
                 if (Utilities.isWebPlayer && id == string.Empty) {
-                    uint dummy;
+                    uint numericId;
                     string guid = GetGUID();
                     // A GUID starting 4 or above would overflow uint and fail to parse, leaving
                     // the ID empty and falling through to the guest profile.
-                    if(uint.TryParse(guid, out dummy))
-                        id = dummy.ToString() ;
+                    if(uint.TryParse(guid, out numericId))
+                        id = numericId.ToString() ;
                     else
                         Debug.Log("GUID is not valid: " + guid);
                     
@@ -119,9 +119,9 @@ public class PlayerProfileController : MonoBehaviour, IStorable
     public void UseGuestProfile() {                
         // If a profile with the default name already exists, AddProfile skips this one and the
         // existing profile becomes current.
-        PlayerProfile o = new PlayerProfile(Local.STR["DefaultProfileName"], string.Empty, string.Empty, PlayerProfile.Type.GUEST);
-        AddProfile(o);
-        SetCurrentProfile(o.name);
+        PlayerProfile guestProfile = new PlayerProfile(Local.STR["DefaultProfileName"], string.Empty, string.Empty, PlayerProfile.Type.GUEST);
+        AddProfile(guestProfile);
+        SetCurrentProfile(guestProfile.name);
         // Only file storage loads the guest profile; other storage locations start from the fresh
         // in-memory profile.
         if (Storage.location == StorageLocation.FILE)
