@@ -13,15 +13,15 @@ public class GUIScale : MonoBehaviour
 		// Returns a Rect representing the new location of the GUI.
 		public static Rect CalculateNewScreenPosition(int screenWidth, int screenHeight)
 		{
-			// New style height calculation
-			int height = (int)(screenHeight * aspectRatio);
-			int width = screenHeight;
+			// New style width calculation
+			int width = (int)(screenHeight * aspectRatio);
+			int height = screenHeight;
 
 			// Fit to a widescreen phone
-			if(screenWidth > height)
+			if(screenWidth > width)
 			{
 				// Only wider screens get an offset, e.g. 1920 by 1080 gives width 1440 and offset 240.
-				xCoordinate = (screenWidth - height) / 2;
+				xCoordinate = (screenWidth - width) / 2;
 			}
 			else
 			{
@@ -29,7 +29,7 @@ public class GUIScale : MonoBehaviour
 			}
 
 			int yCoordinate = 0;
-			return new Rect(xCoordinate, yCoordinate, height, width);
+			return new Rect(xCoordinate, yCoordinate, width, height);
 		}
 		
 		// This scales all values inputted to it to fit
