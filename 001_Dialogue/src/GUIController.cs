@@ -215,7 +215,7 @@ public class GUIController : MonoBehaviour
 		if(!InfoController.get.IsVariableSet("_HideGUI"))
 		{
 			// Draw each window here
-			foreach(GUIBlock button in blocks)
+			foreach(GUIBlock block in blocks)
 			{
 				// Save the current GUI settings
 				GUISkin cachedSkin = GUI.skin;
@@ -228,33 +228,33 @@ public class GUIController : MonoBehaviour
 				Color dim = GUI.color;
 				// Only the top modal block ignores the camera fade; every other block is dimmed by
 				// it, multiplied by its own fade alpha.
-				dim.a = button.alpha * (priorityStack.Count > 0 && priorityStack.Peek() == button ? 1f : (1f - CameraController.get.fadeColor.a));
+				dim.a = block.alpha * (priorityStack.Count > 0 && priorityStack.Peek() == block ? 1f : (1f - CameraController.get.fadeColor.a));
 				GUI.color = dim;
 				
-				button.processInput = false;
+				block.processInput = false;
 				// While a modal block is stacked it alone gets input; otherwise input is allowed
 				// unless a cutscene runs with nobody talking.
 				if(priorityStack.Count > 0)
 				{
-					if(priorityStack.Peek() == button)
+					if(priorityStack.Peek() == block)
 					{
-						button.processInput = true;
+						block.processInput = true;
 					}
 				}
 				else if(!CameraController.get.cutscene || ConversationAgent.isAnyTalking)
 				{
-					button.processInput = true;
+					block.processInput = true;
 				}
 				
-				button.SetEvent();
+				block.SetEvent();
 				
-				button.Draw();
+				block.Draw();
 				
-				button.RestoreEvent();
+				block.RestoreEvent();
 				
 				// A block that may not take input must not leave its hover tooltip behind, so the
 				// previous one is put back.
-				if(!button.processInput)
+				if(!block.processInput)
 				{
 					GUI.tooltip = cachedTooltip;
 				}
