@@ -99,11 +99,11 @@ public class InfoController : MonoBehaviour, IStorable
         if(variableSubscriptions.ContainsKey(variable) && variableSubscriptions[variable] != null) {
             variableSubscriptions[variable](before,after);
         }
-        foreach(KeyValuePair<string, PartialVariableChanged>  a in partialVariableSubscriptions) {
+        foreach(KeyValuePair<string, PartialVariableChanged>  subscription in partialVariableSubscriptions) {
             // Substring match: a key of "Node" fires for "Dialogue.Node.IsSelected" and for any
             // other name containing it.
-            if(variable.Contains(a.Key) && a.Value != null)
-                a.Value(variable, before, after);
+            if(variable.Contains(subscription.Key) && subscription.Value != null)
+                subscription.Value(variable, before, after);
         }
     }
 
