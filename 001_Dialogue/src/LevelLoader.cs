@@ -58,7 +58,7 @@ public class LevelLoader : MonoBehaviour {
     public void Load(Scene level) {
         // Scene value 0 becomes an empty name, which Load(string) rejects. Other values load the
         // scene named after the enum member.
-        Load((int)level == 0 ? string.Empty : level.ToString());
+        Load(level == Scene.None ? string.Empty : level.ToString());
     }
 
     public void Load(int levelIndex) {
