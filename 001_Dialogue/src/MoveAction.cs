@@ -43,7 +43,7 @@ public class MoveAction : AgentAction {
 		agent.LookAt(path[pathIndex]);
 
 		// add an move animation if we use it for a lot of time so a small step won't require it
-		float speed = GetSpeed(agent) * Time.deltaTime;
+		float frameDistance = GetSpeed(agent) * Time.deltaTime;
 
 		float realPathDistance = 0;
 		Vector3 last = agent.position;
@@ -59,7 +59,7 @@ public class MoveAction : AgentAction {
 		}
 
 		// will take 2 goes to walk the distance, add a walk animation
-		if (realPathDistance > speed) agent.AddAction(
+		if (realPathDistance > frameDistance) agent.AddAction(
 			new AnimationAction(GetAnimationName(agent), true, false, true, 0.2f),
 			true
 		);
