@@ -44,7 +44,7 @@ public abstract class ManipulateObjectActionComponent : AgentActionComponent
         error = false;
         // FindWithTag throws only for an undefined tag, so a defined tag with no objects in the
         // scene still passes.
-        try { GameObject obj = GameObject.FindWithTag(objectTag); }
+        try { GameObject.FindWithTag(objectTag); }
         catch (Exception)
         {
             error = true;

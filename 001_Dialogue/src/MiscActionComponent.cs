@@ -25,7 +25,7 @@ public class MiscActionComponent : AgentActionComponent
         // project doesn't define.
         if (targetTag != string.Empty)
         {
-            try { GameObject obj = GameObject.FindWithTag(targetTag); }
+            try { GameObject.FindWithTag(targetTag); }
             catch (Exception)
             {
                 error = true;
