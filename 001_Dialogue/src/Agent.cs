@@ -138,7 +138,7 @@ public class Agent : Timeline, IStorable
             {
                 // The template is cached only in play mode; the template property looks it up
                 // fresh in edit mode.
-                cachedTemplate = TemplateController.@get.GetTemplate(templateID);
+                cachedTemplate = TemplateController.get.GetTemplate(templateID);
                 // if we are spawned, we need to fix our model
                 if(puppet)
                     SpawnPuppet();
@@ -159,7 +159,7 @@ public class Agent : Timeline, IStorable
 		get
 		{
 			// Work in edit mode
-			return (Application.isPlaying ? cachedTemplate : TemplateController.@get.GetTemplate(templateID));
+			return (Application.isPlaying ? cachedTemplate : TemplateController.get.GetTemplate(templateID));
 		}
 	}
 	
@@ -192,7 +192,7 @@ public class Agent : Timeline, IStorable
 	protected virtual void Start()
 	{
 		// Caches the template before anything below reads it through the template property.
-		cachedTemplate = TemplateController.@get.GetTemplate(templateID);
+		cachedTemplate = TemplateController.get.GetTemplate(templateID);
 		// With TemplateID.None the original bounds keep their empty default.
 		if(templateID != TemplateID.None)
 			cachedOriginalBounds = Utilities.GetMeshBounds(template.model.gameObject);
@@ -203,8 +203,8 @@ public class Agent : Timeline, IStorable
 		// handler twice.
 		if(GameController.exist && !registered)
 		{
-			GameController.@get.signalEvent += new SignalHandler(Signal);
-			GameController.@get.agents.Add(this);
+			GameController.get.signalEvent += new SignalHandler(Signal);
+			GameController.get.agents.Add(this);
 			registered = true;
 		}
 		
@@ -255,8 +255,8 @@ public class Agent : Timeline, IStorable
 	{
 		if(GameController.exist && !registered)
 		{
-			GameController.@get.signalEvent += new SignalHandler(Signal);
-			GameController.@get.agents.Add(this);
+			GameController.get.signalEvent += new SignalHandler(Signal);
+			GameController.get.agents.Add(this);
 			registered = true;
 		}
 	}
@@ -267,8 +267,8 @@ public class Agent : Timeline, IStorable
 		{
 			// A new delegate over the same method removes the one added at registration, since
 			// delegates compare by target and method.
-			GameController.@get.signalEvent -= new SignalHandler(Signal);
-			GameController.@get.agents.Remove(this);
+			GameController.get.signalEvent -= new SignalHandler(Signal);
+			GameController.get.agents.Remove(this);
 			registered = false;
 		}
 	}
@@ -341,12 +341,12 @@ public class Agent : Timeline, IStorable
 			float height = 0f;
 			// If we have a heightMesh we use it.
 			// Update the last node because most positions we are checking against are neighbors :)
-			if(HeightFinder.@get.HasMesh(scene))
+			if(HeightFinder.get.HasMesh(scene))
 			{
 				// Tries the cached node and then its neighbours before the full mesh search, as
 				// consecutive positions usually fall in the same or an adjacent node.
 				if( (lastNode == null) || !lastNode.IsPointInside(position) || !lastNode.IsPointInsideNeighbor(position, ref lastNode))
-				    lastNode = HeightFinder.@get.GetMesh(scene).GetNodeFromPosition(position);
+				    lastNode = HeightFinder.get.GetMesh(scene).GetNodeFromPosition(position);
 				height = lastNode.GetHeight(position);
 			}
 			return height;
@@ -406,7 +406,7 @@ public class Agent : Timeline, IStorable
 		if(drawObstacleOutline)
 		{
 			// The padding is added to both horizontal extents while the height is left as is.
-			float sizePadding = ObstacleController.@get.agentSizeRadius;
+			float sizePadding = ObstacleController.get.agentSizeRadius;
 			Vector3 obstacleSize = new Vector3(template.obstacleSize.x + sizePadding, template.obstacleSize.y, template.obstacleSize.z + sizePadding);
 			Vector3 outlinePosition = Vector3.zero;
 			float outlineRotation = 0;
@@ -438,9 +438,9 @@ public class Agent : Timeline, IStorable
 				if(mesh != null)
 				{
 					// give is some height if we can so we don't have to deal with the ground being in the way.
-					if(HeightFinder.exist && HeightFinder.@get.HasMesh(scene))
+					if(HeightFinder.exist && HeightFinder.get.HasMesh(scene))
 					{
-						HeightNode node = HeightFinder.@get.GetMesh(scene).GetNodeFromPosition(position);
+						HeightNode node = HeightFinder.get.GetMesh(scene).GetNodeFromPosition(position);
 						// Lifting the preview to the height mesh keeps it from sinking into the
 						// terrain.
 						position.y = node.GetHeight(position);
@@ -706,7 +706,7 @@ public class Agent : Timeline, IStorable
 			AnimationClip animation = template.GetAnimationClipFromContainer(containerName);
 			if(animation)
 			{
-				RigInformation rig = TemplateController.@get.GetRigInformation(template.rigID);
+				RigInformation rig = TemplateController.get.GetRigInformation(template.rigID);
 				// The switch time is the clip length divided by the rig's body speed; a 2 s clip
 				// at speed 2 switches after 1 s.
 				animationInfo = new AnimationInfo(animation.name, false, containerName, animation.length * (1f / rig.bodyAnimations.speed));
@@ -806,9 +806,9 @@ public class Agent : Timeline, IStorable
 				// HACK until we get the agent to come in with it's direction and object and whatnot
 				//add the square obstacles stuff
 				
-				if(ObstacleController.@get != null && template.obstacleShape != Obstacle.Shape.NONE)
+				if(ObstacleController.get != null && template.obstacleShape != Obstacle.Shape.NONE)
 				{
-					ObstacleController.@get.AddObstacle(this, puppet.gameObject, template.obstacleShape);
+					ObstacleController.get.AddObstacle(this, puppet.gameObject, template.obstacleShape);
 				}
 				
 				// Put puppet on the right layer for ray tests and stuff

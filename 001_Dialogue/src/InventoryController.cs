@@ -7,7 +7,7 @@ using UnityEngine;
 public class InventoryController : ItemController<InventoryItem>
 {
 	static InventoryController instance = null;
-	public static InventoryController @get
+	public static InventoryController get
 	{
 		get
 		{

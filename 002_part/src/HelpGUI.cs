@@ -38,7 +38,7 @@ public class HelpGUI : MonoBehaviour {
         prevRect = GUIScale.ScaleOffset(prevRect);
         pageLabelRect = GUIScale.ScaleOffset(pageLabelRect);
         gameRect = GUIScale.CalculateNewScreenPosition(Screen.width, Screen.height);
-        blackOnButton = Styles.@get.blackOnButton;
+        blackOnButton = Styles.get.blackOnButton;
 
         // Set to 15 before scaling so the size does not compound if Start runs again on the same
         // style.

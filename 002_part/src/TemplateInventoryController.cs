@@ -11,7 +11,7 @@ public class TemplateInventoryController : ItemController<TemplateInventoryItem>
 	#region Singleton
 	
 	static TemplateInventoryController instance = null;
-	public static TemplateInventoryController @get{
+	public static TemplateInventoryController get{
 		get{
 			if(instance== null) {
 				instance = Resources.Load("PlayingHistory/EditMode/TemplateInventoryController",typeof(TemplateInventoryController)) as TemplateInventoryController;
@@ -32,7 +32,7 @@ public class TemplateInventoryController : ItemController<TemplateInventoryItem>
 		// This relies on CreateNewItem adding one item at the end, so items[++n] is that item.
 		// With 3 items, n starts at 2 and the first new item is index 3.
 		int n = items.Length -1;
-		foreach(InventoryItem baseItem in InventoryController.@get.items){
+		foreach(InventoryItem baseItem in InventoryController.get.items){
 			CreateNewItem();	
 			InventoryItem newItem= items[++n];
 			newItem.name = baseItem.name;

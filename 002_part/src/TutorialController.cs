@@ -7,7 +7,7 @@ public class TutorialController : MonoBehaviour {
 	
 	#region Singleton
 	static TutorialController instance = null;
-	public static TutorialController @get{
+	public static TutorialController get{
 		get{
 			if(instance == null) {
 				instance = FindObjectOfType(typeof(TutorialController)) as TutorialController;
@@ -58,7 +58,7 @@ public class TutorialController : MonoBehaviour {
 	public void ShowTutorial(TutorialId id){
 		// Each id is shown at most once. It is flagged when queued, even if help is disabled and
 		// it is never drawn.
-		if(DataController.@get.tutorialShown[(int)id]) return;
+		if(DataController.get.tutorialShown[(int)id]) return;
 		
 		//find the correct tutorialstep
 		TutorialStep foundTutorialStep = null;
@@ -74,12 +74,12 @@ public class TutorialController : MonoBehaviour {
 		}
 		
 		queuedSteps.Add(foundTutorialStep);
-		DataController.@get.tutorialShown[(int)id] = true;
+		DataController.get.tutorialShown[(int)id] = true;
 		ShowTutorialBlock();
 	}
 	
 	protected void ShowTutorialBlock(){
-		if(!DataController.@get.showingHelp) {
+		if(!DataController.get.showingHelp) {
 			Debug.Log("Help disabled, not going to show tutorial step");
 			return;
 		}
@@ -87,7 +87,7 @@ public class TutorialController : MonoBehaviour {
 		// Only one block is open at a time. Further steps wait in the queue until this block is
 		// hidden.
 		if(tutorialBlock == null){
-			tutorialBlock = GUIController.@get.ShowBlock(DrawTutorialGUI, 0, true);
+			tutorialBlock = GUIController.get.ShowBlock(DrawTutorialGUI, 0, true);
 			tutorialBlock.depth = 20;
 			currentStep = queuedSteps[0];
 			queuedSteps.RemoveAt(0);
@@ -97,7 +97,7 @@ public class TutorialController : MonoBehaviour {
 	
 	protected void HideTutorialBlock(){
 		if(tutorialBlock != null && GUIController.exist) {
-			GUIController.@get.CloseBlock(tutorialBlock);
+			GUIController.get.CloseBlock(tutorialBlock);
 			tutorialBlock = null;
 			if(queuedSteps.Count > 0){
 				// The next step opens one frame later, outside the GUI pass in which this block
@@ -144,7 +144,7 @@ public class TutorialController : MonoBehaviour {
 						{
 							GUILayout.FlexibleSpace();
 							
-							GUILayout.Label(Local.STR[currentStep.windows[i].textLookup], Styles.@get.labelRs19);
+							GUILayout.Label(Local.STR[currentStep.windows[i].textLookup], Styles.get.labelRs19);
 							
 							GUILayout.FlexibleSpace();
 						}
