@@ -156,7 +156,7 @@ public class DataController : MonoBehaviour {
             // currentRound is 14 - numRounds, so this check happens after the round timer and
             // before the round is counted. A demo build stops here once four rounds have been
             // counted.
-            if(get.currentRound > 3 && get.isThisAWebplayerDemoBuild) {
+            if(@get.currentRound > 3 && @get.isThisAWebplayerDemoBuild) {
                 Application.LoadLevel("EndOfDemo");
             }
             else {//turn on round mode

@@ -833,7 +833,7 @@ public class GameGUI : MonoBehaviour {
 		{
             // Web player demo builds go to EndOfDemo once currentRound is above 3, and the round
             // does not advance.
-            if (DataController.get.currentRound > 3 && DataController.get.isThisAWebplayerDemoBuild)
+            if (DataController.@get.currentRound > 3 && DataController.@get.isThisAWebplayerDemoBuild)
             {
                 Application.LoadLevel("EndOfDemo");
             }
